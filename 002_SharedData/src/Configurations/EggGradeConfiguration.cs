@@ -1,0 +1,11 @@
+using Microsoft.EntityFrameworkCore;
+using Shared.Data.Entities;
+
+namespace Shared.Data.Configurations;
+
+/// <summary>
+/// Uses only the shared base mapping.
+/// </summary>
+internal class EggGradeConfiguration : BaseEntityConfiguration<EggGrade>
+{
+}

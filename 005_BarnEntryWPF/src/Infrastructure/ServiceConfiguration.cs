@@ -1,0 +1,68 @@
+using BarnEntry.Infrastructure;
+using Microsoft.Extensions.DependencyInjection;
+using Reporting.Interfaces;
+using Reporting.Wpf.Managers;
+using Reporting.Wpf.Services;
+using Shared.Client.Interfaces;
+using Shared.Client.Services;
+using Shared.Client.ViewModels;
+using Shared.Client.Wpf.Dialogs;
+using Shared.Client.Wpf.Helper;
+using Shared.Client.Wpf.Managers;
+using Shared.Client.Wpf.ViewModels;
+using Shared.Client.Wpf.Windows;
+using Shared.Interfaces;
+using Shared.Wpf.Managers;
+
+
+namespace BarnEntry.WPF.Infrastructure
+{
+    public static class ServiceConfiguration
+    {
+        public static void ConfigureServices(IServiceCollection collection)
+        {
+            BarnEntry.Infrastructure.ServiceConfiguration.ConfigureServices(collection);
+
+            collection.AddTransient<TransportReceiptViewModel>();
+            collection.AddTransient<EggTransportViewModel>();
+            collection.AddTransient<StockEntryViewModel>();
+            collection.AddTransient<SupplierReceiptViewModel>();
+            collection.AddTransient<InternalMovementViewModel>();
+            collection.AddTransient<ProductionRunViewModel>();
+            collection.AddTransient<ShippingViewModel>();
+
+            collection.AddSingleton<TerminalScaleManager>();
+            collection.AddSingleton<IMessageDialogManager, TerminalMessageDialogManager>();
+            collection.AddSingleton<IReportManager, ReportManager>();
+            collection.AddSingleton<IReportService, ReportService>();
+            collection.AddSingleton<IPrintingService, PrintingService>();
+
+            collection.AddTransient<TerminalWindow>();
+            collection.AddTransient<LoginWindowViewModel>();
+            collection.AddTransient<LoginWindow>();
+
+            collection.AddTransient<ConfigurationViewModel>();
+            collection.AddTransient<ConfigurationDialog>();
+
+            collection.AddSingleton<IUIThreadHelper, WpfUIThreadHelper>();
+            collection.AddTransient<ApiDocumentPrintingService, ApiDocumentPrintingService>();
+
+            collection.AddTransient<Func<ReprintDocumentViewModel, IReprintDocumentDialog>>(provider =>
+            {
+                return reprintDocumentViewModel =>
+                {
+                    return new ReprintDocumentDialog(reprintDocumentViewModel);
+                };
+            });
+
+            collection.AddTransient<Func<ReprintLabelsViewModel, IReprintLabelsDialog>>(provider =>
+            {
+                return reprintLabelsViewModel =>
+                {
+                    return new ReprintLabelsDialog(reprintLabelsViewModel);
+                };
+            });
+
+        }
+    }
+}

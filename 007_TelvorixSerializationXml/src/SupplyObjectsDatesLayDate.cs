@@ -1,0 +1,18 @@
+namespace Telvorix.Serialization.Xml {
+    using System;
+    using System.CodeDom.Compiler;
+    using System.Xml.Serialization;
+    using System.ComponentModel;
+    using Telvorix.Models;
+    
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("XmlSchemaClassGenerator", "2.1.1184.0")]
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute("SupplyObjectsDatesLayDate", Namespace="omlNamespace")]
+    [System.ComponentModel.DesignerCategory("code")]
+    public class SupplyObjectsDatesLayDate : ILabelProperties {
+
+        [System.Xml.Serialization.XmlTextAttribute(DataType="date")]
+        public System.DateTime Value { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+namespace Telvorix.Serialization.Xml {
+    using System;
+    using System.CodeDom.Compiler;
+    using System.Xml.Serialization;
+    using System.ComponentModel;
+    using Telvorix.Models;
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("XmlSchemaClassGenerator", "2.1.1184.0")]
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute("SupplyObjectsOperationInfeedType", Namespace="omlNamespace")]
+    [System.ComponentModel.DesignerCategory("code")]
+    public class SupplyObjectsOperationInfeedType : ILabelProperties {
+        [System.Xml.Serialization.XmlTextAttribute()]
+        public string Value { get; set; }
+    }
+}

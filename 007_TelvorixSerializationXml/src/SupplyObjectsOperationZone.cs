@@ -1,0 +1,18 @@
+namespace Telvorix.Serialization.Xml {
+    using System;
+    using System.CodeDom.Compiler;
+    using System.Xml.Serialization;
+    using System.ComponentModel;
+    using Telvorix.Models;
+    
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("XmlSchemaClassGenerator", "2.1.1184.0")]
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute("SupplyObjectsOperationZone", Namespace="omlNamespace")]
+    [System.ComponentModel.DesignerCategory("code")]
+    public class SupplyObjectsOperationZone : ILabelProperties {
+
+        [System.Xml.Serialization.XmlTextAttribute()]
+        public sbyte Value { get; set; }
+    }
+}

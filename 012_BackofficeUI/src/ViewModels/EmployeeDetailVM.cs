@@ -1,0 +1,258 @@
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
+using Shared.Client.Enums;
+using Shared.Client.Interfaces;
+using Shared.Client.Models;
+using Shared.Data.Common;
+using Shared.Data.Entities;
+using Shared.DI.Infrastructure;
+using Shared.Extensions;
+using Shared.Interfaces;
+using System.Collections.ObjectModel;
+
+namespace Backoffice.UI.ViewModels
+{
+    public partial class EmployeeDetailVM : ObservableObject
+    {
+        private readonly IEmployeeService _employeeService;
+        private readonly ICountryService _countryService;
+        private readonly IMessageDialogManager _messageDialogManager;
+        private readonly IUIThreadHelper _uiThreadHelper;
+
+        /// <summary>
+        /// Changing the model re-evaluates whether Duplicate and Delete can run.
+        /// </summary>
+        [ObservableProperty, NotifyCanExecuteChangedFor(nameof(DuplicateCommand)), NotifyCanExecuteChangedFor(nameof(DeleteCommand))]
+        private EmployeeModel employeeModel = new();
+
+        [ObservableProperty]
+        public ObservableCollection<Country> countries = [];
+
+        public EmployeeDetailVM(Guid? employeeId = null)
+        {
+            _employeeService = ServiceLocator.GetRequiredService<IEmployeeService>();
+            _countryService = ServiceLocator.GetRequiredService<ICountryService>();
+            _messageDialogManager = ServiceLocator.GetRequiredService<IMessageDialogManager>();           
+            _uiThreadHelper = ServiceLocator.GetRequiredService<IUIThreadHelper>();
+
+            // The returned task is not awaited, so the constructor returns before countries or the
+            // employee are loaded, and an exception thrown by loading (such as a missing employee)
+            // does not reach the caller.
+            InitializeAsync(employeeId);
+        }
+        private async Task InitializeAsync(Guid? employeeId)
+        {
+            // Countries are loaded first so the employee's country can be matched against a filled
+            // list.
+            await RefreshData();
+            if (employeeId == null)
+                PrepareNewEmployee();
+            else
+            {
+                await LoadEmployeeAsync(employeeId.Value);
+            }
+        }
+
+        #region Load
+        /// <summary>
+        /// Task.WhenAll lets more refresh tasks be added and run together; all finish before the
+        /// employee is prepared or loaded.
+        /// </summary>
+        private async Task RefreshData() => await Task.WhenAll(RefreshCountries());
+        private async Task RefreshCountries()
+        {
+            // The collection is bound to the view, so it is cleared and refilled on the UI thread.
+            await _uiThreadHelper.RunOnUIThreadAsync(async () =>
+            {
+                var data = await _countryService.GetAllAsync();
+
+                Countries.Clear();
+                foreach (var Country in data)
+                {
+                    Countries.Add(Country);
+                }
+            });
+
+        }
+        #endregion Load
+
+        #region Prepare
+        private void PrepareNewEmployee()
+        {
+            this.EmployeeModel = new EmployeeModel() { IsActive = true };
+        }
+        private void DuplicateEmployee()
+        {
+            Employee _model = EmployeeModel.GetEmployee();
+
+            // Clearing Id makes the copy save as a new record, and clearing Code forces a fresh
+            // code, since Validate rejects an empty one and ValidateDatabase would reject the
+            // original's.
+            _model.Id = null;
+            _model.Code = string.Empty;
+            _model.Name += " (copia)";
+            EmployeeModel = new EmployeeModel(_model);
+        }
+        private async Task LoadEmployeeAsync(Guid employeeId)
+        {
+            string[] includes = ["User"];
+
+            // A missing Id throws here; from Save and the navigation commands this surfaces as an
+            // exception of the command, and inside Save it is caught and shown.
+            Employee _model = await _employeeService.FindByIdAsync(employeeId, includes) ?? throw new Exception("Funcionário não encontrado");
+            this.EmployeeModel = new EmployeeModel(_model);
+        }
+
+        #endregion Prepare
+
+        #region Save
+
+        protected bool Validate()
+        {
+            if (string.IsNullOrWhiteSpace(EmployeeModel.Code))
+            {
+                _messageDialogManager.Show("Código inválido ou vazio", "Erro Validação", MessageDialogButton.Ok, MessageDialogIcon.Error);
+                return false;
+            }
+
+            if (string.IsNullOrWhiteSpace(EmployeeModel.Name))
+            {
+                _messageDialogManager.Show("Nome inválido ou vazio", "Erro Validação", MessageDialogButton.Ok, MessageDialogIcon.Error);
+                return false;
+            }          
+            return true;
+        }
+
+        protected async Task<bool> ValidateDatabase()
+        {
+            var _EmployeeDb = await this._employeeService.FindByCodeAsync(EmployeeModel.Code);
+            // A match on the record's own Id is not a conflict, so saving an existing employee
+            // with its unchanged code passes; for a new record Id is null and any match fails.
+            if (_EmployeeDb != null && _EmployeeDb.Id != this.EmployeeModel.Id)
+            {
+                _messageDialogManager.Show("Código já existe", "Erro Validação", MessageDialogButton.Ok, MessageDialogIcon.Error);
+                return false;
+            }
+
+            return true;
+        }
+
+        [RelayCommand]
+        public async Task Save()
+        {
+            // Local checks run before the database lookup so an empty code never triggers a query.
+            if (!this.Validate())
+                return;
+            if (!await this.ValidateDatabase())
+                return;
+
+            Employee _Employee = this.EmployeeModel.GetEmployee();
+            // The navigation property is cleared before saving so only the employee row is sent;
+            // the reload afterwards brings User back through the "User" include.
+            _Employee.User = null;
+
+            string _message = (_Employee.Id == null) ? "Registo Criado!" : "Registo Atualizado!";
+            try
+            {
+                _Employee = await _employeeService.SaveAsync(_Employee);
+
+                // Reloading from the service replaces the model with what was stored, including
+                // the Id assigned to a new record, so later saves update instead of inserting
+                // again.
+                await this.LoadEmployeeAsync(_Employee.Id.Value);
+                _messageDialogManager.Show(_message, "Successo", MessageDialogButton.Ok, MessageDialogIcon.Info);
+            }
+            catch (Exception ex)
+            {
+                var errors = new System.Text.StringBuilder();
+                // Walks the whole InnerException chain, one message per line, because the outer
+                // message of a save failure often hides the actual cause.
+                while (ex != null)
+                {
+                    errors.AppendLine(ex.Message);
+                    ex = ex.InnerException;
+                }
+                _messageDialogManager.Show("Erro: " + errors, "Erro", MessageDialogButton.Ok, MessageDialogIcon.Error);
+            }
+        }
+        #endregion Save
+
+        #region New
+        [RelayCommand]
+        void New()
+        {
+            this.PrepareNewEmployee();
+        }
+        #endregion New
+
+        #region Duplicate 
+        [RelayCommand(CanExecute = nameof(CanDuplicate))]
+        void Duplicate()
+        {
+            this.DuplicateEmployee();
+        }
+        #endregion Duplicate
+
+        #region Delete
+        [RelayCommand(CanExecute = nameof(CanDelete))]
+        async Task Delete()
+        {
+            MessageDialogResult _result = _messageDialogManager.Show("Tem a certeza que quer apagar este funcionário?", "Confirmação", MessageDialogButton.YesNo, MessageDialogIcon.Question);
+            if (_result != MessageDialogResult.Yes)
+                return;
+            try
+            {
+                await _employeeService.DeleteAsync(EmployeeModel.GetEmployee());
+                // After a delete the screen falls back to a blank new employee, which has no Id.
+                this.PrepareNewEmployee();
+            }
+            catch (Exception ex)
+            {
+                _messageDialogManager.Show("Erro ao apagar funcionário: " + ex.Message, "Apagar Produto", MessageDialogButton.Ok, MessageDialogIcon.Error);
+            }
+
+        }
+
+        #endregion Delete
+
+        #region Navegação
+        [RelayCommand]
+        async Task First()
+        {
+            var _model = await this._employeeService.GetFirstAsync();
+            // Skips the reload when the target is already shown, so unsaved edits on it are kept.
+            if (_model == null || _model.Id == EmployeeModel.Id) return;
+
+            await this.LoadEmployeeAsync(_model.Id.Value);
+        }
+        [RelayCommand]
+        async Task Next()
+        {
+            // Next and Previous need a stored record to step from; on an unsaved employee they do
+            // nothing.
+            if (!EmployeeModel.Id.HasValue) return;
+            var _model = await this._employeeService.GetNextAsync(EmployeeModel.Id.Value);
+            if (_model == null || _model.Id == EmployeeModel.Id) return;
+
+            await this.LoadEmployeeAsync(_model.Id.Value);
+        }
+        [RelayCommand]
+        async Task Previous()
+        {
+            if (!EmployeeModel.Id.HasValue) return;
+            var _model = await this._employeeService.GetPreviousAsync(EmployeeModel.Id.Value);
+            if (_model == null || _model.Id == EmployeeModel.Id) return;
+            await this.LoadEmployeeAsync(_model.Id.Value);
+        }
+        [RelayCommand]
+        async Task Last()
+        {
+            var _model = await this._employeeService.GetLastAsync();
+            if (_model == null || _model.Id == EmployeeModel.Id) return;
+
+            await this.LoadEmployeeAsync(_model.Id.Value);
+        }
+
+    #endregion
+    }
+}

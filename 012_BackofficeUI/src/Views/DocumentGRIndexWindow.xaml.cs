@@ -1,0 +1,20 @@
+using Backoffice.UI.ViewModels;
+using Shared.Client.Wpf.Common;
+using Shared.DI.Infrastructure; // Required for ServiceLocator
+using Syncfusion.UI.Xaml.Grid;
+using System.Windows;
+
+namespace Backoffice.UI.Views
+{
+    public partial class DocumentGRIndexWindow : BackofficeWindow
+    {
+        /// <summary>
+        /// The view model is resolved from the service container when the window is created.
+        /// </summary>
+        public DocumentGRIndexWindow()
+        {
+            InitializeComponent();
+            this.DataContext = ServiceLocator.GetRequiredService<DocumentGRIndexVM>();
+        }
+    }
+}

@@ -1,0 +1,84 @@
+using Backoffice.UI.ViewModels;
+using Shared.Client.Wpf.Common;
+using Shared.Events;
+using Shared.Events.Common;
+using Shared.Service;
+using Shared.Settings;
+using Shared.Utils;
+using Shared.Wpf.Components;
+using Shared.Wpf.Extensions;
+using System;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using Syncfusion.UI.Xaml.Grid;
+
+namespace Backoffice.UI.Views
+{
+    public partial class DocumentMSDetailWindow : BackofficeWindow
+    {
+        private readonly DocumentMSDetailVM _viewModel;
+        public DocumentMSDetailWindow(Guid? documentId = null)
+        {
+            this.InitializeComponent();
+            // The grid event is attached only after the view model exists, since the handler calls
+            // into it.
+            _viewModel = new DocumentMSDetailVM(documentId);
+            this.DataContext = _viewModel;
+            _viewModel.RequestClose += ViewModel_RequestClose;
+            // Subscribe to the event dynamically
+            dataGrid.EndOfLineReachedAsync += DataGrid_EndOfLineReachedAsync;
+        }
+        private void ViewModel_RequestClose()
+        {
+            this.Close();
+        }
+        private void TextBox_PreviewKeyDown(object sender, System.Windows.Input.KeyEventArgs e)
+        {
+            if (sender == null) return;
+            var textBox = sender as TextBox;
+            if (textBox == null) return;
+
+            // Key names are compared as strings; Shift+Tab also triggers validation and then moves
+            // forward.
+            if (e.Key.ToString() == "Tab" || e.Key.ToString() == "Enter")
+            {
+                // Handled stops the default focus move until validation has run.
+                e.Handled = true; // Stop the immediate TAB/ENTER action
+                HandleAsyncFocusLogic(textBox);
+            }
+        }
+        /// <summary>
+        /// async void since it is started from a key handler; exceptions after the await are not
+        /// observed.
+        /// </summary>
+        private async void HandleAsyncFocusLogic(TextBox textBox)
+        {
+            // Now we can safely 'await' inside this method
+            bool validate = await _viewModel.OnReferenceLostFocus();
+
+            // Focus moves forward only when the reference is accepted.
+            if (validate)
+            {
+                // Manually move focus to the NEXT element in the tab order
+                textBox.MoveFocus(new TraversalRequest(FocusNavigationDirection.Next));
+            }
+            else
+            {
+                // Keep focus here and select the text for easy correction
+                textBox.Focus();
+                // Selecting all lets typing replace the rejected value.
+                textBox.SelectAll();
+            }
+        }
+        /// <summary>
+        /// The grid awaits this result; its meaning is defined by the grid and OnEndOfLine.
+        /// </summary>
+        private async Task<bool> DataGrid_EndOfLineReachedAsync()
+        {
+            // Call the view model's logic and return its result directly.
+            return await _viewModel.OnEndOfLine();
+        }
+    }
+}

@@ -1,0 +1,73 @@
+using System.Windows.Controls;
+using System.Windows.Input;
+using Backoffice.UI.ViewModels;
+using Shared.Client.Wpf.Common;
+
+namespace Backoffice.UI.Views;
+
+///
+/// Interaction logic for DocumentOPDetailWindow.xaml
+///
+public partial class DocumentOPDetailWindow : BackofficeWindow
+{
+    private readonly DocumentOPDetailVM _viewModel;
+
+    /// <summary>
+    /// A null documentId is passed through to the view model unchanged.
+    /// </summary>
+    public DocumentOPDetailWindow(Guid? documentId = null)
+    {
+        InitializeComponent();
+        _viewModel = new DocumentOPDetailVM(documentId);
+        // The handler is attached before DataContext, so a close request raised once bindings are
+        // live still reaches Close.
+        _viewModel.RequestClose += ViewModel_RequestClose;
+        DataContext = _viewModel;
+    }
+
+    /// <summary>
+    /// async void because WPF event handlers must return void; the event routing finishes before
+    /// the await completes.
+    /// </summary>
+    private async void TextBox_PreviewKeyDown(object sender, KeyEventArgs e)
+    {
+        if (sender == null) return;
+        if (sender is not TextBox textBox) return;
+
+        if (e.Key.ToString() == "Tab" || e.Key.ToString() == "Enter")
+        {
+            // e.Handled is only set after the await, so by then the key has usually already moved
+            // focus; the check cannot stop the first Tab or Enter.
+            if (!await _viewModel.OnReferenceLostFocus())
+            {
+                e.Handled = true;
+            }
+        }
+    }
+    
+    /// <summary>
+    /// Setting Handled here after an await has the same limit: focus loss is already decided when
+    /// the view model answers.
+    /// </summary>
+    private async void ByproductReference_PreviewLostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
+    {
+        if (sender == null) return;
+        if (sender is not TextBox textBox) return;
+        
+        if (!await _viewModel.OnByproductReferenceLostFocus())
+        {
+            e.Handled = true;
+        }
+    }
+    
+    private async Task<bool> DataGrid_EndOfLineReachedAsync()
+    {
+        return await _viewModel.OnEndOfLine();
+    }
+    
+    private void ViewModel_RequestClose()
+    {
+        Close();
+    }
+
+}

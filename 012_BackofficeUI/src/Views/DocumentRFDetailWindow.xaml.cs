@@ -1,0 +1,66 @@
+using System.Windows.Controls;
+using System.Windows.Input;
+using Backoffice.UI.ViewModels;
+using Shared.Client.Wpf.Common;
+
+namespace Backoffice.UI.Views;
+
+///
+/// Interaction logic for DocumentRFDetailWindow.xaml
+///
+public partial class DocumentRFDetailWindow : BackofficeWindow
+{
+    private readonly DocumentRFDetailVM _viewModel;
+
+    /// <summary>
+    /// A null documentId is passed through to the view model unchanged.
+    /// </summary>
+    public DocumentRFDetailWindow(Guid? documentId = null)
+    {
+        InitializeComponent();
+        _viewModel = new DocumentRFDetailVM(documentId);
+        _viewModel.RequestClose += ViewModel_RequestClose;
+        DataContext = _viewModel;
+    }
+    
+    private async Task<bool> DataGrid_EndOfLineReachedAsync()
+    {
+        return await _viewModel.OnEndOfLine();
+    }
+    
+    private void ViewModel_RequestClose()
+    {
+        Close();
+    }
+    
+    private void TextBox_PreviewKeyDown(object sender, KeyEventArgs e)
+    {
+        if (sender == null) return;
+        if (sender is not TextBox textBox) return;
+
+        // The key is swallowed at once, before any await, so focus moves only when the view model
+        // accepts the reference.
+        if (e.Key.ToString() == "Tab" || e.Key.ToString() == "Enter")
+        {
+            e.Handled = true; 
+            HandleAsyncFocusLogic(textBox);
+        }
+    }
+
+    /// <summary>
+    /// On success focus goes to the next control; on failure it stays and the text is selected so a
+    /// new code replaces it.
+    /// </summary>
+    private async void HandleAsyncFocusLogic(TextBox textBox)
+    {
+        if (await _viewModel.OnReferenceLostFocus())
+        {
+            textBox.MoveFocus(new TraversalRequest(FocusNavigationDirection.Next));
+        }
+        else
+        {
+            textBox.Focus();
+            textBox.SelectAll();
+        }
+    }
+}

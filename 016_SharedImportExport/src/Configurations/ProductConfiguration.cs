@@ -1,0 +1,87 @@
+using Shared.Data.Entities;
+using Shared.Data.Filters;
+using Shared.Interfaces;
+
+namespace Shared.ImportExport.Configurations
+{
+    /// <summary>
+    /// Maps products to the "Produtos" sheet. Reference, name, type and unit must be present on
+    /// import.
+    /// </summary>
+    public class ProductConfiguration : MappingConfiguration<Product>
+    {
+        private readonly IProductService _productService;
+
+        public override string SheetLabel { get; } = "Produtos";
+
+        public ProductConfiguration(IProductService productService)
+        {
+            _productService = productService;
+
+            // Column order here is the sheet's column order; headers are the keys matched against
+            // imported row data.
+            Mappings =
+            [
+                new MappingItem<Product>
+                {
+                    ColumnHeader = "Referencia",
+                    ExportSelector = c => c.Reference,
+                    IsRequired = true,
+                },
+                new MappingItem<Product>
+                {
+                    ColumnHeader = "Nome",
+                    ExportSelector = c => c.Name,
+                    IsRequired = true,
+                },
+                new MappingItem<Product>
+                {
+                    ColumnHeader = "Tipo",
+                    ExportSelector = c => c.ProductType.Name,
+                    IsRequired = true,
+                },
+                new MappingItem<Product>
+                {
+                    ColumnHeader = "Unidade",
+                    ExportSelector = c => c.UOM.Name,
+                    IsRequired = true,
+                },
+                new MappingItem<Product>
+                {
+                    ColumnHeader = "GTIN",
+                    ExportSelector = c => c.GTIN,
+                },
+                new MappingItem<Product>
+                {
+                    ColumnHeader = "Ativo",
+                    ExportSelector = c => c.ActivityStatus.Code == ActivityStatus.Active,
+                },
+            ];
+        }
+
+        public override async Task<List<Product>> GetAll()
+        {
+            // Loads the type, unit and status navigations because the export selectors read their
+            // Name and Code; without them those columns would hit null references.
+            return await _productService.GetAllAsync(
+                (ProductFilter?)null,
+                includeProperties: ["ProductType", "UOM", "ActivityStatus"]);
+        }
+
+        /// <summary>
+        /// Always resolves to no match, so every imported product row is taken as new rather than
+        /// matched to an existing record.
+        /// </summary>
+        public override async Task<Product?> Find(IDictionary<string, string?> rowData)
+        {
+            await Task.CompletedTask;
+
+            return null;
+        }
+
+        public override async Task<(int successCount, int failedCount)> Save(List<Product> items)
+        {
+            return await _productService.SaveManyAsync(items);
+        }
+    }
+}
