@@ -65,6 +65,9 @@ public enum FontAwesomeIcon : int
     [Icon("\uF06A")]
     CircleExclamation,
 
+    [Icon("\uF05A")]
+    CircleInfo,
+
     [Icon("\uF059")]
     CircleQuestion,
 
@@ -160,6 +163,9 @@ public enum FontAwesomeIcon : int
 
     [Icon("\uF02F")]
     Print,
+
+    [Icon("\uF7D9")]
+    ScrewdriverWrench,
 
     [Icon("\uF04D")]
     Stop,

@@ -26,7 +26,7 @@ public partial class MessageDialog : TerminalDialog
     private Brush iconColor = Brushes.Orange;
 
     [ObservableProperty]
-    private FontAwesomeIcon iconImage = FontAwesomeIcon.screwdriverwrench;
+    private FontAwesomeIcon iconImage = FontAwesomeIcon.ScrewdriverWrench;
 
     [ObservableProperty]
     private Visibility yesButtonVisibility = Visibility.Collapsed;
@@ -91,28 +91,28 @@ public partial class MessageDialog : TerminalDialog
                 IconVisibility = Visibility.Collapsed;
                 break;
             case MessageDialogIcon.Info:
-                IconImage = FontAwesomeIcon.circleInfo;
+                IconImage = FontAwesomeIcon.CircleInfo;
                 IconColor = Brushes.CadetBlue;
                 IconVisibility = Visibility.Visible;
                 break;
             case MessageDialogIcon.Question:
-                IconImage = FontAwesomeIcon.circleQuestion;
+                IconImage = FontAwesomeIcon.CircleQuestion;
                 IconColor = Brushes.White;
                 IconVisibility = Visibility.Visible;
                 break;
             case MessageDialogIcon.Warning:
                 // Warning uses the same glyph and brush as the field defaults.
-                IconImage = FontAwesomeIcon.screwdriverwrench;
+                IconImage = FontAwesomeIcon.ScrewdriverWrench;
                 IconColor = Brushes.Orange;
                 IconVisibility = Visibility.Visible;
                 break;
             case MessageDialogIcon.Error:
-                IconImage = FontAwesomeIcon.circleExclamation;
+                IconImage = FontAwesomeIcon.CircleExclamation;
                 IconColor = Brushes.Red;
                 IconVisibility = Visibility.Visible;
                 break;
             case MessageDialogIcon.OK:
-                IconImage = FontAwesomeIcon.circleCheck;
+                IconImage = FontAwesomeIcon.CircleCheck;
                 IconColor = Brushes.Green;
                 IconVisibility = Visibility.Visible;
                 break;
