@@ -334,6 +334,7 @@ namespace Telvorix.Serialization.Xml {
         public int Value { get; set; }
     }
     
+#if XMLCLASSES_SECOND_COPY // LaneType.cs holds the LaneTypeGeneral that is built
     [System.Xml.Serialization.XmlTypeAttribute("LaneTypeGeneral", Namespace="omlNamespace")]
     [DescriptionAttribute("LaneFields")]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
@@ -347,6 +348,7 @@ namespace Telvorix.Serialization.Xml {
         [DescriptionAttribute("Stop moment of this record")]
         public LaneTypeGeneralStopDateTime StopDateTime;
     }
+#endif
     
     [System.Xml.Serialization.XmlTypeAttribute("LaneTypeGeneralStartDateTime", Namespace="omlNamespace")]
     [DescriptionAttribute("LaneFields")]
@@ -749,6 +751,7 @@ namespace Telvorix.Serialization.Xml {
         public byte Outer;
     }
     
+#if XMLCLASSES_SECOND_COPY // MachineOperationInformationType.cs and LaneType.cs hold the copies that are built
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="omlNamespace")]
     [DescriptionAttribute("LaneFields")]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
@@ -913,6 +916,7 @@ namespace Telvorix.Serialization.Xml {
         [Required(AllowEmptyStrings = true)]
         public CountWeightPerGradeListType[] CountWeightPerGradeList;
     }
+#endif
     
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="omlNamespace")]
     [DescriptionAttribute("LaneFields")]

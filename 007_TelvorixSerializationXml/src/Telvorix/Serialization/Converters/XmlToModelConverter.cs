@@ -145,7 +145,7 @@ internal static class XmlToModelConverter
         };
     }
 
-    public static Models.Product ConvertProduct(ProductType productType)
+    public static Models.Product ConvertProduct(Xml.ProductType productType)
     {
         return new Models.Product
         {

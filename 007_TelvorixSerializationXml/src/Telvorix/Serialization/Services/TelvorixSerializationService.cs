@@ -111,16 +111,16 @@ public class TelvorixSerializationService
         // Each entry gives the XML name, the root type, and the write and read lock file names.
         // ProductList and ProductHistory share the same pair of lock files.
         _fileDefinitions = new List<TelvorixOmniFileDefinition>([
-                new("ProductList.xml", typeof(ProductList), "ProductListWrite.lck", "ProductListRead.lck"),
+                new("ProductList.xml", typeof(Xml.ProductList), "ProductListWrite.lck", "ProductListRead.lck"),
                 new("ProductHistory.xml", typeof(ProductHistory), "ProductListWrite.lck", "ProductListRead.lck"),
-                new("SupplyList.xml", typeof(SupplyList), "SupplyListWrite.lck", "SupplyListRead.lck"),
-                new("LaneActual.xml", typeof(LaneActual), "LaneActualWrite.lck", "LaneActualRead.lck"),
+                new("SupplyList.xml", typeof(Xml.SupplyList), "SupplyListWrite.lck", "SupplyListRead.lck"),
+                new("LaneActual.xml", typeof(Xml.LaneActual), "LaneActualWrite.lck", "LaneActualRead.lck"),
                 new("LaneNextProduct.xml", typeof(LaneNextProduct), "LaneNextWrite.lck", "LaneNextRead.lck"),
-                new("LaneHistory.xml", typeof(LaneHistory), "LaneHistoryWrite.lck", "LaneHistoryRead.lck"),
-                new("SupplyActual.xml", typeof(SupplyActual), "SupplyActualWrite.lck", "SupplyActualRead.lck"),
-                new("SupplyShiftActual.xml", typeof(SupplyShiftActual), "SupplyShiftActualWrite.lck", "SupplyShiftActualRead.lck"),
-                new("SupplyHistory.xml", typeof(SupplyHistory), "SupplyHistoryWrite.lck", "SupplyHistoryRead.lck"),
-                new("StopData.xml", typeof(StopDataList), "StopDataWrite.lck", "StopDataRead.lck"),
+                new("LaneHistory.xml", typeof(Xml.LaneHistory), "LaneHistoryWrite.lck", "LaneHistoryRead.lck"),
+                new("SupplyActual.xml", typeof(Xml.SupplyActual), "SupplyActualWrite.lck", "SupplyActualRead.lck"),
+                new("SupplyShiftActual.xml", typeof(Xml.SupplyShiftActual), "SupplyShiftActualWrite.lck", "SupplyShiftActualRead.lck"),
+                new("SupplyHistory.xml", typeof(Xml.SupplyHistory), "SupplyHistoryWrite.lck", "SupplyHistoryRead.lck"),
+                new("StopData.xml", typeof(Xml.StopDataList), "StopDataWrite.lck", "StopDataRead.lck"),
                 new("StopDataLegend.xml", typeof(StopDataLegend), "StopDataLegendWrite.lck", "StopDataLegendRead.lck"),
             ]);
     }
