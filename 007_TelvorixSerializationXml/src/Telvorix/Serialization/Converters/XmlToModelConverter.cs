@@ -107,6 +107,19 @@ internal static class XmlToModelConverter
         };
     }
 
+    public static Models.SupplyShiftActual ConvertSupplyShiftActual(Xml.SupplyShiftActual xmlSupplyShiftActual)
+    {
+        return new Models.SupplyShiftActual
+        {
+            // From the FilePropertiesType
+            MachineNumber = xmlSupplyShiftActual.FileProperties.MachineNumber,
+            CreationDateTime = xmlSupplyShiftActual.FileProperties.CreationDateTime,
+            Version = xmlSupplyShiftActual.FileProperties.Version,
+
+            Supplies = xmlSupplyShiftActual.Supply.Select(ConvertSupply).ToList()
+        };
+    }
+
     public static Models.Supply ConvertSupply(SupplyType supplyType)
     {
         return new Models.Supply
@@ -328,6 +341,7 @@ internal static class XmlToModelConverter
             Xml.ProductList productListXml => ConvertProductList(productListXml),
             Xml.SupplyActual supplyActual => ConvertSupplyActual(supplyActual),
             Xml.SupplyHistory supplyHistory => ConvertSupplyHistory(supplyHistory),
+            Xml.SupplyShiftActual supplyShiftActual => ConvertSupplyShiftActual(supplyShiftActual),
             Xml.LaneActual laneActual => ConvertLaneActual(laneActual),
             Xml.LaneHistory laneHistory => ConvertLaneHistory(laneHistory),
             Xml.StopDataList stopDataList => ConvertStopDataList(stopDataList),
