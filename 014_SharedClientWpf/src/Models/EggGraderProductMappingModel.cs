@@ -1,6 +1,7 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using Telvorix.Models;
 using Shared.Data.Entities;
+using Product = Shared.Data.Entities.Product;
 
 namespace Shared.Client.Wpf.Models
 {

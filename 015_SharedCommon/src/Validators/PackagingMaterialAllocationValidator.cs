@@ -10,7 +10,7 @@ public class PackagingMaterialAllocationValidator()
 {
     public ValidationResult Validate(PackagingMaterialAllocation packagingMaterialAllocation, DocumentType documentType)
     {
-        DocumentTypeOperation documentTypeOperation = documentType.OperationType;
+        Shared.Data.ValueObjects.OperationType documentTypeOperation = documentType.OperationType;
 
         if (packagingMaterialAllocation.Product == null)
             return ValidationResult.Fail("Existem detalhes de embalamento sem produto");

@@ -53,7 +53,7 @@ public static class ServiceConfiguration
         collection.AddSingleton<IAppHelperService, AppHelperService>(serviceProvider =>
         {
             var locator = VelopackLocator.GetDefault(null);
-            return new AppHelperService(ApplicationType.Desktop, locator.CurrentlyInstalledVersion != null,
+            return new AppHelperService(ApplicationType.BarnEntry, locator.CurrentlyInstalledVersion != null,
                 locator.CurrentlyInstalledVersion);
         });
 

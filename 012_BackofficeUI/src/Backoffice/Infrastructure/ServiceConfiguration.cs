@@ -81,7 +81,7 @@ public static class ServiceConfiguration
             // is null when the app is not running from a Velopack install. The boolean passed next
             // is derived from that same null check, so both arguments always agree.
             var locator = Velopack.Locators.VelopackLocator.GetDefault(null);
-            return new AppHelperService(ApplicationType.Terminal, locator.CurrentlyInstalledVersion is not null, locator.CurrentlyInstalledVersion);
+            return new AppHelperService(ApplicationType.Backoffice, locator.CurrentlyInstalledVersion is not null, locator.CurrentlyInstalledVersion);
         });
         services.AddTransient<ApiReleaseService>();
         

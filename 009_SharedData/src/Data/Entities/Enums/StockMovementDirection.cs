@@ -1,0 +1,9 @@
+namespace Data.Entities.Enums;
+
+public enum StockMovementDirection
+{
+    In,
+    Out,
+
+    Entry = In,
+}

@@ -1,0 +1,11 @@
+using System;
+using System.Collections.Generic;
+
+namespace Shared.Data.Entities
+{
+    public class EggGraderType : BaseDBEntity
+    {
+        public string Code { get; set; } = string.Empty;
+        public string Name { get; set; } = string.Empty;
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+using System.Collections.Generic;
+
+namespace Shared.Data.Entities
+{
+    public class ProductionRunStatus : BaseDBEntity
+    {
+        public string Code { get; set; } = string.Empty;
+        public string Name { get; set; } = string.Empty;
+        public bool IsActive { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+
+namespace Shared.Data.Entities
+{
+    public class User : BaseDBEntity
+    {
+        public string Username { get; set; } = string.Empty;
+        public string Name { get; set; } = string.Empty;
+        public string Email { get; set; } = string.Empty;
+        public string Password { get; set; } = string.Empty;
+        public string PinCode { get; set; } = string.Empty;
+        public bool Active { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+
+namespace Shared.Data.Entities
+{
+    public class VersionInfo : BaseDBEntity
+    {
+
+    }
+}

@@ -1,0 +1,6 @@
+namespace Shared.Data.Enums;
+
+public enum PackSpecMaterialType
+{
+    Main,
+}
