@@ -17,6 +17,9 @@ namespace Shared.Data.Entities
         public Guid? TerminalTemplateId { get; set; }
         public Guid? DocumentPrinterTerminalId { get; set; }
         public Guid? LabelPrinterTerminalId { get; set; }
+        public string DocumentPrinter { get; set; } = string.Empty;
+        public string DocumentReport { get; set; } = string.Empty;
+        public int DocumentNumCopies { get; set; }
         public TerminalType TerminalType { get; set; }
         public Location Location { get; set; }
         public Series Series { get; set; }

@@ -5,6 +5,7 @@ namespace Shared.Data.Models
 {
     public class RawStockLevel
     {
+        public Guid DocumentId { get; set; }
         public required Product Product { get; set; }
         public required ProductPackaging ProductPackaging { get; set; }
         public required Location Location { get; set; }

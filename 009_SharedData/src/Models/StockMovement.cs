@@ -6,7 +6,8 @@ namespace Shared.Data.Models
     public class StockMovement
     {
         public required DateTime Date { get; set; }
-        public required Document Document { get; set; }
+        public Guid DocumentId { get; set; }
+        public Document Document { get; set; }
         public required Product Product { get; set; }
         public required ProductPackaging ProductPackaging { get; set; }
         public required Location Location { get; set; }
@@ -19,6 +20,9 @@ namespace Shared.Data.Models
         public string Type { get; set; } = string.Empty;
         public double Quantity { get; set; }
         public double UOMFactor { get; set; }
+        public UOM BaseUOM { get; set; }
+        public double BaseQuantity { get; set; }
+        public double Balance { get; set; }
 
         public StockStatus Status { get; set; }
         /// <summary>
