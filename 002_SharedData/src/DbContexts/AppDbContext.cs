@@ -12,6 +12,9 @@ namespace Shared.Data.DbContexts;
 /// </summary>
 public class AppDbContext : DbContext
 {
+    // Stateless, so one instance serves every context.
+    private static readonly TimestampsSaveChangesInterceptor TimestampsInterceptor = new();
+
     public AppDbContext(DbContextOptions<AppDbContext> options) : base(options)
     {
     }
@@ -93,7 +96,7 @@ public class AppDbContext : DbContext
 
     protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
     {
-        optionsBuilder.AddInterceptors(new TimestampsSaveChangesInterceptor());
+        optionsBuilder.AddInterceptors(TimestampsInterceptor);
     }
 
     protected override void OnModelCreating(ModelBuilder modelBuilder)
