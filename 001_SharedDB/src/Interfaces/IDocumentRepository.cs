@@ -1,5 +1,4 @@
 using Shared.Data.Common;
-using Shared.Data.Database;
 using Shared.Data.Entities;
 using Shared.Data.Filters;
 using System.Linq.Expressions;

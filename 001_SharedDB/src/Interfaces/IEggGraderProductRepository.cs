@@ -1,4 +1,3 @@
-using Shared.Data.Database;
 using Shared.Data.Entities;
 
 namespace Shared.DB.Interfaces

@@ -1,4 +1,3 @@
-using Shared.Data.Database;
 using Shared.Data.Entities;
 using Shared.Data.Filters;
 

@@ -18,7 +18,7 @@ namespace Shared.DB.Interfaces
 		/// <summary>
 		/// Stock keyed per product and packaging pair; a null packaging id is a valid key.
 		/// </summary>
-		Task<Dictionary<(Guid ProductId, Guid? PackagingProductId), double>> GetCurrentStockForProductsAndPackagingsAsync(List<Guid> productIds);
+		Task<Dictionary<(Guid ProductId, Guid? ProductPackagingId), double>> GetCurrentStockForProductsAndPackagingsAsync(List<Guid> productIds);
 		/// <summary>
 		/// Current stock totals per product, keyed by product id.
 		/// </summary>

@@ -153,7 +153,7 @@ public class DBInventoryRepository : IInventoryRepository
                 Direction = isOrigin ? StockMovementDirection.Out : StockMovementDirection.In,
                 Status = dla.StockMovementType == (int)StockMovementType.Virgin
                     ? StockStatus.Available
-                    : (dla.StockMovementType == (int)StockMovementType.Consumed
+                    : (dla.StockMovementType == StockMovementType.Consumed
                         ? (isOrigin ? StockStatus.Available : StockStatus.Consumed)
                         : StockStatus.Consumed)
             });

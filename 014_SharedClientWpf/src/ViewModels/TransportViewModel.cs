@@ -848,7 +848,7 @@ namespace Shared.Client.Wpf.ViewModels
 
             document.DocumentLines = documentLines;
 
-            document = await _documentService.SaveGTAsync(document);
+            document = await _documentService.SaveDocumentAsync(document);
 
            // Sync runs after the save and before printing. Its outcome is passed to the print call
            // as the last argument, which is true when sync did not succeed.

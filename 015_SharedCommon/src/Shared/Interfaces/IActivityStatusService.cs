@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 
 namespace Shared.Interfaces
 {
-    public interface IActivityStatusService
+    public interface IActivityStatusService : IBaseEntityService<ActivityStatus>
     {
         Task<List<ActivityStatus>> GetAllAsync(string[] includes = null, bool includeDeleted = false);
     }

@@ -1,0 +1,14 @@
+using Shared.Data.Entities;
+
+namespace Shared.DB.Interfaces
+{
+	/// <summary>
+	/// Users, looked up by user name or PIN code.
+	/// </summary>
+	public interface IUserRepository : IBaseEntityRepository<User>
+	{
+		Task<User?> FindByUsernameAsync(string username, string[]? includes = null);
+		Task<User?> FindByPinCodeAsync(string pinCode, string[]? includes = null);
+		Task<bool> PinCodeExistsAsync(string pinCode, Guid? userId = null);
+	}
+}
