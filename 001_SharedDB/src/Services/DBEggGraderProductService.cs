@@ -4,7 +4,6 @@ using Shared.Data.DbContexts;
 using Shared.Interfaces;
 using Shared.Events.Interfaces;
 using System.Linq.Expressions;
-using Shared.Events.DbContext;
 using Shared.Data;
 using Microsoft.EntityFrameworkCore;
 using Shared.Events;

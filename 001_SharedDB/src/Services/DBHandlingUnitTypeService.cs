@@ -1,13 +1,9 @@
 using Microsoft.EntityFrameworkCore;
 using Shared.Data.DbContexts;
 using Shared.Data.Entities;
-using Shared.Data.Mapper;
 using Shared.DB.Interfaces;
 using Shared.Events.Interfaces;
 using Shared.Interfaces;
-using Shared.Models;
-using Shared.Requests;
-using Shared.Responses;
 using Shared.Common.Interfaces;
 
 namespace Shared.DB.Services

@@ -4,11 +4,9 @@ using Shared.Data.DbContexts;
 using Shared.Data.Entities;
 using Shared.Data.Filters;
 using Shared.DB.Interfaces;
-using Shared.DTOs;
 using Shared.Events;
 using Shared.Events.Interfaces;
 using Shared.Interfaces;
-using Shared.Services.BackgroundWorker.Queues;
 
 namespace Shared.DB.Services
 {

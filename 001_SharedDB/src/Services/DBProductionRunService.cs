@@ -9,7 +9,6 @@ using Shared.Data.Models;
 using Shared.DB.Interfaces;
 using Shared.Events;
 using Shared.Events.Interfaces;
-using Shared.Events.Models;
 using Shared.Interfaces;
 using Shared.Services;
 

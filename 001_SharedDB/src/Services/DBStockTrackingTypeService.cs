@@ -6,7 +6,6 @@ using Shared.Data.Filters;
 using Shared.Data;
 using Shared.Data.Models;
 using Shared.Interfaces;
-using Shared.Events.DbContext;
 using Shared.Events;
 
 namespace Shared.DB.Services
