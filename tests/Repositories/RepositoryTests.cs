@@ -99,17 +99,37 @@ public class RepositoryTests : IClassFixture<MigratedDatabase>
         Assert.Null(await repository.FindByIdAsync(driver.Id!.Value));
     }
 
+    private static DBAuthService Auth(Shared.Data.DbContexts.AppDbContext db, out DBUserService users)
+    {
+        users = new DBUserService(db, new DBUserRepository(db), new EntityEventStore());
+        return new DBAuthService(users, new EntityEventStore());
+    }
+
     [Fact]
-    public async Task SeededAdminIsFoundByPinAndAPinInUseIsReported()
+    public async Task LoginByPinFindsTheSeededAdmin()
     {
         using var db = _database.NewContext();
-        var repository = new DBUserRepository(db);
+        var auth = Auth(db, out var users);
 
-        var admin = await repository.FindByPinCodeAsync("000999");
+        var login = await auth.LoginWithPinCode("000999");
 
-        Assert.Equal("sa", admin?.Username);
-        Assert.True(await repository.PinCodeExistsAsync("000999"));
-        Assert.False(await repository.PinCodeExistsAsync("000999", admin!.Id));
+        Assert.Equal("sa", login?.User.Username);
+        Assert.Null(await auth.LoginWithPinCode("999000"));
+        Assert.True(await users.PinCodeExistsAsync("000999"));
+        Assert.False(await users.PinCodeExistsAsync("000999", login!.Value.User.Id));
+    }
+
+    [Fact]
+    public async Task LoginByPasswordChecksTheStoredBCryptHash()
+    {
+        using var db = _database.NewContext();
+        var auth = Auth(db, out var users);
+        var username = "u" + Guid.NewGuid().ToString("N")[..8];
+        await users.SaveAsync(new User { Username = username, Name = "Operador", Password = BCrypt.Net.BCrypt.HashPassword("segredo"), PinCode = "4321", Active = true });
+
+        Assert.Equal(username, (await auth.Login(username, "segredo"))?.User.Username);
+        Assert.Null(await auth.Login(username, "errada"));
+        Assert.Null(await auth.Login("ninguem", "segredo"));
     }
 
     [Fact]
