@@ -1,0 +1,7 @@
+namespace Reporting.Interfaces;
+
+public interface IPrintingService
+{
+    List<string> GetPrinters();
+    IReport GetReport();
+}

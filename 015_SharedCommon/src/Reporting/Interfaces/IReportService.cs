@@ -1,0 +1,6 @@
+namespace Reporting.Interfaces;
+
+public interface IReportService
+{
+    void Warmup();
+}
