@@ -54,7 +54,7 @@ namespace Shared.ImportExport.Configurations
                 new MappingItem<Product>
                 {
                     ColumnHeader = "Ativo",
-                    ExportSelector = c => c.ActivityStatus.Code == ActivityStatus.Active,
+                    ExportSelector = c => c.ActivityStatus.Code == ActivityStatus.ActiveCode,
                 },
             ];
         }
@@ -65,7 +65,7 @@ namespace Shared.ImportExport.Configurations
             // Name and Code; without them those columns would hit null references.
             return await _productService.GetAllAsync(
                 (ProductFilter?)null,
-                includeProperties: ["ProductType", "UOM", "ActivityStatus"]);
+                includes: ["ProductType", "UOM", "ActivityStatus"]);
         }
 
         /// <summary>
@@ -79,7 +79,7 @@ namespace Shared.ImportExport.Configurations
             return null;
         }
 
-        public override async Task<(int successCount, int failedCount)> Save(List<Product> items)
+        public override async Task<(int added, int edited)> Save(List<Product> items)
         {
             return await _productService.SaveManyAsync(items);
         }

@@ -1,5 +1,4 @@
 using Shared.Data.Entities;
-using Shared.Extensions;
 using Shared.Interfaces;
 
 namespace Shared.ImportExport.Configurations
@@ -60,7 +59,7 @@ namespace Shared.ImportExport.Configurations
                 new MappingItem<Supplier>
                 {
                     ColumnHeader = "Pais",
-                    ExportSelector = c => c.Country is not null ? c.Country.Iso2 : "",
+                    ExportSelector = c => c.Country != null ? c.Country.Iso2 : "",
                     PropertySetter = async (supplier, iso2) =>
                     {
                         // The cell is upper-cased before lookup, so "pt" and "PT" resolve to the
@@ -105,8 +104,8 @@ namespace Shared.ImportExport.Configurations
             // Includes Country so the Pais column can read Iso2; loaded untracked since export
             // only reads.
             return await _supplierService.GetAllAsync(
-                includeProperties: ["Country"],
-                tracking: false
+                includes: ["Country"],
+                includeDeleted: false
             );
         }
 
@@ -131,7 +130,7 @@ namespace Shared.ImportExport.Configurations
             return null;
         }
 
-        public override async Task<(int successCount, int failedCount)> Save(
+        public override async Task<(int added, int edited)> Save(
             List<Supplier> items
         )
         {

@@ -40,7 +40,7 @@ namespace Shared.ImportExport.Configurations
 
         public override async Task<List<Vehicle>> GetAll()
         {
-            return await _vehicleService.GetAllAsync(null, tracking: false);
+            return await _vehicleService.GetAllAsync(null, includeDeleted: false);
         }
 
         public override async Task<Vehicle?> Find(IDictionary<string, string?> rowData)
@@ -67,7 +67,7 @@ namespace Shared.ImportExport.Configurations
         /// Unlike suppliers, no duplicate check is done here; repeated plates in one batch go
         /// straight to the service.
         /// </summary>
-        public override async Task<(int successCount, int failedCount)> Save(List<Vehicle> items)
+        public override async Task<(int added, int edited)> Save(List<Vehicle> items)
         {
             return await _vehicleService.SaveManyAsync(items);
         }
