@@ -11,12 +11,16 @@ namespace Shared.ImportExport.Configurations
     public class ProductConfiguration : MappingConfiguration<Product>
     {
         private readonly IProductService _productService;
+        private readonly IProductTypeService _productTypeService;
+        private readonly IUOMService _uomService;
 
         public override string SheetLabel { get; } = "Produtos";
 
-        public ProductConfiguration(IProductService productService)
+        public ProductConfiguration(IProductService productService, IProductTypeService productTypeService, IUOMService uomService)
         {
             _productService = productService;
+            _productTypeService = productTypeService;
+            _uomService = uomService;
 
             // Column order here is the sheet's column order; headers are the keys matched against
             // imported row data.
@@ -39,12 +43,25 @@ namespace Shared.ImportExport.Configurations
                     ColumnHeader = "Tipo",
                     ExportSelector = c => c.ProductType.Name,
                     IsRequired = true,
+                    // The type is named by the sheet and linked by its Id.
+                    PropertySetter = async (product, name) =>
+                    {
+                        var productType = (await _productTypeService.GetAllAsync()).FirstOrDefault(t => t.Name.Equals(name.Trim(), StringComparison.OrdinalIgnoreCase))
+                            ?? throw new Exception($"Tipo de produto não encontrado: {name}");
+                        product.ProductTypeId = productType.Id;
+                    },
                 },
                 new MappingItem<Product>
                 {
                     ColumnHeader = "Unidade",
                     ExportSelector = c => c.UOM.Name,
                     IsRequired = true,
+                    PropertySetter = async (product, name) =>
+                    {
+                        var uom = (await _uomService.GetAllAsync()).FirstOrDefault(u => u.Name.Equals(name.Trim(), StringComparison.OrdinalIgnoreCase))
+                            ?? throw new Exception($"Unidade não encontrada: {name}");
+                        product.UOMId = uom.Id;
+                    },
                 },
                 new MappingItem<Product>
                 {
