@@ -9,6 +9,12 @@ namespace Shared.Data.Entities
         public string VatNumber { get; set; } = string.Empty;
         public string Name { get; set; } = string.Empty;
         public string CAE { get; set; } = string.Empty;
+        public string Address { get; set; } = string.Empty;
+        public string City { get; set; } = string.Empty;
+        public string PostalCode { get; set; } = string.Empty;
+        public string Email { get; set; } = string.Empty;
+        public string Phone { get; set; } = string.Empty;
+        public string Mobile { get; set; } = string.Empty;
         public bool Active { get; set; }
         public bool SuppliesEggs { get; set; }
         public Guid? CountryId { get; set; }
