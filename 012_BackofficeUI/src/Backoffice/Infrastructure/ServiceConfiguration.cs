@@ -1,4 +1,4 @@
-using Backoffice.Configuration;
+using BarnEntry.Configuration;
 using Backoffice.Factories;
 using Backoffice.Hubs;
 using Backoffice.Services;
@@ -62,7 +62,7 @@ public static class ServiceConfiguration
         {
             var sessionManager = serviceProvider.GetRequiredService<SessionManager>();
 
-            if (sessionManager.ApplicationMode is ApplicationMode.Terminal)
+            if (sessionManager.ApplicationMode is ApplicationMode.TouchPad)
             {
                 // Both managers are singletons, so every resolve in the same mode returns the same
                 // instance, and both share their state across all consumers.
@@ -80,7 +80,7 @@ public static class ServiceConfiguration
             // The locator describes the current Velopack installation. CurrentlyInstalledVersion
             // is null when the app is not running from a Velopack install. The boolean passed next
             // is derived from that same null check, so both arguments always agree.
-            var locator = Velopack.Locators.VelopackLocator.GetDefault(null);
+            var locator = Velopack.Locators.VelopackLocator.CreateDefaultForPlatform(null, null);
             return new AppHelperService(ApplicationType.Backoffice, locator.CurrentlyInstalledVersion is not null, locator.CurrentlyInstalledVersion);
         });
         services.AddTransient<ApiReleaseService>();
