@@ -1,65 +1,42 @@
 // Stand-in for the VIES web service proxy (the connected-service client generated from the EU's checkVat WSDL; not
-// served here): checkVatPortTypeClient, checkVatRequest and checkVatResponse with the members VIESService uses. It
-// is a WCF client (System.ServiceModel.Http) that sends the checkVat SOAP request to the address in the VIES_ADDRESS
-// environment variable, or to the service's public address.
-using System.ServiceModel;
-using System.Xml.Serialization;
+// served here): checkVatPortTypeClient, checkVatRequest and checkVatResponse with the members VIESService uses.
+// Instead of calling the web service it answers from a JSON file that the run gives: the path in the VIES_DATA
+// environment variable, or vies.json in the program's folder, holding one entry per VAT number written with its
+// country code (e.g. "PT500000000": { "name": "...", "address": "street\ncity\npostal code" }). A number the file
+// does not hold is answered as the service answers an unknown one: name and address "---".
+using System.IO;
+using System.Text.Json;
 
 namespace Vies
 {
-    [ServiceContract(Namespace = "urn:ec.europa.eu:taxud:vies:services:checkVat")]
-    [XmlSerializerFormat]
-    public interface checkVatPortType
+    public class checkVatRequest(string countryCode, string vatNumber)
     {
-        [OperationContract(Action = "", ReplyAction = "*")]
-        Task<checkVatResponse> checkVatAsync(checkVatRequest request);
+        public string countryCode = countryCode;
+        public string vatNumber = vatNumber;
     }
 
-    [MessageContract(WrapperName = "checkVat", WrapperNamespace = checkVatPortTypeClient.TypesNamespace, IsWrapped = true)]
-    public class checkVatRequest
-    {
-        [MessageBodyMember(Namespace = checkVatPortTypeClient.TypesNamespace, Order = 0)]
-        public string countryCode;
-
-        [MessageBodyMember(Namespace = checkVatPortTypeClient.TypesNamespace, Order = 1)]
-        public string vatNumber;
-
-        public checkVatRequest()
-        {
-        }
-
-        public checkVatRequest(string countryCode, string vatNumber)
-        {
-            this.countryCode = countryCode;
-            this.vatNumber = vatNumber;
-        }
-    }
-
-    [MessageContract(WrapperName = "checkVatResponse", WrapperNamespace = checkVatPortTypeClient.TypesNamespace, IsWrapped = true)]
     public class checkVatResponse
     {
-        [MessageBodyMember(Namespace = checkVatPortTypeClient.TypesNamespace, Order = 4)]
-        public string name;
-
-        [MessageBodyMember(Namespace = checkVatPortTypeClient.TypesNamespace, Order = 5)]
-        public string address;
+        public string name { get; set; } = "---";
+        public string address { get; set; } = "---";
     }
 
-    public class checkVatPortTypeClient : ClientBase<checkVatPortType>, checkVatPortType
+    public class checkVatPortTypeClient
     {
-        internal const string TypesNamespace = "urn:ec.europa.eu:taxud:vies:services:checkVat:types";
+        private static string DataPath =>
+            Environment.GetEnvironmentVariable("VIES_DATA") ?? Path.Combine(AppContext.BaseDirectory, "vies.json");
 
-        public checkVatPortTypeClient()
-            : base(CreateBinding(Address), new EndpointAddress(Address))
+        /// <summary>Throws, as the service call does when it can't be reached, when there is no data file.</summary>
+        public async Task<checkVatResponse> checkVatAsync(checkVatRequest request)
         {
+            await using var stream = File.OpenRead(DataPath);
+            var entries = await JsonSerializer.DeserializeAsync<Dictionary<string, checkVatResponse>>(stream);
+            return entries?.GetValueOrDefault(request.countryCode + request.vatNumber) ?? new checkVatResponse();
         }
-
-        private static string Address =>
-            Environment.GetEnvironmentVariable("VIES_ADDRESS") ?? "https://ec.europa.eu/taxation_customs/vies/services/checkVatService";
-
-        private static BasicHttpBinding CreateBinding(string address) =>
-            new(address.StartsWith("https", StringComparison.OrdinalIgnoreCase) ? BasicHttpSecurityMode.Transport : BasicHttpSecurityMode.None);
-
-        public Task<checkVatResponse> checkVatAsync(checkVatRequest request) => Channel.checkVatAsync(request);
     }
+}
+
+// VIESService imports the namespace of the generated proxy's WCF types; the stand-in needs none of them.
+namespace System.ServiceModel
+{
 }
