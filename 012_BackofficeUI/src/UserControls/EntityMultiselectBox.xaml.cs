@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-using Syncfusion.DocIO.DLS;
+using Entity = Shared.Data.Entities.BaseEntity;
 
 namespace Backoffice.UI.UserControls;
 
