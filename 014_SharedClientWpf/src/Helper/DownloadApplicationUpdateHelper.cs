@@ -1,7 +1,6 @@
 using CommunityToolkit.Mvvm.Messaging;
 using Shared.Client.Enums;
 using Shared.Client.Interfaces;
-using Shared.Client.Messages;
 using Shared.Client.Services;
 using Shared.Client.Wpf.Dialogs;
 using Shared.DI.Infrastructure;

@@ -85,6 +85,8 @@ public class WpfMessageDialogManager : IMessageDialogManager
                 return MessageBoxImage.Error;
             case MessageDialogIcon.Asterisk:
                 return MessageBoxImage.Asterisk;
+            case MessageDialogIcon.OK:
+                return MessageBoxImage.Information;
             // Unhandled icons throw, so adding a MessageDialogIcon value needs a matching case.
             default:
                 throw new ArgumentOutOfRangeException(nameof(icon), icon, null);

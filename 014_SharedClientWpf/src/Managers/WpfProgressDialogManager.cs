@@ -1,6 +1,5 @@
 using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Win32;
-using Shared.Client.Messages;
 using Shared.Client.Interfaces;
 using Shared.Client.Wpf.Dialogs;
 

@@ -40,7 +40,7 @@ namespace Shared.Client.Wpf.ViewModels
 
         [ObservableProperty]
         [NotifyPropertyChangedFor(nameof(IsProductionTerminal))]
-        private Models.TerminalModel terminalModel = new();
+        private Shared.Client.Models.TerminalModel terminalModel = new();
 
         /// <summary>
         /// Lista de Impressoras no Sistema 
