@@ -67,5 +67,12 @@ public class ApiHub
 
     public Task<StockBalance> Inventory_GetStockBalanceAsync(Guid productId) => Service_CallAsync<StockBalance>("Inventory", "GetStockBalanceAsync", productId);
 
+    /// <summary>A dictionary keyed by a tuple has no JSON form, so its entries travel as a list.</summary>
+    public async Task<Dictionary<(Guid ProductId, Guid? PackagingId), double>> Inventory_GetCurrentStockForProductsAndPackagingsAsync(List<Guid> productIds)
+    {
+        var entries = await Connection.InvokeAsync<List<(Guid ProductId, Guid? PackagingId, double Quantity)>>("Inventory_GetCurrentStockForProductsAndPackagings", productIds);
+        return entries.ToDictionary(e => (e.ProductId, e.PackagingId), e => e.Quantity);
+    }
+
     public Task<Dictionary<Guid, double>> Inventory_GetCurrentStockForProductsAsync(List<Guid> productIds) => Service_CallAsync<Dictionary<Guid, double>>("Inventory", "GetCurrentStockForProductsAsync", productIds);
 }
