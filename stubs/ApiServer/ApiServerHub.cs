@@ -7,6 +7,7 @@ using Microsoft.Extensions.Options;
 using NuGet.Versioning;
 using Shared.Common.Network;
 using Shared.Data.Entities;
+using Shared.Interfaces;
 
 namespace ApiServer;
 
@@ -87,6 +88,12 @@ public class ApiServerHub : Hub
         else if ((method.StartsWith("Save") || method.StartsWith("Add") || method.StartsWith("Update")) && result is BaseDBEntity saved)
             await Clients.Others.SendAsync($"{service}_{(created ? "Created" : "Updated")}", saved);
         return result;
+    }
+
+    public async Task<List<(Guid ProductId, Guid? PackagingId, double Quantity)>> Inventory_GetCurrentStockForProductsAndPackagings(List<Guid> productIds)
+    {
+        var stock = await _services.GetRequiredService<IInventoryService>().GetCurrentStockForProductsAndPackagingsAsync(productIds);
+        return stock.Select(s => (s.Key.ProductId, s.Key.PackagingId, s.Value)).ToList();
     }
 
     private static string Plural(string name) => name.EndsWith('y') ? name[..^1] + "ies" : name + "s";

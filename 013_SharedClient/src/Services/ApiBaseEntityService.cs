@@ -3,6 +3,7 @@ using Shared.Data.Common;
 using Shared.Data.Entities;
 using Shared.Events;
 using Shared.Events.Interfaces;
+using Shared.Interfaces;
 
 namespace Shared.Client.Services;
 
@@ -12,7 +13,7 @@ namespace Shared.Client.Services;
 /// event in this program's store, as the database service does; the server tells the other
 /// programs. An Api service adds only its own members, each through CallAsync.
 /// </summary>
-public class ApiBaseEntityService<TEntity> where TEntity : BaseDBEntity
+public class ApiBaseEntityService<TEntity> : IBaseEntityService<TEntity> where TEntity : BaseDBEntity
 {
     protected readonly IApiClient _apiClient;
     protected readonly IEntityEventStore _entityEventStore;
