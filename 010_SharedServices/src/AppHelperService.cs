@@ -1,0 +1,38 @@
+using System.Reflection;
+using Shared.Common.Enums;
+using Shared.Interfaces;
+using Velopack;
+
+namespace Shared.Services;
+
+/// <summary>
+/// Settings, database and logs live in the user's local application data, in a folder named after
+/// the program, so they survive reinstalls; an installed copy runs as Production, any other as
+/// Development.
+/// </summary>
+public class AppHelperService : IAppHelperService
+{
+    public string BaseDirectory { get; } = AppContext.BaseDirectory;
+    public string PermanentDirectory { get; }
+    public string PermanentDataDirectory => PermanentDirectory;
+    public string LogsDirectory { get; }
+    public RuntimeEnvironment Environment { get; }
+    public bool IsInstalled { get; }
+    public SemanticVersion? InstalledVersion { get; }
+    public SemanticVersion RuntimeVersion { get; }
+
+    public AppHelperService(ApplicationType applicationType, bool isInstalled, SemanticVersion? installedVersion)
+    {
+        IsInstalled = isInstalled;
+        InstalledVersion = installedVersion;
+        Environment = isInstalled ? RuntimeEnvironment.Production : RuntimeEnvironment.Development;
+
+        var version = (Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).GetName().Version ?? new Version(0, 0, 0);
+        RuntimeVersion = new SemanticVersion(version.Major, version.Minor, Math.Max(version.Build, 0));
+
+        PermanentDirectory = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData,
+            System.Environment.SpecialFolderOption.Create), applicationType.ToString());
+        LogsDirectory = Path.Combine(PermanentDirectory, "Logs");
+        Directory.CreateDirectory(LogsDirectory);
+    }
+}
