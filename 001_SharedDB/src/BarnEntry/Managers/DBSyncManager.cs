@@ -1,0 +1,162 @@
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
+using Shared.Client.Interfaces;
+using Shared.Client.Services;
+using Shared.Data.DbContexts;
+using Shared.Data.Entities;
+using Shared.DB.Repositories;
+using Shared.DB.Services;
+using Shared.Events.Interfaces;
+using Shared.Interfaces;
+
+namespace BarnEntry.Managers;
+
+/// <summary>
+/// Keeps the terminal's local database in step with the server. Each Sync* asks the server, through
+/// its Api service, for the rows of one table changed after the newest row held here (deleted rows
+/// included) and stores them as received through the database service's SyncManyAsync, which keeps
+/// the server's timestamps. Both ends go through the generic bases (ApiBaseEntityService,
+/// DBBaseEntityService over DBBaseEntityRepository), so every table is read and written the same
+/// plain way, without the includes or filters of its own services. One sync runs at a time, so a pushed callback and SyncAll never store
+/// the same row twice.
+/// </summary>
+public class DBSyncManager
+{
+    private readonly IServiceProvider _serviceProvider;
+    private readonly IApiClient _apiClient;
+    private readonly IEntityEventStore _entityEventStore;
+    private readonly ILogger<DBSyncManager> _logger;
+    private readonly SemaphoreSlim _syncLock = new(1, 1);
+
+    public DBSyncManager(IServiceProvider serviceProvider, IApiClient apiClient, IEntityEventStore entityEventStore, ILogger<DBSyncManager> logger)
+    {
+        _serviceProvider = serviceProvider;
+        _apiClient = apiClient;
+        _entityEventStore = entityEventStore;
+        _logger = logger;
+    }
+
+    /// <summary>
+    /// Every table the callbacks re-sync, referenced tables before the ones that point at them;
+    /// countries, egg graders and pack specs have no callback of their own but are referenced by
+    /// companies and locations, terminals and pack spec products.
+    /// </summary>
+    public async Task SyncAll()
+    {
+        await Sync<Country>();
+        await SyncCompany();
+        await SyncUOMs();
+        await SyncSeries();
+        await SyncLocationTypes();
+        await SyncLocations();
+        await Sync<EggGrader>();
+        await SyncHandlingUnitTypes();
+        await Sync<PackSpec>();
+        await SyncReportFiles();
+        await SyncProducts();
+        await SyncProductHandlingUnitTypeMappings();
+        await SyncPackSpecProducts();
+        await SyncUsers();
+        await SyncEmployees();
+        await SyncVehicles();
+        await SyncDrivers();
+        await SyncTerminalTemplates();
+        await SyncTerminalTemplateScreens();
+        await SyncTerminals();
+    }
+
+    public Task SyncCompany() => Sync<Company>();
+    public Task SyncDrivers() => Sync<Driver>();
+    public Task SyncEmployees() => Sync<Employee>();
+    public Task SyncVehicles() => Sync<Vehicle>();
+    public Task SyncHandlingUnitTypes() => Sync<HandlingUnitType>();
+    public Task SyncLocationTypes() => Sync<LocationType>();
+    public Task SyncLocations() => Sync<Location>();
+    public Task SyncProducts() => Sync<Product>();
+    public Task SyncProductHandlingUnitTypeMappings() => Sync<ProductHandlingUnitTypeMapping>();
+    public Task SyncPackSpecProducts() => Sync<PackSpecProduct>();
+    public Task SyncReportFiles() => Sync<ReportFile>();
+    public Task SyncSeries() => Sync<Series>();
+    public Task SyncTerminals() => Sync<Terminal>();
+    public Task SyncTerminalTemplates() => Sync<TerminalTemplate>();
+    public Task SyncUOMs() => Sync<UOM>();
+    public Task SyncUsers() => Sync<User>();
+
+    /// <summary>
+    /// The server has no service of its own for template screens: they come with their templates,
+    /// as the whole set, and the local rows the set no longer holds are marked deleted.
+    /// </summary>
+    public async Task SyncTerminalTemplateScreens()
+    {
+        await Locked(async () =>
+        {
+            var templates = await new ApiBaseEntityService<TerminalTemplate>(_apiClient, _entityEventStore)
+                .GetAllAsync([nameof(TerminalTemplate.TerminalTemplateScreens)]);
+            var screens = templates.SelectMany(t => t.TerminalTemplateScreens ?? []).ToList();
+            screens.ForEach(s => s.TerminalScreen = null!);
+
+            using var scope = _serviceProvider.CreateScope();
+            await new DBBaseEntityRepository<TerminalTemplateScreen>(scope.ServiceProvider.GetRequiredService<AppDbContext>()).SyncAllAsync(screens);
+        });
+    }
+
+    /// <summary>
+    /// Sends one local document, with its lines, allocations and packaging allocations, to the
+    /// server, which stores it unless it already holds the same or a newer copy. True when the
+    /// server answered; false when there is no connection or the call failed.
+    /// </summary>
+    public async Task<bool> TrySyncDocument(Guid documentId)
+    {
+        if (!_apiClient.IsConnected) return false;
+
+        try
+        {
+            using var scope = _serviceProvider.CreateScope();
+            var document = await scope.ServiceProvider.GetRequiredKeyedService<IDocumentService>("DB").FindByIdAsync(documentId,
+            [
+                nameof(Document.DocumentLines),
+                $"{nameof(Document.DocumentLines)}.{nameof(DocumentLine.DocumentLineAllocations)}",
+                nameof(Document.PackagingMaterialAllocations),
+            ]);
+            if (document == null) return false;
+
+            var synced = await scope.ServiceProvider.GetRequiredKeyedService<IDocumentService>("Api").SyncManyAsync([document]);
+            return synced.Count == 1;
+        }
+        catch (Exception ex)
+        {
+            _logger.LogError(ex, "Sincronização do documento {DocumentId} falhou", documentId);
+            return false;
+        }
+    }
+
+    private Task Sync<TEntity>() where TEntity : BaseDBEntity
+    {
+        return Locked(async () =>
+        {
+            using var scope = _serviceProvider.CreateScope();
+            var dbContext = scope.ServiceProvider.GetRequiredService<AppDbContext>();
+            var repository = new DBBaseEntityRepository<TEntity>(dbContext);
+            var since = await repository.GetLastUpdatedAt() ?? DateTime.MinValue;
+
+            var changed = await new ApiBaseEntityService<TEntity>(_apiClient, _entityEventStore).GetUpdatedSinceAsync(since, includeDeleted: true);
+            if (changed.Count == 0) return;
+
+            var local = new DBBaseEntityService<TEntity>(dbContext, repository, _entityEventStore);
+            await local.SyncManyAsync(changed);
+        });
+    }
+
+    private async Task Locked(Func<Task> sync)
+    {
+        await _syncLock.WaitAsync();
+        try
+        {
+            await sync();
+        }
+        finally
+        {
+            _syncLock.Release();
+        }
+    }
+}
