@@ -1,14 +1,15 @@
 using System.Reflection;
 using Shared.Common.Enums;
 using Shared.Interfaces;
-using Velopack;
+using NuGet.Versioning;
 
 namespace Shared.Services;
 
 /// <summary>
 /// Settings, database and logs live in the user's local application data, in a folder named after
 /// the program, so they survive reinstalls; an installed copy runs as Production, any other as
-/// Development.
+/// Development. Versions are given as the server reports its own (NuGet.Versioning), so the two
+/// compare.
 /// </summary>
 public class AppHelperService : IAppHelperService
 {
@@ -21,10 +22,10 @@ public class AppHelperService : IAppHelperService
     public SemanticVersion? InstalledVersion { get; }
     public SemanticVersion RuntimeVersion { get; }
 
-    public AppHelperService(ApplicationType applicationType, bool isInstalled, SemanticVersion? installedVersion)
+    public AppHelperService(ApplicationType applicationType, bool isInstalled, Velopack.SemanticVersion? installedVersion)
     {
         IsInstalled = isInstalled;
-        InstalledVersion = installedVersion;
+        InstalledVersion = installedVersion is null ? null : SemanticVersion.Parse(installedVersion.ToFullString());
         Environment = isInstalled ? RuntimeEnvironment.Production : RuntimeEnvironment.Development;
 
         var version = (Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).GetName().Version ?? new Version(0, 0, 0);

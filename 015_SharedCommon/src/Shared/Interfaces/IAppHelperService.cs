@@ -1,5 +1,5 @@
 using Shared.Common.Enums;
-using Velopack;
+using NuGet.Versioning;
 
 namespace Shared.Interfaces
 {
