@@ -52,7 +52,7 @@ public static class ServiceConfiguration
         // second argument is false and the version passed on is null.
         collection.AddSingleton<IAppHelperService, AppHelperService>(serviceProvider =>
         {
-            var locator = VelopackLocator.GetDefault(null);
+            var locator = VelopackLocator.CreateDefaultForPlatform();
             return new AppHelperService(ApplicationType.BarnEntry, locator.CurrentlyInstalledVersion != null,
                 locator.CurrentlyInstalledVersion);
         });
