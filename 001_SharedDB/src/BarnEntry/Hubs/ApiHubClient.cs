@@ -1,5 +1,4 @@
 using Shared.Client.Hubs;
-using Shared.Data.Database;
 using BarnEntry.Managers;
 using Shared.Events.Interfaces;
 using Shared.Data.Entities;
