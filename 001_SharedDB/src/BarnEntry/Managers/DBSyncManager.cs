@@ -39,30 +39,29 @@ public class DBSyncManager
     /// <summary>
     /// Every table the callbacks re-sync, referenced tables before the ones that point at them;
     /// countries, egg graders and pack specs have no callback of their own but are referenced by
-    /// companies and locations, terminals and pack spec products.
+    /// companies and locations, terminals and pack spec products. A table that fails is logged and
+    /// the others still sync, so the terminal starts with all the server could give.
     /// </summary>
     public async Task SyncAll()
     {
-        await Sync<Country>();
-        await SyncCompany();
-        await SyncUOMs();
-        await SyncSeries();
-        await SyncLocationTypes();
-        await SyncLocations();
-        await Sync<EggGrader>();
-        await SyncHandlingUnitTypes();
-        await Sync<PackSpec>();
-        await SyncReportFiles();
-        await SyncProducts();
-        await SyncProductHandlingUnitTypeMappings();
-        await SyncPackSpecProducts();
-        await SyncUsers();
-        await SyncEmployees();
-        await SyncVehicles();
-        await SyncDrivers();
-        await SyncTerminalTemplates();
-        await SyncTerminalTemplateScreens();
-        await SyncTerminals();
+        Func<Task>[] syncs =
+        [
+            Sync<Country>, SyncCompany, SyncUOMs, SyncSeries, SyncLocationTypes, SyncLocations, Sync<EggGrader>,
+            SyncHandlingUnitTypes, Sync<PackSpec>, SyncReportFiles, SyncProducts, SyncProductHandlingUnitTypeMappings,
+            SyncPackSpecProducts, SyncUsers, SyncEmployees, SyncVehicles, SyncDrivers, SyncTerminalTemplates,
+            SyncTerminalTemplateScreens, SyncTerminals,
+        ];
+        foreach (var sync in syncs)
+        {
+            try
+            {
+                await sync();
+            }
+            catch (Exception ex)
+            {
+                _logger.LogError(ex, "Sincronização falhou: {Sync}", sync.Method.Name);
+            }
+        }
     }
 
     public Task SyncCompany() => Sync<Company>();
