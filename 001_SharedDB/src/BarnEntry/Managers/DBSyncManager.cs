@@ -59,7 +59,7 @@ public class DBSyncManager
             }
             catch (Exception ex)
             {
-                _logger.LogError(ex, "Sincronização falhou: {Sync}", sync.Method.Name);
+                _logger.LogError(ex, "Sincronização falhou: {Sync}", sync.Method);
             }
         }
     }
