@@ -276,7 +276,7 @@ public partial class App : Application
         }
 
         var mode = loginWin.Result.ApplicationMode;
-        _sessionManager.StartSession(loginWin.Result.UserId, Guid.Parse(appSettings.TerminalId), mode, true);
+        _sessionManager.StartSession(loginWin.Result.UserId, Guid.Parse(appSettings.TerminalId), mode, false);
 
         MainWindow = mode == ApplicationMode.TouchPad
             ? ServiceLocator.GetRequiredService<TerminalWindow>()

@@ -1,15 +1,7 @@
-using Backoffice.UI.Managers;
-using Backoffice.UI.Services;
 using Backoffice.UI.Views;
-using Backoffice.UI.ViewModels.Extensions;
-using Backoffice.UI.ViewModels.Help;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Extensions.Logging;
-using Reporting.Clients;
-using Reporting.Enums;
-using Reporting.Extensions;
-using Reporting.Filters.Entities;
 using Shared.Client.Interfaces;
 using Shared.Client.Managers;
 using Shared.Client.Services;
@@ -19,7 +11,6 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 using Shared.Client.Enums;
-using Shared.Enums;
 
 #pragma warning disable CS8618
 

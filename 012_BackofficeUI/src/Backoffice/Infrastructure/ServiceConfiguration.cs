@@ -80,7 +80,7 @@ public static class ServiceConfiguration
             // The locator describes the current Velopack installation. CurrentlyInstalledVersion
             // is null when the app is not running from a Velopack install. The boolean passed next
             // is derived from that same null check, so both arguments always agree.
-            var locator = Velopack.Locators.VelopackLocator.CreateDefaultForPlatform(null, null);
+            var locator = Velopack.Locators.VelopackLocator.CreateDefaultForPlatform();
             return new AppHelperService(ApplicationType.Backoffice, locator.CurrentlyInstalledVersion is not null, locator.CurrentlyInstalledVersion);
         });
         services.AddTransient<ApiReleaseService>();
