@@ -331,7 +331,7 @@ namespace Shared.Client.Wpf.BackofficeWindows
         {
             if (eggGraderProductMappingModel is null) return;
 
-            var window = new EggGraderProductSearchWindow(null);
+            var window = new TerminalDialogs.EggGraderProductSearchDialog(null);
 
             var result = window.ShowDialog();
             // A cancelled dialog or an empty result leaves the row unchanged.

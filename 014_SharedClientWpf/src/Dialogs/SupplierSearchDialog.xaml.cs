@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using Shared.Client.Wpf.Helpers;
 using Shared.Data.Enums;
 using Shared.Data.Entities;
 using Shared.Data.Filters;
@@ -13,7 +12,6 @@ using Shared.Events;
 using Shared.Events.Interfaces;
 using Shared.Interfaces;
 using Shared.Wpf.Components;
-using Shared.Wpf.Interfaces;
 
 namespace Shared.Client.Wpf.Dialogs
 {

@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using Shared.Client.Helpers;
 
 namespace Shared.Client.Wpf.Helper;
 

@@ -13,7 +13,6 @@ using Telvorix.Models;
 using Shared.Client.Enums;
 using Shared.Client.Interfaces;
 using Shared.Client.Models;
-using Shared.Client.Wpf.BackofficeDialogs;
 using Shared.Client.Wpf.BackofficeWindows;
 using Shared.Client.Wpf.Models;
 using Shared.Data.Entities;
@@ -21,8 +20,6 @@ using Shared.Data.Filters;
 using Shared.DI.Infrastructure;
 using Shared.Interfaces;
 using Shared.Wpf.Components;
-using Shared.Wpf.Exceptions;
-using Shared.Wpf.Windows;
 
 namespace Shared.Client.Wpf.TerminalDialogs;
 

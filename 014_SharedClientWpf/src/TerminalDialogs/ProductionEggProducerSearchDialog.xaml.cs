@@ -117,7 +117,7 @@ namespace Shared.Client.Wpf.TerminalDialogs
             {
                 var filter = new LocationFilter() { ProducesEggs = true, Active = true };
 
-                var locations = await _locationService.GetAllAsync(filter, "Parent");
+                var locations = await _locationService.GetAllAsync(filter, ["Parent"]);
 
                 var eggProducerCodeValidator = new EggProducerCodeValidator();
 

@@ -1,6 +1,6 @@
 using Shared.Client.Enums;
 
-namespace Shared.Client.Models;
+namespace Shared.Client;
 
 /// <summary>
 /// What the login window hands back: the signed-in user and the mode the user signed in with.
