@@ -41,6 +41,7 @@ public partial class InternalMovementViewModel : ObservableObject
     private readonly IDocumentStatusService _documentStatusService;
     private readonly IDocumentTypeService _documentTypeService;
     private readonly IDocumentService _documentService;
+    private readonly IInventoryService _inventoryService;
     private readonly ILocationService _locationService;
     private readonly IMessageDialogManager _messageDialogManager;
     private readonly ISeriesService _seriesService;
@@ -119,6 +120,12 @@ public partial class InternalMovementViewModel : ObservableObject
 
     public void ProcessBarcode(string lpnToMove)
     {
+        // The lines of the scanned handling unit are picked, as a double click picks one line.
+        foreach (var line in AvailableLines.Where(l => l.SSCC == lpnToMove).ToList())
+        {
+            SelectedLines.Add(line);
+            AvailableLines.Remove(line);
+        }
     }
 
     public void ProcessText(string text)
@@ -149,6 +156,7 @@ public partial class InternalMovementViewModel : ObservableObject
         _documentStatusService = ServiceLocator.GetRequiredService<IDocumentStatusService>();
         _documentTypeService = ServiceLocator.GetRequiredService<IDocumentTypeService>();
         _documentService = ServiceLocator.GetRequiredService<IDocumentService>();
+        _inventoryService = ServiceLocator.GetRequiredService<IInventoryService>();
         _locationService = ServiceLocator.GetRequiredService<ILocationService>();
         _messageDialogManager = ServiceLocator.GetRequiredService<IMessageDialogManager>();
         _seriesService = ServiceLocator.GetRequiredService<ISeriesService>();
@@ -255,7 +263,7 @@ public partial class InternalMovementViewModel : ObservableObject
         {
             _messageDialogManager.Show(
                 messageBoxText: ex.Message,
-                caption: "Erro - TransportViewModel.InitializeAsync");
+                caption: "Erro - InternalMovementViewModel.InitializeAsync");
         }
     }
 
@@ -473,7 +481,20 @@ public partial class InternalMovementViewModel : ObservableObject
             return;
         }
 
-        List<DocumentLine>? documentLines = new();
+        // One line per stock level at the origin, carrying the allocation it is taken from and
+        // the handling unit's label for the scanner.
+        var stockLevels = await _inventoryService.GetStockLevelsAsync(new InventoryFilter { LocationId = SelectedOriginLocation.Id });
+        List<DocumentLine>? documentLines = stockLevels.Where(sl => sl.Available > 0).Select(sl => new DocumentLine
+        {
+            Id = Guid.NewGuid(),
+            ProductId = sl.Product.Id,
+            UOMId = sl.UOM.Id,
+            Quantity = sl.Available,
+            Description = sl.Product.Name + " - " + sl.Name,
+            UOMAbbreviation = sl.UOM.Abbreviation,
+            SSCC = sl.HandlingUnit?.LabelCode ?? string.Empty,
+            DocumentLineAllocations = [new DocumentLineAllocation { ProductId = sl.Product.Id, ProductPackagingId = sl.ProductPackaging?.Id, Quantity = sl.Available, UOMId = sl.UOM.Id, LotId = sl.Lot?.Id, OriginHandlingUnitId = sl.HandlingUnit?.Id, DestinationHandlingUnitId = sl.HandlingUnit?.Id }]
+        }).ToList();
 
 
         var tcs = new TaskCompletionSource<bool>();
@@ -650,17 +671,17 @@ public partial class InternalMovementViewModel : ObservableObject
         var documentLines = new List<DocumentLine>();
         foreach (var documentLine in SelectedLines)
         {
-            // Each new line copies the product, UOM and quantity, and points back to its source
-            // line through OriginDocumentLineId.
+            // Each new line copies the product, UOM and quantity of the picked stock, numbered in
+            // order.
             var line = new DocumentLine
             {
-                LineNumber = 1,
-                OriginDocumentLineId = documentLine.Id,
+                LineNumber = documentLines.Count + 1,
                 ProductId = documentLine.ProductId,
                 UOMId = documentLine.UOMId,
                 Quantity = documentLine.Quantity
             };
-            line.DocumentLineAllocations = new List<DocumentLineAllocation>();
+            // The stock moves through the line's allocations, from the origin to the destination.
+            line.DocumentLineAllocations = documentLine.DocumentLineAllocations.Select(a => new DocumentLineAllocation { ProductId = a.ProductId, ProductPackagingId = a.ProductPackagingId, Quantity = a.Quantity, UOMId = a.UOMId, LotId = a.LotId, OriginHandlingUnitId = a.OriginHandlingUnitId, DestinationHandlingUnitId = a.DestinationHandlingUnitId, OriginLocationId = document.OriginLocationId, DestinationLocationId = document.DestinationLocationId }).ToList();
 
             documentLines.Add(line);
         }

@@ -72,6 +72,7 @@ namespace Shared.Client.Wpf.ViewModels
         private Shared.Data.Entities.Location? _terminalBuilding;
         private Shared.Data.Entities.Series? _terminalSeries;
         private Shared.Data.Entities.EggGrader? _eggGrader;
+        private Telvorix.OmniaLink.Services.TelvorixOmniClient? _telvorixOmniClient;
 
         [ObservableProperty]
         [NotifyCanExecuteChangedFor(nameof(ShowEggGraderSettingsCommand))]
@@ -280,6 +281,38 @@ namespace Shared.Client.Wpf.ViewModels
             }
         }
 
+        /// <summary>
+        /// Reads the terminal's egg grader from the folder its export path names, replacing a
+        /// link already running. Nothing starts before the grader is known.
+        /// </summary>
+        public void StartTelvorixLink()
+        {
+            if (_eggGrader == null)
+                return;
+
+            StopTelvorixLink();
+            try
+            {
+                _telvorixOmniClient = new Telvorix.OmniaLink.Services.TelvorixOmniClient(_eggGrader.ExportPath, 1);
+                _telvorixOmniClient.StateChanged += _telvorixOmniClient_StateChanged;
+                _telvorixOmniClient.Start();
+            }
+            catch (Exception ex)
+            {
+                _messageDialogManager.Show($"Erro na ligação à classificadora: {ex.Message}", "", MessageDialogButton.Ok, MessageDialogIcon.Error);
+            }
+        }
+
+        public void StopTelvorixLink()
+        {
+            if (_telvorixOmniClient == null)
+                return;
+
+            _telvorixOmniClient.StateChanged -= _telvorixOmniClient_StateChanged;
+            _telvorixOmniClient.Stop();
+            _telvorixOmniClient = null;
+        }
+
         private void _telvorixOmniClient_StateChanged(object sender, TelvorixState state)
         {
             // Assigning a fresh instance first forces a change notification even when the client
@@ -422,6 +455,7 @@ namespace Shared.Client.Wpf.ViewModels
                 // The terminal must be loaded first, because RefreshData and the run lookup use
                 // _terminalBuilding and _eggGrader.
                 await RefreshTerminal();
+                StartTelvorixLink();
                 await RefreshData();
 
                 // One unfinished run per egg grader is resumed at start-up. Only when there is
@@ -437,7 +471,7 @@ namespace Shared.Client.Wpf.ViewModels
             }
             catch (Exception ex)
             {
-                _messageDialogManager.Show(ex.Message, "Erro - SupplierReceiptViewModel.LoadDataAsync", MessageDialogButton.Ok);
+                _messageDialogManager.Show(ex.Message, "Erro - ProductionRunViewModel.LoadDataAsync", MessageDialogButton.Ok);
             }
         }
 
@@ -1562,9 +1596,9 @@ namespace Shared.Client.Wpf.ViewModels
 
             var (selectedTargetLocation, selectedMovedQuantity) = searchDialog.Result.Value;
 
-            // The document moves the existing stock level to the chosen location. The quantity
-            // picked in the dialog is not passed here.
-            var document = await _stockMovementHelperService.CreateMSDocumentAsync(_terminalSeries!, existingStockLevel, selectedTargetLocation);
+            // The document moves the quantity picked in the dialog of the existing stock level to
+            // the chosen location.
+            var document = await _stockMovementHelperService.CreateMSDocumentAsync(_terminalSeries!, existingStockLevel, selectedTargetLocation, selectedMovedQuantity);
             await _documentService.SaveDocumentAsync(document);
 
             _messageDialogManager.Show("Movimento de saida realizado com sucesso.", "Sucesso", MessageDialogButton.Ok, MessageDialogIcon.Information);
@@ -1584,6 +1618,9 @@ namespace Shared.Client.Wpf.ViewModels
         [RelayCommand]
         private async Task Start()
         {
+            if (!Validate())
+                return;
+
             // A run with no productions or no supplies cannot be started.
             if (ProductionRunModel.ProductionRunProducts.Count == 0) {
                 _messageDialogManager.Show("Sem produções", "Erro Validação", MessageDialogButton.Ok, MessageDialogIcon.Error);

@@ -135,7 +135,7 @@ namespace Shared.Client.Wpf.ViewModels
             }
             catch (Exception ex)
             {
-                _messageDialogManager.Show(ex.Message, "Erro - SupplierReceiptViewModel.LoadDataAsync", MessageDialogButton.OK, MessageDialogIcon.Information);
+                _messageDialogManager.Show(ex.Message, "Erro - ShippingViewModel.LoadDataAsync", MessageDialogButton.OK, MessageDialogIcon.Information);
             }
         }
 

@@ -446,7 +446,7 @@ namespace Shared.Client.Wpf.ViewModels
                 string[]? includes = ["Parent"];
                 // Destinations must hold stock and receive eggs, and must not be in the origin's
                 // building.
-                var updatedCollection = (await _locationService.GetAllAsync(new LocationFilter() { HasStock = true, ReceivesEggs = true },includes: includes)).Where(l => l.ParentId != buildingId).ToList();
+                var updatedCollection = (await _locationService.GetAllAsync(new LocationFilter() { HasStock = true, CanReceiveEggs = true },includes: includes)).Where(l => l.ParentId != buildingId).ToList();
               
                 Guid? selectedDestinationLocationId = null;
                 if (SelectedDestinationLocation != null)
@@ -811,7 +811,7 @@ namespace Shared.Client.Wpf.ViewModels
 
                     DocumentLine documentLine = new DocumentLine()
                     {
-                        LineNumber = 1,
+                        LineNumber = documentLines.Count + 1,
                         ProductId = productId,
                         UOMId = uomId,
                         Quantity = contents.Sum(c => c.Quantity)
@@ -848,7 +848,7 @@ namespace Shared.Client.Wpf.ViewModels
 
             document.DocumentLines = documentLines;
 
-            document = await _documentService.SaveGTAsync(document);
+            document = await _documentService.SaveDocumentAsync(document);
 
            // Sync runs after the save and before printing. Its outcome is passed to the print call
            // as the last argument, which is true when sync did not succeed.

@@ -9,7 +9,7 @@ namespace Shared.Client.Wpf.Views
 {
     public partial class EggTransportView : UserControl
     {
-        private readonly EggTransportViewModel _viewModel;
+        private readonly TransportViewModel _viewModel;
 
         public EggTransportView()
         {
@@ -18,7 +18,7 @@ namespace Shared.Client.Wpf.Views
 
             // Resolved before InitializeComponent so that bindings find the DataContext already
             // set when the XAML loads.
-            _viewModel = ServiceLocator.GetRequiredService<EggTransportViewModel>();
+            _viewModel = ServiceLocator.GetRequiredService<TransportViewModel>();
             DataContext = _viewModel;
             // Every keystroke in the view, including scanner input, goes to the view model.
             PreviewTextInput += OnPreviewTextInput;

@@ -18,4 +18,9 @@ public partial class ProductionRunView : UserControl
         // Resolve ViewModel from DI
         DataContext = ServiceLocator.GetRequiredService<ProductionRunViewModel>();
     }
+
+    // The grader link runs while the screen is shown.
+    private void OnLoaded(object sender, System.Windows.RoutedEventArgs e) => (DataContext as ProductionRunViewModel)?.StartTelvorixLink();
+
+    private void OnUnloaded(object sender, System.Windows.RoutedEventArgs e) => (DataContext as ProductionRunViewModel)?.StopTelvorixLink();
 }

@@ -2,7 +2,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 
-using Shared.Client.Wpf.ViewModels;
+using Shared.Client.ViewModels;
 using Shared.DI.Infrastructure;
 
 namespace Shared.Client.Wpf.Views;
