@@ -1,4 +1,5 @@
 using BarnEntry.Infrastructure;
+using Backoffice.UI.Views;
 using Microsoft.Extensions.DependencyInjection;
 using Reporting.Interfaces;
 using Reporting.Wpf.Managers;
@@ -11,6 +12,8 @@ using Shared.Client.Wpf.Helper;
 using Shared.Client.Wpf.Managers;
 using Shared.Client.Wpf.ViewModels;
 using Shared.Client.Wpf.Windows;
+using Shared.Common.Services;
+using Shared.DB.Services;
 using Shared.Interfaces;
 using Shared.Wpf.Managers;
 
@@ -30,6 +33,21 @@ namespace BarnEntry.WPF.Infrastructure
             collection.AddTransient<InternalMovementViewModel>();
             collection.AddTransient<ProductionRunViewModel>();
             collection.AddTransient<ShippingViewModel>();
+            collection.AddTransient<EggReceiptViewModel>();
+
+            // What the terminal screens resolve beyond the client's common services.
+            collection.AddTransient<ProductionReplenishmentService>();
+            collection.AddTransient<StockMovementHelperService>();
+            collection.AddTransient<ICustomerService, DBCustomerService>();
+            collection.AddTransient<IDocumentTypeDocumentStatusMappingService, DBDocumentTypeDocumentStatusMappingService>();
+            collection.AddTransient<IEggGraderService, DBEggGraderService>();
+            collection.AddTransient<IEggGraderProductService, DBEggGraderProductService>();
+            collection.AddTransient<IProductionRunService, DBProductionRunService>();
+            collection.AddTransient<IProductionRunStatusService, DBProductionRunStatusService>();
+            collection.AddTransient<IProductionRunSupplyStatusService, DBProductionRunSupplyStatusService>();
+            collection.AddTransient<IProductionStateService, DBProductionStateService>();
+            collection.AddTransient<Func<SearchOpenShippingsDialogViewModel, ISearchOpenShippingsDialog>>(provider => viewModel => new SearchOpenShippingsDialog(viewModel));
+            collection.AddTransient<Func<DocumentECSearchDialogViewModel, IDocumentECSearchDialog>>(provider => viewModel => new DocumentECSearchDialog(viewModel));
 
             collection.AddSingleton<TerminalScaleManager>();
             collection.AddSingleton<IMessageDialogManager, TerminalMessageDialogManager>();
