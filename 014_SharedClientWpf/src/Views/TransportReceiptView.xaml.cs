@@ -5,7 +5,6 @@ using Telvorix.Models;
 using Shared.Client.Wpf.ViewModels;
 using Shared.DI.Infrastructure;
 using Shared.Events;
-using Shared.Events.Domain;
 
 namespace Shared.Client.Wpf.Views;
 
