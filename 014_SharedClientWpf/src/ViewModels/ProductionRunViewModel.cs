@@ -17,8 +17,6 @@ using Shared.Data.Filters;
 using Shared.Data.Models;
 using Shared.Events;
 using Shared.Events.Interfaces;
-using Shared.Extensions;
-using Shared.Extensions.Extensions;
 using Shared.Interfaces;
 using Shared.Services;
 using System.Collections.ObjectModel;

@@ -1,14 +1,12 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CloneExtensions;
-using Shared.Client.Extensions;
 using Shared.Client.Enums;
 using Shared.Client.Interfaces;
 using Shared.Client.Managers;
 using Shared.Client.Wpf.Dialogs;
 using Shared.Data.Entities;
 using Shared.Data.Filters;
-using Shared.Events.Enums;
 using Shared.Events.Interfaces;
 using Shared.Interfaces;
 using System;

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
-using Shared.Data.Entities.Enums;
 
 namespace Shared.Client.Wpf.Views;
 
