@@ -39,7 +39,6 @@ namespace BarnEntry.WPF.Infrastructure
             collection.AddTransient<ProductionReplenishmentService>();
             collection.AddTransient<StockMovementHelperService>();
             collection.AddTransient<ICustomerService, DBCustomerService>();
-            collection.AddTransient<IDocumentTypeDocumentStatusMappingService, DBDocumentTypeDocumentStatusMappingService>();
             collection.AddTransient<IEggGraderService, DBEggGraderService>();
             collection.AddTransient<IEggGraderProductService, DBEggGraderProductService>();
             collection.AddTransient<IProductionRunService, DBProductionRunService>();

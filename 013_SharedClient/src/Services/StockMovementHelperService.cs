@@ -34,6 +34,7 @@ public class StockMovementHelperService(IDocumentTypeService documentTypeService
             ProductPackagingId = stockLevel.ProductPackaging?.Id,
             Quantity = movedQuantity,
             UOMId = stockLevel.UOM.Id,
+            Lot = stockLevel.Lot,
             LotId = stockLevel.Lot?.Id,
             OriginHandlingUnitId = stockLevel.HandlingUnit?.Id,
             DestinationHandlingUnitId = stockLevel.HandlingUnit?.Id,
@@ -51,7 +52,9 @@ public class StockMovementHelperService(IDocumentTypeService documentTypeService
 
         return new Document
         {
+            Series = series,
             SeriesId = series.Id,
+            DocumentType = msDocumentType,
             DocumentTypeId = msDocumentType.Id,
             DocumentStatusId = finishedDocumentStatus.Id,
             Date = DateTime.Now,

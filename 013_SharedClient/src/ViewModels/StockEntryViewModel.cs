@@ -24,7 +24,7 @@ public partial class StockEntryViewModel : ObservableObject
     private readonly SessionManager _sessionManager;
     private readonly IDocumentService _documentService;
     private readonly IDocumentTypeService _documentTypeService;
-    private readonly IDocumentTypeDocumentStatusMappingService _documentTypeDocumentStatusMappingService;
+    private readonly IDocumentStatusService _documentStatusService;
     private readonly IDocumentSynchronizer _documentSynchronizer;
     private readonly IEggProductionSystemService _eggProductionSystemService;
     private readonly IHandlingUnitTypeService _handlingUnitTypeService;
@@ -38,7 +38,7 @@ public partial class StockEntryViewModel : ObservableObject
     private readonly IUIThreadHelper _uiThreadHelper;
 
     private DocumentType? _grDocumentType;
-    private Guid? _initialDocumentStatusId;
+    private DocumentStatus? _finishedDocumentStatus;
     private HandlingUnitType? _palletHandlingUnitType;
     private LotType? _hatcheryLotType;
     private ProductType? _rawEggProductType;
@@ -70,7 +70,7 @@ public partial class StockEntryViewModel : ObservableObject
     public StockEntryViewModel(SessionManager sessionManager,
                                IDocumentService documentService,
                                IDocumentTypeService documentTypeService,
-                               IDocumentTypeDocumentStatusMappingService documentTypeDocumentStatusMappingService,
+                               IDocumentStatusService documentStatusService,
                                IDocumentSynchronizer documentSynchronizer,
                                IEggProductionSystemService eggProductionSystemService,
                                IHandlingUnitTypeService handlingUnitTypeService,
@@ -86,7 +86,7 @@ public partial class StockEntryViewModel : ObservableObject
         _sessionManager = sessionManager;
         _documentService = documentService;
         _documentTypeService = documentTypeService;
-        _documentTypeDocumentStatusMappingService = documentTypeDocumentStatusMappingService;
+        _documentStatusService = documentStatusService;
         _documentSynchronizer = documentSynchronizer;
         _eggProductionSystemService = eggProductionSystemService;
         _handlingUnitTypeService = handlingUnitTypeService;
@@ -106,11 +106,11 @@ public partial class StockEntryViewModel : ObservableObject
     {
         try
         {
-            // The same lookups as the GR detail: type, its initial status, pallet, hatchery lot
-            // type and the raw egg product type. A missing one is reported below.
+            // The lookups of the GR detail: type, pallet, hatchery lot type and the raw egg product
+            // type. As on the other terminal screens the document is saved finished, the status in
+            // which a GR puts its pallets in stock. A missing one is reported below.
             _grDocumentType = (await _documentTypeService.GetAllAsync()).First(t => t.Code == "GR");
-            _initialDocumentStatusId = (await _documentTypeDocumentStatusMappingService.GetAllAsync())
-                .First(m => m.DocumentTypeId == _grDocumentType.Id && m.IsInitial).DocumentStatusId;
+            _finishedDocumentStatus = (await _documentStatusService.GetAllAsync()).First(ds => ds.Code == "finished");
             _palletHandlingUnitType = (await _handlingUnitTypeService.GetAllAsync()).First(hut => hut.Code == HandlingUnitType.Pallet);
             _hatcheryLotType = (await _lotTypeService.GetAllAsync()).First(lt => lt.Code == "hatchery");
             _rawEggProductType = (await _productTypeService.GetAllAsync()).First(pt => pt.Code == "rawegg");
@@ -258,9 +258,11 @@ public partial class StockEntryViewModel : ObservableObject
     {
         var document = new Document
         {
+            Series = _terminalSeries!,
             SeriesId = _terminalSeries!.Id,
+            DocumentType = _grDocumentType!,
             DocumentTypeId = _grDocumentType!.Id,
-            DocumentStatusId = _initialDocumentStatusId,
+            DocumentStatusId = _finishedDocumentStatus!.Id,
             Date = DateTime.Now,
             LayDate = LayDate,
             OriginLocationId = SelectedPavilion!.Id,
@@ -274,7 +276,7 @@ public partial class StockEntryViewModel : ObservableObject
             {
                 LineNumber = document.DocumentLines.Count + 1,
                 ProductId = stockLevel.Product.Id,
-                UOMId = stockLevel.UOM?.Id,
+                UOMId = stockLevel.Product.UOMId,
                 Quantity = stockLevel.Quantity,
                 DocumentLineAllocations =
                 [
@@ -283,7 +285,7 @@ public partial class StockEntryViewModel : ObservableObject
                         OriginLocationId = SelectedPavilion.Id,
                         DestinationLocationId = stockLevel.Location.Id,
                         ProductId = stockLevel.Product.Id,
-                        UOMId = stockLevel.UOM?.Id,
+                        UOMId = stockLevel.Product.UOMId,
                         Quantity = stockLevel.Quantity,
                         Lot = stockLevel.Lot,
                         DestinationHandlingUnit = stockLevel.HandlingUnit

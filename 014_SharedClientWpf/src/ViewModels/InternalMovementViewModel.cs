@@ -493,7 +493,7 @@ public partial class InternalMovementViewModel : ObservableObject
             Description = sl.Product.Name + " - " + sl.Name,
             UOMAbbreviation = sl.UOM.Abbreviation,
             SSCC = sl.HandlingUnit?.LabelCode ?? string.Empty,
-            DocumentLineAllocations = [new DocumentLineAllocation { ProductId = sl.Product.Id, ProductPackagingId = sl.ProductPackaging?.Id, Quantity = sl.Available, UOMId = sl.UOM.Id, LotId = sl.Lot?.Id, OriginHandlingUnitId = sl.HandlingUnit?.Id, DestinationHandlingUnitId = sl.HandlingUnit?.Id }]
+            DocumentLineAllocations = [new DocumentLineAllocation { ProductId = sl.Product.Id, ProductPackagingId = sl.ProductPackaging?.Id, Quantity = sl.Available, UOMId = sl.UOM.Id, Lot = sl.Lot, LotId = sl.Lot?.Id, OriginHandlingUnitId = sl.HandlingUnit?.Id, DestinationHandlingUnitId = sl.HandlingUnit?.Id }]
         }).ToList();
 
 
@@ -660,7 +660,9 @@ public partial class InternalMovementViewModel : ObservableObject
         var document = new Document
         {
             SeriesId = _terminalSeries!.Id,
+            Series = _terminalSeries,
             DocumentTypeId = _msDocumentType!.Id,
+            DocumentType = _msDocumentType,
             DocumentStatusId = _closedDocumentStatus!.Id,
             Date = DateTime.Now,
             DispatchDate = SelectedDate!.Value.Date + SelectedTime!.Value,
@@ -681,7 +683,7 @@ public partial class InternalMovementViewModel : ObservableObject
                 Quantity = documentLine.Quantity
             };
             // The stock moves through the line's allocations, from the origin to the destination.
-            line.DocumentLineAllocations = documentLine.DocumentLineAllocations.Select(a => new DocumentLineAllocation { ProductId = a.ProductId, ProductPackagingId = a.ProductPackagingId, Quantity = a.Quantity, UOMId = a.UOMId, LotId = a.LotId, OriginHandlingUnitId = a.OriginHandlingUnitId, DestinationHandlingUnitId = a.DestinationHandlingUnitId, OriginLocationId = document.OriginLocationId, DestinationLocationId = document.DestinationLocationId }).ToList();
+            line.DocumentLineAllocations = documentLine.DocumentLineAllocations.Select(a => new DocumentLineAllocation { ProductId = a.ProductId, ProductPackagingId = a.ProductPackagingId, Quantity = a.Quantity, UOMId = a.UOMId, Lot = a.Lot, LotId = a.LotId, OriginHandlingUnitId = a.OriginHandlingUnitId, DestinationHandlingUnitId = a.DestinationHandlingUnitId, OriginLocationId = document.OriginLocationId, DestinationLocationId = document.DestinationLocationId }).ToList();
 
             documentLines.Add(line);
         }

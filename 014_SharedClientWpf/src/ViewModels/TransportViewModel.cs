@@ -771,7 +771,9 @@ namespace Shared.Client.Wpf.ViewModels
             Document document = new Document()
             {
                 SeriesId = _terminalSeries.Id,
+                Series = _terminalSeries,
                 DocumentTypeId = _gtDocumentType.Id,
+                DocumentType = _gtDocumentType,
                 DocumentStatusId = _inTransitDocumentStatus.Id,
                 Date = DateTime.Now,
                 DispatchDate = SelectedDate!.Value.Date + SelectedTime!.Value,
@@ -828,6 +830,7 @@ namespace Shared.Client.Wpf.ViewModels
                             DestinationLocationId = SelectedDestinationLocation.Id,
                             ProductId = content.Product.Id,
                             Quantity = content.Quantity,
+                            Lot = content.Lot,
                             LotId = content.Lot?.Id,
                             OriginHandlingUnitId = content.HandlingUnit?.Id,
                             DestinationHandlingUnitId = content.HandlingUnit?.Id,
