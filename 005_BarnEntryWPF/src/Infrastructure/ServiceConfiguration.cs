@@ -27,7 +27,7 @@ namespace BarnEntry.WPF.Infrastructure
             BarnEntry.Infrastructure.ServiceConfiguration.ConfigureServices(collection);
 
             collection.AddTransient<TransportReceiptViewModel>();
-            collection.AddTransient<EggTransportViewModel>();
+            collection.AddTransient<TransportViewModel>();
             collection.AddTransient<StockEntryViewModel>();
             collection.AddTransient<SupplierReceiptViewModel>();
             collection.AddTransient<InternalMovementViewModel>();
