@@ -221,6 +221,7 @@ public class DBInventoryRepository : IInventoryRepository
                 Lot = m.Keys.LotId.HasValue ? lots[m.Keys.LotId.Value] : null,
                 Quantity = m.Quantity,
                 UOM = uoms[m.Keys.UOMId],
+                UOMFactor = uoms[m.Keys.UOMId].Factor,
                 Status = StockStatus.Available,
                 BaseUOM = products[m.Keys.ProductId].UOM,
                 BaseQuantity = m.Quantity * (double)uoms[m.Keys.UOMId].Factor / (double)products[m.Keys.ProductId].UOM.Factor

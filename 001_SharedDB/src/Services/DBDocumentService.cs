@@ -277,10 +277,12 @@ namespace Shared.DB.Services
                     }
                     documentLine.UOM = null;
 
-                    // Movement-between-handling-units lines get no product or unit refresh at line
-                    // level, and may carry no product. Their allocations below are still required
-                    // to have a ProductId and UOMId.
-                    if (documentLine.DocumentLineType != DocumentLineType.MovementBetweenHandlingUnits)
+                    // Movement-between-handling-units lines, and the produced line of a production
+                    // scan (one line for the eggs of every supply), get no product or unit refresh
+                    // at line level, and may carry no product. Their allocations below are still
+                    // required to have a ProductId and UOMId.
+                    if (documentLine.DocumentLineType != DocumentLineType.MovementBetweenHandlingUnits &&
+                        documentLine.DocumentLineType != DocumentLineType.Produced)
                     {
                         var product = await _productRepository.FindByIdAsync(documentLine.ProductId!.Value);
                         if (product == null)

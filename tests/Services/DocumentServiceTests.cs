@@ -1,0 +1,125 @@
+using Data.Entities.Enums;
+using Shared.Data.Entities;
+using Shared.Data.Filters;
+using Shared.Interfaces;
+using Xunit;
+
+namespace Tests.Services;
+
+/// <summary>
+/// Stock entry (SI) documents saved through IDocumentService into a warehouse, in dozens of a
+/// product counted in units.
+/// </summary>
+public class DocumentServiceTests : IDisposable
+{
+    private static readonly Guid Dozen = Guid.Parse("671e777c-2576-4667-97ce-a6e16af0f923");
+    private static readonly Guid StockEntryTypeId = Guid.Parse("FDE930E4-BCF3-4FC7-A366-103DB4B4B355");
+    private static readonly Guid QuantityTrackingId = Guid.Parse("B850AB42-E99C-4A5B-B5A5-6B9D330D085B");
+    private static readonly DateTime Today = DateTime.Today;
+
+    private readonly ServiceDatabase _database = new();
+    private readonly Series _seriesA = new() { Code = "A", Name = "Série A", Active = true };
+    private readonly Series _seriesB = new() { Code = "B", Name = "Série B", Active = true };
+    private readonly Location _warehouse = new() { Code = "A1", Name = "Armazém 1", TypeId = LocationType.WarehouseId, Active = true };
+    private readonly Product _product = new() { Reference = "P1", Name = "Ovos M", UOMId = UOM.BaseUnitId, ProductTypeId = ProductType.PackagedEggId, StockTrackingTypeId = QuantityTrackingId, ActivityStatusId = ActivityStatus.ActiveId };
+
+    public DocumentServiceTests()
+    {
+        using var db = _database.NewContext();
+        db.AddRange(_seriesA, _seriesB, _warehouse, _product);
+        db.SaveChanges();
+    }
+
+    public void Dispose() => _database.Dispose();
+
+    private Guid ProductId => _product.Id!.Value;
+
+    private async Task<Document> SaveStockEntryAsync(Series series, DateTime date, double dozens)
+    {
+        var documentType = await _database.Get<IDocumentTypeService>().FindByIdAsync(StockEntryTypeId);
+        var open = await _database.Get<IDocumentStatusService>().FindByCodeAsync(DocumentStatus.Open);
+        return await _database.Get<IDocumentService>().SaveDocumentAsync(new Document
+        {
+            DocumentType = documentType!,
+            DocumentTypeId = StockEntryTypeId,
+            Series = series,
+            SeriesId = series.Id,
+            DocumentStatusId = open!.Id,
+            Date = date,
+            DestinationLocationId = _warehouse.Id,
+            DocumentLines =
+            [
+                new DocumentLine
+                {
+                    ProductId = ProductId,
+                    UOMId = Dozen,
+                    Quantity = dozens,
+                    DocumentLineAllocations = [new DocumentLineAllocation { ProductId = ProductId, UOMId = Dozen, Quantity = dozens, DestinationLocationId = _warehouse.Id }],
+                }
+            ],
+        });
+    }
+
+    private Task SetStatusAsync(Document document, string status) =>
+        _database.Get<IDocumentService>().SetDocumentStatusAsync(document.Id!.Value, status);
+
+    [Fact]
+    public async Task SavingADocumentNumbersItPerTypeAndSeriesAndRefusesAnEarlierDate()
+    {
+        var first = await SaveStockEntryAsync(_seriesA, Today, 1);
+        var second = await SaveStockEntryAsync(_seriesA, Today, 1);
+        var otherSeries = await SaveStockEntryAsync(_seriesB, Today, 1);
+
+        Assert.Equal((1, "SI.A000001"), (first.Number, first.Barcode));
+        Assert.Equal((2, "SI.A000002"), (second.Number, second.Barcode));
+        Assert.Equal((1, "SI.B000001"), (otherSeries.Number, otherSeries.Barcode));
+
+        var refused = await Assert.ThrowsAsync<Exception>(() => SaveStockEntryAsync(_seriesA, Today.AddDays(-1), 1));
+        Assert.Contains("anterior ao último documento", refused.Message);
+        Assert.Equal(3, (await _database.Get<IDocumentService>().GetAllOfType(StockEntryTypeId)).Count);
+    }
+
+    [Fact]
+    public async Task FinishingADocumentPutsItsQuantityInStock()
+    {
+        var document = await SaveStockEntryAsync(_seriesA, Today, 3);
+        await SetStatusAsync(document, DocumentStatus.Finished);
+
+        var inventory = _database.Get<IInventoryService>();
+        var level = Assert.Single(await inventory.GetStockLevelsAsync(new InventoryFilter { ProductId = ProductId }));
+        Assert.Equal((3.0, 12.0, 36.0, 36.0), (level.Quantity, level.UOMFactor, level.BaseQuantity, level.BaseAvailable));
+        Assert.Equal(_warehouse.Id, level.Location.Id);
+
+        var movement = Assert.Single(await inventory.GetStockHistoryAsync(ProductId));
+        Assert.Equal((3.0, 36.0, 3.0, StockMovementDirection.In), (movement.Quantity, movement.BaseQuantity, movement.Balance, movement.Direction));
+        Assert.Equal(36, (await inventory.GetCurrentStockForProductsAsync([ProductId]))[ProductId]);
+    }
+
+    [Fact]
+    public async Task OnlyStatusesMappedAsMovingStockCount()
+    {
+        var document = await SaveStockEntryAsync(_seriesA, Today, 3);
+        var inventory = _database.Get<IInventoryService>();
+        var filter = new InventoryFilter { ProductId = ProductId };
+
+        // "open" moves nothing; "finished" moves stock in; "canceled" takes it back out.
+        Assert.Empty(await inventory.GetStockLevelsAsync(filter));
+        await SetStatusAsync(document, DocumentStatus.Finished);
+        Assert.Single(await inventory.GetStockLevelsAsync(filter));
+        await SetStatusAsync(document, DocumentStatus.Canceled);
+        Assert.Empty(await inventory.GetStockLevelsAsync(filter));
+    }
+
+    [Fact]
+    public async Task StockHistoryRunsItsBalanceOldestFirstAndListsNewestFirst()
+    {
+        foreach (var dozens in new[] { 3.0, 2.0 })
+        {
+            await SetStatusAsync(await SaveStockEntryAsync(_seriesA, Today, dozens), DocumentStatus.Finished);
+        }
+
+        var history = await _database.Get<IInventoryService>().GetStockHistoryAsync(ProductId);
+
+        Assert.Equal(new[] { (2.0, 5.0), (3.0, 3.0) }, history.Select(m => (m.Quantity, m.Balance)));
+    }
+}

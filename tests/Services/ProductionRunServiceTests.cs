@@ -1,0 +1,89 @@
+using Microsoft.EntityFrameworkCore;
+using Shared.Data.Entities;
+using Shared.Data.Enums;
+using Shared.Interfaces;
+using Xunit;
+
+namespace Tests.Services;
+
+public class ProductionRunServiceTests : IDisposable
+{
+    private const string Gtin = "05601234567890";
+    private static readonly Guid ProductionOrderTypeId = Guid.Parse("E5A5D53F-970E-409C-ACFC-E72876B2BF35");
+    private static readonly Guid FreeRangeId = Guid.Parse("0b895690-9c81-48ea-a8c0-8209c86b3baa");
+    private static readonly Guid InProgressRunId = Guid.Parse("01F9D154-599C-4980-AB0E-D53414224425");
+    private static readonly Guid QuantityTrackingId = Guid.Parse("B850AB42-E99C-4A5B-B5A5-6B9D330D085B");
+    private static readonly Guid LotTrackingId = Guid.Parse("7F162576-0291-499B-B893-C90D45C52B16");
+
+    private readonly ServiceDatabase _database = new();
+
+    public void Dispose() => _database.Dispose();
+
+    private static Product NewProduct(string reference, Guid productTypeId, Guid stockTrackingTypeId) => new()
+    {
+        Reference = reference, Name = reference, UOMId = UOM.BaseUnitId, ProductTypeId = productTypeId, StockTrackingTypeId = stockTrackingTypeId,
+        ActivityStatusId = ActivityStatus.ActiveId, EggProductionSystemId = FreeRangeId, ExpirationDays = 28,
+    };
+
+    [Fact]
+    public async Task ScanningAPackagingGtinAddsTheProducedAndConsumedQuantities()
+    {
+        var series = new Series { Code = "P", Name = "Produção", Active = true };
+        var warehouse = new Location { Code = "A1", Name = "Armazém 1", TypeId = LocationType.WarehouseId, Active = true };
+        var pavillion = new Location { Code = "PV1", Name = "Pavilhão 1", EggProducerCode = "2PT0001", TypeId = Guid.Parse("0f550165-5cef-4445-9e76-2eeafe281b15"), Active = true };
+        var rawEgg = NewProduct("OVO-F", ProductType.RawEggId, LotTrackingId);
+        var box = NewProduct("CX6", ProductType.PackingMaterialId, QuantityTrackingId);
+        var packed = NewProduct("OVO-6", ProductType.PackagedEggId, QuantityTrackingId);
+        var packaging = new ProductPackaging { Product = packed, Name = "Caixa de 6", Quantity = 6, GTIN = Gtin, ProductPackagingLines = [new ProductPackagingLine { Product = box, Quantity = 1, UOMId = UOM.BaseUnitId }] };
+        var bom = new BOM { Name = "Ovos 6", BaseQuantity = 1, FreshEggQuantity = 1, ActivityStatusId = ActivityStatus.ActiveId };
+        var grader = new EggGrader { Code = "G1", Name = "Classificadora 1", Location = warehouse, EggGraderTypeId = Guid.Parse("FEA8F5CC-C27B-4EA9-8A86-68D7ED0812E9") };
+        using (var db = _database.NewContext())
+        {
+            db.AddRange(series, warehouse, pavillion, rawEgg, box, packed, packaging, grader);
+            db.SaveChanges();
+            bom.ProductId = packed.Id!.Value;
+            db.Add(bom);
+            db.SaveChanges();
+        }
+
+        var documents = _database.Get<IDocumentService>();
+        var order = await documents.SaveDocumentAsync(new Document
+        {
+            DocumentType = (await _database.Get<IDocumentTypeService>().FindByIdAsync(ProductionOrderTypeId))!,
+            Series = series,
+            DocumentStatus = (await _database.Get<IDocumentStatusService>().FindByCodeAsync(DocumentStatus.InProgress))!,
+            Date = DateTime.Today,
+            Product = packed,
+            ProductPackaging = packaging,
+            OriginLocation = warehouse,
+            DestinationLocation = warehouse,
+            QuantityPlanned = 10,
+        });
+        using (var db = _database.NewContext())
+        {
+            db.Add(new ProductionRun
+            {
+                Date = DateTime.Today, EggGraderId = grader.Id, ProductionRunStatusId = InProgressRunId, OriginLocationId = warehouse.Id, DestinationLocationId = warehouse.Id, EggProductionSystemId = FreeRangeId,
+                ProductionRunProducts = [new ProductionRunProduct { ProductId = packed.Id, ProductPackagingId = packaging.Id, BOMId = bom.Id, ProductionOrderDocumentId = order.Id, PlannedQuantity = 10, ProductionStateId = Guid.Parse("8C5F1415-FD8C-41BF-AFB4-01AB19CD724B") }],
+                ProductionRunSupplies = [new ProductionRunSupply { InfeedTypeCode = InfeedTypeCode.Accumulator, PavillionId = pavillion.Id, EggProductionSystemId = FreeRangeId, ProductionRunSupplyStatusId = Guid.Parse("43695911-35EC-497D-9BFE-2089BF768AE6") }],
+            });
+            db.SaveChanges();
+        }
+
+        await _database.Get<IProductionRunService>().IncrementProductionRunProductQuantityByEggGraderIdAsync(grader.Id!.Value, Gtin);
+
+        using (var db = _database.NewContext())
+        {
+            var lines = await db.DocumentLines.Include(l => l.DocumentLineAllocations).Where(l => l.DocumentId == order.Id).ToListAsync();
+            // One pack of 6 takes 6 fresh eggs (1 per egg in the BOM) from the pavillion and one box.
+            var eggs = Assert.Single(lines, l => l.DocumentLineType == DocumentLineType.Produced);
+            var eggAllocation = Assert.Single(eggs.DocumentLineAllocations);
+            Assert.Equal((6.0, rawEgg.Id, pavillion.Id), (eggs.Quantity, eggAllocation.ProductId, eggAllocation.OriginLocationId));
+            var boxes = Assert.Single(lines, l => l.DocumentLineType == DocumentLineType.Issued);
+            Assert.Equal((1.0, box.Id), (boxes.Quantity, boxes.ProductId));
+
+            Assert.Equal(1, (await db.Documents.SingleAsync(d => d.Id == order.Id)).QuantityProduced);
+            Assert.Equal(1, (await db.ProductionRunProducts.SingleAsync()).Quantity);
+        }
+    }
+}
