@@ -1,3 +1,4 @@
+using Microsoft.EntityFrameworkCore;
 using Data.Entities.Enums;
 using Shared.Data.Entities;
 using Shared.Data.Filters;
@@ -15,6 +16,8 @@ public class DocumentServiceTests : IDisposable
     private static readonly Guid Dozen = Guid.Parse("671e777c-2576-4667-97ce-a6e16af0f923");
     private static readonly Guid StockEntryTypeId = Guid.Parse("FDE930E4-BCF3-4FC7-A366-103DB4B4B355");
     private static readonly Guid QuantityTrackingId = Guid.Parse("B850AB42-E99C-4A5B-B5A5-6B9D330D085B");
+    private static readonly Guid LotTrackingId = Guid.Parse("7F162576-0291-499B-B893-C90D45C52B16");
+    private static readonly Guid PalletTypeId = Guid.Parse("9E11699F-333C-48BD-98B1-2FA1C3FE65E1");
     private static readonly DateTime Today = DateTime.Today;
 
     private readonly ServiceDatabase _database = new();
@@ -34,11 +37,11 @@ public class DocumentServiceTests : IDisposable
 
     private Guid ProductId => _product.Id!.Value;
 
-    private async Task<Document> SaveStockEntryAsync(Series series, DateTime date, double dozens)
+    private async Task<Document> NewStockEntryAsync(Series series, DateTime date, double dozens)
     {
         var documentType = await _database.Get<IDocumentTypeService>().FindByIdAsync(StockEntryTypeId);
         var open = await _database.Get<IDocumentStatusService>().FindByCodeAsync(DocumentStatus.Open);
-        return await _database.Get<IDocumentService>().SaveDocumentAsync(new Document
+        return new Document
         {
             DocumentType = documentType!,
             DocumentTypeId = StockEntryTypeId,
@@ -57,8 +60,11 @@ public class DocumentServiceTests : IDisposable
                     DocumentLineAllocations = [new DocumentLineAllocation { ProductId = ProductId, UOMId = Dozen, Quantity = dozens, DestinationLocationId = _warehouse.Id }],
                 }
             ],
-        });
+        };
     }
+
+    private async Task<Document> SaveStockEntryAsync(Series series, DateTime date, double dozens) =>
+        await _database.Get<IDocumentService>().SaveDocumentAsync(await NewStockEntryAsync(series, date, dozens));
 
     private Task SetStatusAsync(Document document, string status) =>
         _database.Get<IDocumentService>().SetDocumentStatusAsync(document.Id!.Value, status);
@@ -121,5 +127,37 @@ public class DocumentServiceTests : IDisposable
         var history = await _database.Get<IInventoryService>().GetStockHistoryAsync(ProductId);
 
         Assert.Equal(new[] { (2.0, 5.0), (3.0, 3.0) }, history.Select(m => (m.Quantity, m.Balance)));
+    }
+
+    [Fact]
+    public async Task NewLotsAndHandlingUnitsAreStoredWithTheDocument()
+    {
+        using (var db = _database.NewContext())
+        {
+            var product = await db.Products.FindAsync(ProductId);
+            product!.StockTrackingTypeId = LotTrackingId;
+            await db.SaveChangesAsync();
+        }
+        var documents = _database.Get<IDocumentService>();
+        foreach (var units in new[] { 2, 1 })
+        {
+            var document = await NewStockEntryAsync(_seriesA, Today, 1);
+            var line = document.DocumentLines[0];
+            line.DocumentLineAllocations = Enumerable.Range(0, units).Select(_ => new DocumentLineAllocation
+            {
+                ProductId = ProductId, UOMId = Dozen, Quantity = 1, DestinationLocationId = _warehouse.Id,
+                Lot = new Lot { Code = "L1", LotTypeId = LotType.PurchasedId, SeriesId = _seriesA.Id, ProductId = ProductId },
+                DestinationHandlingUnit = new HandlingUnit { HandlingUnitTypeId = PalletTypeId },
+            }).ToList();
+            await documents.SaveDocumentAsync(document);
+        }
+
+        using var check = _database.NewContext();
+        // The lot is inserted by the first allocation and found by product and code afterwards.
+        var lot = await check.Lots.SingleAsync();
+        Assert.All(await check.DocumentLineAllocations.ToListAsync(), a => Assert.Equal(lot.Id, a.LotId));
+        // Labels count on per series, location and day: series, location code, yyMMdd, counter.
+        var labels = await check.HandlingUnits.OrderBy(h => h.Counter).Select(h => h.LabelCode).ToListAsync();
+        Assert.Equal(new[] { 1, 2, 3 }.Select(c => $"AA1{Today:yyMMdd}{c:D4}"), labels);
     }
 }

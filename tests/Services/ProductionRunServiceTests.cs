@@ -26,7 +26,7 @@ public class ProductionRunServiceTests : IDisposable
     };
 
     [Fact]
-    public async Task ScanningAPackagingGtinAddsTheProducedAndConsumedQuantities()
+    public async Task EachScanOfAPackagingGtinAddsTheProducedAndConsumedQuantities()
     {
         var series = new Series { Code = "P", Name = "Produção", Active = true };
         var warehouse = new Location { Code = "A1", Name = "Armazém 1", TypeId = LocationType.WarehouseId, Active = true };
@@ -70,20 +70,22 @@ public class ProductionRunServiceTests : IDisposable
             db.SaveChanges();
         }
 
-        await _database.Get<IProductionRunService>().IncrementProductionRunProductQuantityByEggGraderIdAsync(grader.Id!.Value, Gtin);
+        var productionRuns = _database.Get<IProductionRunService>();
+        await productionRuns.IncrementProductionRunProductQuantityByEggGraderIdAsync(grader.Id!.Value, Gtin);
+        await productionRuns.IncrementProductionRunProductQuantityByEggGraderIdAsync(grader.Id!.Value, Gtin);
 
         using (var db = _database.NewContext())
         {
             var lines = await db.DocumentLines.Include(l => l.DocumentLineAllocations).Where(l => l.DocumentId == order.Id).ToListAsync();
-            // One pack of 6 takes 6 fresh eggs (1 per egg in the BOM) from the pavillion and one box.
+            // Each pack of 6 takes 6 fresh eggs (1 per egg in the BOM) from the pavillion and one box.
             var eggs = Assert.Single(lines, l => l.DocumentLineType == DocumentLineType.Produced);
-            var eggAllocation = Assert.Single(eggs.DocumentLineAllocations);
-            Assert.Equal((6.0, rawEgg.Id, pavillion.Id), (eggs.Quantity, eggAllocation.ProductId, eggAllocation.OriginLocationId));
+            Assert.Equal((12.0, 12.0), (eggs.Quantity, eggs.DocumentLineAllocations.Sum(a => a.Quantity)));
+            Assert.All(eggs.DocumentLineAllocations, a => Assert.Equal((rawEgg.Id, pavillion.Id), (a.ProductId, a.OriginLocationId)));
             var boxes = Assert.Single(lines, l => l.DocumentLineType == DocumentLineType.Issued);
-            Assert.Equal((1.0, box.Id), (boxes.Quantity, boxes.ProductId));
+            Assert.Equal((2.0, box.Id, 2.0), (boxes.Quantity, boxes.ProductId, boxes.DocumentLineAllocations.Sum(a => a.Quantity)));
 
-            Assert.Equal(1, (await db.Documents.SingleAsync(d => d.Id == order.Id)).QuantityProduced);
-            Assert.Equal(1, (await db.ProductionRunProducts.SingleAsync()).Quantity);
+            Assert.Equal(2, (await db.Documents.SingleAsync(d => d.Id == order.Id)).QuantityProduced);
+            Assert.Equal(2, (await db.ProductionRunProducts.SingleAsync()).Quantity);
         }
     }
 }
