@@ -9,5 +9,6 @@ namespace Shared.Interfaces
 	{
 		Task<User?> FindByUsernameAsync(string username, string[]? includes = null);
 		Task<User?> FindByPinCodeAsync(string pinCode, string[]? includes = null);
+		Task<bool> PinCodeExistsAsync(string pinCode, Guid? userId = null);
 	}
 }
