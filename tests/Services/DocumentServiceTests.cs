@@ -117,6 +117,21 @@ public class DocumentServiceTests : IDisposable
     }
 
     [Fact]
+    public async Task PackagingMaterialConsumedIntoALocationIsStockButNotAvailable()
+    {
+        var document = await NewStockEntryAsync(_seriesA, Today, 1);
+        document.PackagingMaterialAllocations =
+        [
+            new PackagingMaterialAllocation { ProductId = ProductId, UOMId = UOM.BaseUnitId, Quantity = 5, OriginLocationId = Location.ProductionId, DestinationLocationId = _warehouse.Id, StockMovementType = StockMovementType.Consumed }
+        ];
+        document.DocumentLines = [];
+        await SetStatusAsync(await _database.Get<IDocumentService>().SaveDocumentAsync(document), DocumentStatus.Finished);
+
+        var level = Assert.Single(await _database.Get<IInventoryService>().GetStockLevelsAsync(new InventoryFilter { LocationId = _warehouse.Id }));
+        Assert.Equal((5.0, 0.0), (level.Quantity, level.Available));
+    }
+
+    [Fact]
     public async Task StockHistoryRunsItsBalanceOldestFirstAndListsNewestFirst()
     {
         foreach (var dozens in new[] { 3.0, 2.0 })

@@ -181,7 +181,7 @@ public class DBInventoryRepository : IInventoryRepository
     {
         var query = BuildMovementQuery(filter);
         var movements = await query
-            .GroupBy(m => new { m.DocumentId, m.ProductId, m.ProductPackagingId, m.HandlingUnitId, m.LotId, m.LocationId, m.UOMId })
+            .GroupBy(m => new { m.DocumentId, m.ProductId, m.ProductPackagingId, m.HandlingUnitId, m.LotId, m.LocationId, m.UOMId, m.Status })
             .Select(g => new
             {
                 Keys = g.Key,
@@ -222,7 +222,7 @@ public class DBInventoryRepository : IInventoryRepository
                 Quantity = m.Quantity,
                 UOM = uoms[m.Keys.UOMId],
                 UOMFactor = uoms[m.Keys.UOMId].Factor,
-                Status = StockStatus.Available,
+                Status = m.Keys.Status,
                 BaseUOM = products[m.Keys.ProductId].UOM,
                 BaseQuantity = m.Quantity * (double)uoms[m.Keys.UOMId].Factor / (double)products[m.Keys.ProductId].UOM.Factor
             })
