@@ -10,6 +10,7 @@ using Shared.Client.Network;
 using Shared.Client.Services;
 using Shared.Events.Interfaces;
 using Shared.Events.Services;
+using Shared.Interfaces;
 using Xunit;
 
 namespace Tests.Api;
@@ -60,6 +61,10 @@ public sealed class ApiServerFixture : IAsyncLifetime
         services.AddSingleton<IApiHubClient, ApiHubClient>();
         services.AddTransient<ApiReleaseService>();
         services.AddTransient<ApiHubService>();
+        services.AddTransient<IAuthService, ApiAuthService>();
+        services.AddTransient<ApiUserService>();
+        services.AddTransient<ICustomerService, ApiCustomerService>();
+        services.AddTransient<IInventoryService, ApiInventoryService>();
         var provider = services.BuildServiceProvider();
         _clients.Add(provider);
         var client = provider.GetRequiredService<IApiClient>();
@@ -67,6 +72,9 @@ public sealed class ApiServerFixture : IAsyncLifetime
         Assert.True(await client.TryConnectAsync());
         return provider;
     }
+
+    /// <summary>The server's own services, for what the test sets up on its side.</summary>
+    public IServiceProvider ServerServices => _app!.Services;
 
     public Task InitializeAsync() => StartAsync();
 
