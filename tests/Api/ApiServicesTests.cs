@@ -1,6 +1,8 @@
 using Microsoft.Extensions.DependencyInjection;
 using Shared.Client.Services;
 using Shared.Data.Entities;
+using Shared.Data.Enums;
+using Shared.Data.Filters;
 using Shared.Events;
 using Shared.Events.Interfaces;
 using Shared.Interfaces;
@@ -43,5 +45,37 @@ public class ApiServicesTests : IClassFixture<ApiServerFixture>
 
         Assert.Equal("Ovos do Norte", read?.Name);
         Assert.Equal(saved.Id, (await created.Task.WaitAsync(Timeout)).Id);
+    }
+
+    [Fact]
+    public async Task Stock_levels_come_back_through_InventoryService_after_a_document_moves_stock()
+    {
+        var stockAdjustment = Guid.Parse("494C21E5-A289-430D-9C6B-CC152906FE3D");
+        var finished = Guid.Parse("05D014B8-CA90-4B98-8A24-EB972EEF0BBC");
+        var unit = Guid.Parse("4f36f3fe-f2b6-4e92-8e3f-cce7c21c05d1");
+        using (var scope = _server.ServerServices.CreateScope())
+        {
+            var server = scope.ServiceProvider;
+            var warehouse = await server.GetRequiredService<ILocationService>().SaveAsync(new Location { Code = "A1", Name = "Armazém 1", TypeId = LocationType.WarehouseId, Active = true });
+            var product = await server.GetRequiredService<IProductService>().SaveAsync(new Product
+            {
+                Reference = "OV-M", Name = "Ovos M", UOMId = unit, ProductTypeId = ProductType.GradedEggId, ActivityStatusId = ActivityStatus.ActiveId, StockTrackingTypeId = Guid.Parse("B850AB42-E99C-4A5B-B5A5-6B9D330D085B")
+            });
+            var series = await server.GetRequiredService<ISeriesService>().SaveAsync(new Series { Code = "S1", Name = "Série 1", Active = true });
+            var allocation = new DocumentLineAllocation { ProductId = product!.Id, UOMId = unit, Quantity = 12, DestinationLocationId = warehouse!.Id };
+            await server.GetRequiredService<IDocumentService>().SaveDocumentAsync(new Document
+            {
+                DocumentType = new DocumentType { Id = stockAdjustment }, DocumentStatusId = finished, Series = series, Date = DateTime.Today,
+                DestinationLocationId = warehouse.Id,
+                DocumentLines = [new DocumentLine { DocumentLineType = DocumentLineType.Item, ProductId = product.Id, UOMId = unit, Quantity = 12, DocumentLineAllocations = [allocation] }]
+            });
+        }
+        var inventory = (await _server.ConnectAsync()).GetRequiredService<IInventoryService>();
+
+        var level = Assert.Single(await inventory.GetStockLevelsAsync(new InventoryFilter()));
+
+        Assert.Equal("Ovos M", level.Product.Name);
+        Assert.Equal("Armazém 1", level.Location.Name);
+        Assert.Equal(12, level.Quantity);
     }
 }
