@@ -3,6 +3,8 @@ using NuGet.Versioning;
 using Shared.Client.Interfaces;
 using Shared.Client.Network;
 using Shared.Client.Services;
+using Shared.Events;
+using Shared.Events.Interfaces;
 using Xunit;
 
 namespace Tests.Api;
@@ -44,13 +46,16 @@ public class ApiClientTests : IClassFixture<ApiServerFixture>
     [Fact]
     public async Task Connected_terminal_shows_in_the_hub_service_list()
     {
+        var office = await _server.ConnectAsync();
+        var heard = new TaskCompletionSource<Guid?>();
+        office.GetRequiredService<IEntityEventStore>().RegisterHandler<TerminalConnectedEvent>(e => heard.TrySetResult(e.Terminal.Id));
         var terminalId = Guid.NewGuid();
         await _server.ConnectAsync(terminalId);
-        var office = await _server.ConnectAsync();
 
         var ids = await office.GetRequiredService<ApiHubService>().GetConnectedTerminalIdsAsync();
 
         Assert.Contains(terminalId, ids);
+        Assert.Equal(terminalId, await heard.Task.WaitAsync(Timeout));
     }
 
     [Fact]
