@@ -15,10 +15,5 @@ public class ApiUserService : ApiBaseEntityService<User>, IUserService
 
     public Task<User?> FindByPinCodeAsync(string pinCode, string[]? includes = null) => CallAsync<User?>(nameof(FindByPinCodeAsync), pinCode, includes);
 
-    /// <summary>Whether another user than the one with userId already has this PIN code.</summary>
-    public async Task<bool> PinCodeExistsAsync(string pinCode, Guid? userId)
-    {
-        var user = await FindByPinCodeAsync(pinCode);
-        return user is not null && user.Id != userId;
-    }
+    public Task<bool> PinCodeExistsAsync(string pinCode, Guid? userId = null) => CallAsync<bool>(nameof(PinCodeExistsAsync), pinCode, userId);
 }
