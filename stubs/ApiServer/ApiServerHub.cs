@@ -78,7 +78,15 @@ public class ApiServerHub : Hub
         var created = values.FirstOrDefault() is BaseDBEntity { Id: null };
 
         var task = (Task)member.Invoke(target, values)!;
-        await task;
+        try
+        {
+            await task;
+        }
+        catch (Exception ex)
+        {
+            // The service's own message (Documento inválido: ...) reaches the program as it is.
+            throw new HubException(ex.Message, ex);
+        }
         var result = member.ReturnType.IsGenericType ? task.GetType().GetProperty("Result")!.GetValue(task) : null;
 
         if (method.StartsWith("Delete") && values.FirstOrDefault() is BaseDBEntity deleted)
