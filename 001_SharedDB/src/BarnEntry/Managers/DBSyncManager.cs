@@ -17,8 +17,8 @@ namespace BarnEntry.Managers;
 /// included) and stores them as received through the database service's SyncManyAsync, which keeps
 /// the server's timestamps. Both ends go through the generic bases (ApiBaseEntityService,
 /// DBBaseEntityService over DBBaseEntityRepository), so every table is read and written the same
-/// plain way, without the includes or filters of its own services. One sync runs at a time, so a pushed callback and SyncAll never store
-/// the same row twice.
+/// plain way, without the includes or filters of its own services. One sync runs at a time, so a
+/// pushed callback and SyncAll never store the same row twice.
 /// </summary>
 public class DBSyncManager
 {
