@@ -56,4 +56,9 @@ public class InventoryService : Shared.Interfaces.IInventoryService
     {
         return await _apiClient.Hub.Inventory_GetCurrentStockForProductsAsync(productIds);
     }
+
+    public async Task<Dictionary<(Guid ProductId, Guid? PackagingId), double>> GetCurrentStockForProductsAndPackagingsAsync(List<Guid> productIds)
+    {
+        return await _apiClient.Hub.Inventory_GetCurrentStockForProductsAndPackagingsAsync(productIds);
+    }
 }
