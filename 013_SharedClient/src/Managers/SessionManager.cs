@@ -3,15 +3,18 @@ using Shared.Client.Enums;
 namespace Shared.Client.Managers;
 
 /// <summary>
-/// Who is logged in on this program, at which terminal and in which mode; HasOfflineSupport is set
-/// by programs that keep a local database (the BarnEntry terminal) so that screens push their saved
-/// documents to the server.
+/// The signed-in session of a client program: who logged in, on which terminal and in which mode.
+/// Started after the login window closes with a result and ended when the main window closes.
 /// </summary>
 public class SessionManager
 {
     public Guid? UserId { get; private set; }
     public Guid? TerminalId { get; private set; }
     public ApplicationMode ApplicationMode { get; private set; }
+
+    /// <summary>
+    /// True on a terminal that keeps a local database and sends its documents to the server later.
+    /// </summary>
     public bool HasOfflineSupport { get; private set; }
 
     public bool IsLoggedIn() => UserId.HasValue;
@@ -28,6 +31,7 @@ public class SessionManager
     {
         UserId = null;
         TerminalId = null;
+        ApplicationMode = default;
         HasOfflineSupport = false;
     }
 }
