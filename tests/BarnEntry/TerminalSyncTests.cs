@@ -33,6 +33,9 @@ public sealed class TerminalClient : IAsyncDisposable
         scope.ServiceProvider.GetRequiredService<AppDbContext>().Database.Migrate();
     }
 
+    /// <summary>A terminal that has not reached the server.</summary>
+    public static TerminalClient Offline() => new();
+
     public static async Task<TerminalClient> ConnectAsync(int port)
     {
         var terminal = new TerminalClient();
@@ -144,11 +147,30 @@ public class TerminalSyncTests : IClassFixture<ApiServerFixture>
     }
 
     [Fact]
-    public async Task TrySyncDocument_reports_false_for_a_document_the_terminal_does_not_hold()
+    public async Task Driver_deleted_on_the_server_is_marked_deleted_locally()
     {
         await using var barn = await TerminalClient.ConnectAsync(_server.Port);
+        await barn.Provider.GetRequiredService<DBSyncManager>().SyncAll();
+        var driver = await OnServer(new Driver { Name = "Condutor de saída", Active = true });
+        var deleted = new TaskCompletionSource();
+        barn.Provider.GetRequiredService<IEntityEventStore>().RegisterHandler<EntityDeletedEvent<Driver>>(_ => deleted.TrySetResult());
+
+        var office = await _server.ConnectAsync();
+        await new ApiBaseEntityService<Driver>(office.GetRequiredService<IApiClient>(), office.GetRequiredService<IEntityEventStore>()).DeleteAsync(driver);
+        await deleted.Task.WaitAsync(Timeout);
+
+        using var db = barn.Database();
+        Assert.True(await db.Drivers.IgnoreQueryFilters().AnyAsync(d => d.Id == driver.Id && d.IsDeleted));
+    }
+
+    [Fact]
+    public async Task TrySyncDocument_reports_false_for_an_unknown_document_or_without_connection()
+    {
+        await using var barn = await TerminalClient.ConnectAsync(_server.Port);
+        await using var offline = TerminalClient.Offline();
 
         Assert.False(await barn.Provider.GetRequiredService<DBSyncManager>().TrySyncDocument(Guid.NewGuid()));
+        Assert.False(await offline.Provider.GetRequiredService<IDocumentSynchronizer>().TrySyncDocument(Guid.NewGuid()));
     }
 
     [Fact]
