@@ -90,6 +90,10 @@ public class TerminalSyncTests : IClassFixture<ApiServerFixture>
         var employee = await OnServer(new Employee { Name = "Motorista" });
         var vehicle = await OnServer(new Vehicle { LicensePlate = "AA-00-BB" });
         var driver = await OnServer(new Driver { Name = "Motorista", EmployeeId = employee.Id, VehicleId = vehicle.Id, Active = true });
+        var hub = (await _server.ConnectAsync()).GetRequiredService<IApiClient>().Hub;
+        var company = (await hub.Service_CallAsync<Company?>("Company", "GetAsync"))!;
+        company.Name = "Avícola de Teste";
+        await hub.Service_CallAsync<Company>("Company", "UpdateAsync", company);
         await using var barn = await TerminalClient.ConnectAsync(_server.Port);
 
         await barn.Provider.GetRequiredService<DBSyncManager>().SyncAll();
@@ -101,6 +105,7 @@ public class TerminalSyncTests : IClassFixture<ApiServerFixture>
         Assert.True(await db.Products.AnyAsync(p => p.Id == product.Id));
         Assert.True(await db.Set<Terminal>().AnyAsync(t => t.Id == terminal.Id && t.SeriesId == series.Id));
         Assert.True(await db.Drivers.AnyAsync(d => d.Id == driver.Id && d.VehicleId == vehicle.Id));
+        Assert.Equal("Avícola de Teste", (await db.Set<Company>().SingleAsync()).Name);
     }
 
     [Fact]

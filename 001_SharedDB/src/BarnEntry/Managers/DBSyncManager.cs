@@ -64,7 +64,22 @@ public class DBSyncManager
         }
     }
 
-    public Task SyncCompany() => Sync<Company>();
+    /// <summary>
+    /// The company service has no change list: the one company record is re-read whole.
+    /// </summary>
+    public Task SyncCompany()
+    {
+        return Locked(async () =>
+        {
+            var company = await _apiClient.Hub.Service_CallAsync<Company?>(nameof(Company), nameof(ICompanyService.GetAsync));
+            if (company == null) return;
+
+            using var scope = _serviceProvider.CreateScope();
+            var dbContext = scope.ServiceProvider.GetRequiredService<AppDbContext>();
+            await new DBBaseEntityService<Company>(dbContext, new DBBaseEntityRepository<Company>(dbContext), _entityEventStore).SyncManyAsync([company]);
+        });
+    }
+
     public Task SyncDrivers() => Sync<Driver>();
     public Task SyncEmployees() => Sync<Employee>();
     public Task SyncVehicles() => Sync<Vehicle>();
