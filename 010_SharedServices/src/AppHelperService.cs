@@ -28,8 +28,12 @@ public class AppHelperService : IAppHelperService
         InstalledVersion = installedVersion is null ? null : SemanticVersion.Parse(installedVersion.ToFullString());
         Environment = isInstalled ? RuntimeEnvironment.Production : RuntimeEnvironment.Development;
 
-        var version = (Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).GetName().Version ?? new Version(0, 0, 0);
-        RuntimeVersion = new SemanticVersion(version.Major, version.Minor, Math.Max(version.Build, 0));
+        // The informational version carries the package version as built (prerelease label and
+        // all); the assembly version stands in where it is missing.
+        var assembly = Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly();
+        var version = assembly.GetName().Version ?? new Version(0, 0, 0);
+        RuntimeVersion = SemanticVersion.TryParse(assembly.GetCustomAttribute<AssemblyInformationalVersionAttribute>()?.InformationalVersion ?? "", out var informational)
+            ? informational : new SemanticVersion(version.Major, version.Minor, Math.Max(version.Build, 0));
 
         PermanentDirectory = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData,
             System.Environment.SpecialFolderOption.Create), applicationType.ToString());
