@@ -17,8 +17,8 @@ namespace BarnEntry.Managers;
 /// included) and stores them as received through the database service's SyncManyAsync, which keeps
 /// the server's timestamps. Both ends go through the generic bases (ApiBaseEntityService,
 /// DBBaseEntityService over DBBaseEntityRepository), so every table is read and written the same
-/// plain way, without the includes or filters of its own services. One sync runs at a time, so a pushed callback and SyncAll never store
-/// the same row twice.
+/// plain way, without the includes or filters of its own services. One sync runs at a time, so a
+/// pushed callback and SyncAll never store the same row twice.
 /// </summary>
 public class DBSyncManager
 {
@@ -64,7 +64,22 @@ public class DBSyncManager
         }
     }
 
-    public Task SyncCompany() => Sync<Company>();
+    /// <summary>
+    /// The company service has no change list: the one company record is re-read whole.
+    /// </summary>
+    public Task SyncCompany()
+    {
+        return Locked(async () =>
+        {
+            var company = await _apiClient.Hub.Service_CallAsync<Company?>(nameof(Company), nameof(ICompanyService.GetAsync));
+            if (company == null) return;
+
+            using var scope = _serviceProvider.CreateScope();
+            var dbContext = scope.ServiceProvider.GetRequiredService<AppDbContext>();
+            await new DBBaseEntityService<Company>(dbContext, new DBBaseEntityRepository<Company>(dbContext), _entityEventStore).SyncManyAsync([company]);
+        });
+    }
+
     public Task SyncDrivers() => Sync<Driver>();
     public Task SyncEmployees() => Sync<Employee>();
     public Task SyncVehicles() => Sync<Vehicle>();
