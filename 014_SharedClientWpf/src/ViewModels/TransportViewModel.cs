@@ -446,7 +446,7 @@ namespace Shared.Client.Wpf.ViewModels
                 string[]? includes = ["Parent"];
                 // Destinations must hold stock and receive eggs, and must not be in the origin's
                 // building.
-                var updatedCollection = (await _locationService.GetAllAsync(new LocationFilter() { HasStock = true, ReceivesEggs = true },includes: includes)).Where(l => l.ParentId != buildingId).ToList();
+                var updatedCollection = (await _locationService.GetAllAsync(new LocationFilter() { HasStock = true, CanReceiveEggs = true },includes: includes)).Where(l => l.ParentId != buildingId).ToList();
               
                 Guid? selectedDestinationLocationId = null;
                 if (SelectedDestinationLocation != null)
@@ -771,7 +771,9 @@ namespace Shared.Client.Wpf.ViewModels
             Document document = new Document()
             {
                 SeriesId = _terminalSeries.Id,
+                Series = _terminalSeries,
                 DocumentTypeId = _gtDocumentType.Id,
+                DocumentType = _gtDocumentType,
                 DocumentStatusId = _inTransitDocumentStatus.Id,
                 Date = DateTime.Now,
                 DispatchDate = SelectedDate!.Value.Date + SelectedTime!.Value,
@@ -811,7 +813,7 @@ namespace Shared.Client.Wpf.ViewModels
 
                     DocumentLine documentLine = new DocumentLine()
                     {
-                        LineNumber = 1,
+                        LineNumber = documentLines.Count + 1,
                         ProductId = productId,
                         UOMId = uomId,
                         Quantity = contents.Sum(c => c.Quantity)
@@ -828,6 +830,7 @@ namespace Shared.Client.Wpf.ViewModels
                             DestinationLocationId = SelectedDestinationLocation.Id,
                             ProductId = content.Product.Id,
                             Quantity = content.Quantity,
+                            Lot = content.Lot,
                             LotId = content.Lot?.Id,
                             OriginHandlingUnitId = content.HandlingUnit?.Id,
                             DestinationHandlingUnitId = content.HandlingUnit?.Id,
