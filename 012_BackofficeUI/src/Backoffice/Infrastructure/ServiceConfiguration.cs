@@ -19,6 +19,7 @@ using Shared.Client.Managers;
 using Shared.Client.Models;
 using Shared.Client.Network;
 using Shared.Client.Services;
+using Shared.Client.Enums;
 using Shared.Client.ViewModels;
 using Shared.Client.Wpf.BackofficeWindows;
 using Shared.Client.Wpf.Dialogs;
