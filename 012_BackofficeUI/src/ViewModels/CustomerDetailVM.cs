@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using Backoffice.Services;
-using Backoffice.UI.Helpers.Comparers;
 using Backoffice.UI.Views;
 using Backoffice.UI.Views.Dialogs;
 using CloneExtensions;
@@ -132,7 +131,7 @@ namespace Backoffice.UI.ViewModels
             // Loads the shipping addresses and their countries together with the customer in one
             // query.
             var includes = new[] { nameof(Customer.CustomerShippingAddresses), $"{nameof(Customer.CustomerShippingAddresses)}.{nameof(CustomerShippingAddress.Country)}" };
-            Customer customer = await _customerService.FindByIdAsync(customerId, includeProperties: includes);
+            Customer customer = await _customerService.FindByIdAsync(customerId, includes: includes);
             if (customer == null)
                 throw new Exception("Cliente não encontrado");
 
@@ -218,8 +217,8 @@ namespace Backoffice.UI.ViewModels
                 return;
 
             var customerShippingAddress = SelectedCustomerShippingAddress.GetCustomerShippingAddress();
-            // Clone comes from CloneExtensions; the copy is not used further in this method.
-            var originalShippingAddress = customerShippingAddress.Clone();
+            // GetClone comes from CloneExtensions; the copy is not used further in this method.
+            var originalShippingAddress = customerShippingAddress.GetClone();
 
             CustomerShippingAddress? result = ShowCustomerShippingAddressDetailDialog(customerShippingAddress);
             if (result is null)
@@ -338,6 +337,10 @@ namespace Backoffice.UI.ViewModels
         {
             PrepareNewCustomer();
         }
+
+        // Duplicate and Delete need a stored record, one with an Id.
+        private bool CanDuplicate() => CustomerModel.Id != null;
+        private bool CanDelete() => CustomerModel.Id != null;
 
         [RelayCommand(CanExecute = nameof(CanDuplicate))]
         private void Duplicate()

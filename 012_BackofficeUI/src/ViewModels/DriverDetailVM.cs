@@ -200,6 +200,10 @@ namespace Backoffice.UI.ViewModels
             PrepareNewDriver();
         }
 
+        // Duplicate and Delete need a stored record, one with an Id.
+        private bool CanDuplicate() => DriverModel.Id != null;
+        private bool CanDelete() => DriverModel.Id != null;
+
         [RelayCommand(CanExecute = nameof(CanDuplicate))]
         private void Duplicate()
         {

@@ -6,7 +6,6 @@ using Shared.Client.Models;
 using Shared.Data.Common;
 using Shared.Data.Entities;
 using Shared.DI.Infrastructure;
-using Shared.Extensions;
 using Shared.Interfaces;
 using System.Collections.ObjectModel;
 
@@ -186,6 +185,10 @@ namespace Backoffice.UI.ViewModels
         #endregion New
 
         #region Duplicate 
+        // Duplicate and Delete need a stored record, one with an Id.
+        private bool CanDuplicate() => EmployeeModel.Id != null;
+        private bool CanDelete() => EmployeeModel.Id != null;
+
         [RelayCommand(CanExecute = nameof(CanDuplicate))]
         void Duplicate()
         {

@@ -9,6 +9,7 @@ using CommunityToolkit.Mvvm.Input;
 using Shared.Client.Enums;
 using Shared.Client.Interfaces;
 using Shared.Common;
+using Shared.Data.Common;
 using Shared.Data.Entities;
 using Shared.Events;
 using Shared.Events.Interfaces;
@@ -89,7 +90,7 @@ public partial class EmployeeIndexVM : BaseEntityIndexVM<Employee>, IEntityIndex
 
         // Any change to employee records triggers a full reload of the current page with the
         // current search text.
-        _entityEventStore.RegisterHandler<EntitiesChangedEvent<Employee>>(_ =>
+        _entityEventStore.RegisterHandler<EntitiesChangedEvent<Employee>>(evt =>
         {
             _ = LoadDataAsync();
         });

@@ -119,7 +119,7 @@ namespace Backoffice.UI.ViewModels
 			await _uiThreadHelper.RunOnUIThreadAsync(async () =>
 			{
 				// Country must be included, or the "Country.Name" column binding shows nothing.
-				var result = await _supplierService.GetPaginatedAsync(CurrentPage, PageSize, SearchQuery, include:
+				var result = await _supplierService.GetPaginatedAsync(CurrentPage, PageSize, SearchQuery, includes:
 				[
 					nameof(Supplier.Country)
 				]);

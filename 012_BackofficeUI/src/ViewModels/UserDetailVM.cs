@@ -198,6 +198,10 @@ namespace Backoffice.UI.ViewModels
             PrepareNewUser();
         }
 
+        // Duplicate and Delete need a stored record, one with an Id.
+        private bool CanDuplicate() => UserModel.Id != null;
+        private bool CanDelete() => UserModel.Id != null;
+
         [RelayCommand(CanExecute = nameof(CanDuplicate))]
         private void Duplicate()
         {

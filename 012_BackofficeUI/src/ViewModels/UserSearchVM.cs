@@ -60,7 +60,7 @@ namespace Backoffice.UI.ViewModels
             var result = await _userService.GetPaginatedAsync(
                 pageNumber: CurrentPage,
                 pageSize: PageSize,
-                searchQuery: SearchQuery);
+                search: SearchQuery);
 
             Items.Clear();
             // Takes the page number from the service result, which replaces the requested one

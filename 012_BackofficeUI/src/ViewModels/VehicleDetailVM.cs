@@ -154,6 +154,10 @@ namespace Backoffice.UI.ViewModels
         [RelayCommand]
         private void New() => PrepareNewVehicle();
 
+        // Duplicate and Delete need a stored record, one with an Id.
+        private bool CanDuplicate() => VehicleModel.Id != null;
+        private bool CanDelete() => VehicleModel.Id != null;
+
         [RelayCommand(CanExecute = nameof(CanDuplicate))]
         private void Duplicate() => DuplicateVehicle();
 

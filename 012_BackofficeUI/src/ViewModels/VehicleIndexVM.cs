@@ -2,6 +2,7 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Shared.Client.Interfaces;
 using Shared.Common;
+using Shared.Data.Common;
 using Shared.Data.Entities;
 using Shared.Events.Interfaces;
 using Shared.ImportExport.Services;

@@ -4,7 +4,6 @@ using Backoffice.UI.ViewModels;
 using Shared.Data.Entities;
 using System.Windows;
 using Shared.DI.Infrastructure;
-using Shared.Services.ServerApi;
 
 namespace Backoffice.UI.Views;
 
