@@ -16,7 +16,7 @@ namespace ApiServer;
 /// makes. Service calls run on the project's DB services; after a save or delete the entity
 /// callbacks go to the other connected clients.
 /// </summary>
-public class ApiServerHub : Hub
+public partial class ApiServerHub : Hub
 {
     private const int ChunkSize = 64 * 1024;
     private readonly IServiceProvider _services;

@@ -13,7 +13,7 @@ namespace Shared.Client.Network;
 /// services forward their calls through it; the named calls below are the ones the programs
 /// make on the hub itself.
 /// </summary>
-public class ApiHub
+public partial class ApiHub
 {
     private readonly Func<HubConnection?> _connection;
 
