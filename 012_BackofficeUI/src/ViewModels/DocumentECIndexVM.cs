@@ -10,8 +10,6 @@ using System.Collections.ObjectModel;
 using CommunityToolkit.Mvvm.Input;
 using Shared.Client.Enums;
 using Shared.Client.Interfaces;
-using Shared.Wpf.Common.Interfaces;
-using Backoffice.UI.Helpers;
 using Backoffice.UI.Views;
 using Shared.Common.Models;
 

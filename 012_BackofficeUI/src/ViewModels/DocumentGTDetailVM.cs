@@ -17,7 +17,6 @@ using Shared.Common.Validators;
 using Shared.Data.Common;
 using Shared.Data.Entities;
 using Shared.Data.Enums;
-using Shared.Data.Expressions;
 using Shared.Data.Filters;
 using Shared.DI.Infrastructure;
 using Shared.Events;

@@ -92,8 +92,8 @@ public partial class EggGraderIndexVM : ObservableObject, IEntityIndexVM<EggGrad
             CurrentPage,
             PageSize,
             SearchQuery,
-            nameof(EggGrader.EggGraderType),
-            nameof(EggGrader.Location)
+            [nameof(EggGrader.EggGraderType),
+            nameof(EggGrader.Location)]
         );
 
         // Items is cleared only after the await, so the grid keeps the old rows while the query

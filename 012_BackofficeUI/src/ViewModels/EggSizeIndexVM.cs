@@ -1,7 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Shared.Client.Interfaces;
-using Shared.Client.Wpf.Session;
 using Shared.Data.Entities;
 using Shared.Events;
 using Shared.Events.Interfaces;
@@ -14,7 +13,7 @@ using Backoffice.UI.Views;
 
 namespace Backoffice.UI.ViewModels
 {
-    public partial class EggSizeIndexVM : ObservableObject, IEntityIndexVM<EggGrader>
+    public partial class EggSizeIndexVM : ObservableObject, IEntityIndexVM<EggSize>
     {
         private readonly IEggSizeService _eggSizeService;
         private readonly IEntityEventStore _entityEventStore;

@@ -184,10 +184,22 @@ namespace Backoffice.UI.ViewModels
             PrepareNewHandlingUnitType();
         }
 
+        protected bool CanDuplicate()
+        {
+            // Only a saved record can be duplicated.
+            return HandlingUnitTypeModel.Id != null;
+        }
+
         [RelayCommand(CanExecute = nameof(CanDuplicate))]
         private void Duplicate()
         {
             DuplicateHandlingUnitType();
+        }
+
+        protected bool CanDelete()
+        {
+            // Only a saved record can be deleted.
+            return HandlingUnitTypeModel.Id != null;
         }
 
         [RelayCommand(CanExecute = nameof(CanDelete))]

@@ -129,7 +129,7 @@ namespace Backoffice.UI.ViewModels
         [RelayCommand(CanExecute = nameof(CanAdd))]
         public async Task Add()
         {
-            var detailWindow = new Backoffice.UI.Views.HandlingUnitTypeDetailWindow(id: null);
+            var detailWindow = new Backoffice.UI.Views.HandlingUnitTypeDetailWindow(handlingUnitId: null);
             // ShowDialog blocks until the form closes.
             detailWindow.ShowDialog();
             
@@ -148,7 +148,7 @@ namespace Backoffice.UI.ViewModels
             // GridDoubleClick.
             if (SelectedItem == null) return;
 
-            var detailWindow = new Backoffice.UI.Views.HandlingUnitTypeDetailWindow(id: SelectedItem.Id);
+            var detailWindow = new Backoffice.UI.Views.HandlingUnitTypeDetailWindow(handlingUnitId: SelectedItem.Id);
             detailWindow.ShowDialog();
             
             await Task.CompletedTask;
@@ -165,8 +165,8 @@ namespace Backoffice.UI.ViewModels
             if (SelectedItem == null) return;
             
             MessageDialogResult result = _messageDialogManager.Show(
-                content: "Tem a certeza que quer apagar este Tipo de Unidade de Manuseamento?",
-                title: "Confirmação",
+                messageBoxText: "Tem a certeza que quer apagar este Tipo de Unidade de Manuseamento?",
+                caption: "Confirmação",
                 button: MessageDialogButton.YesNo,
                 icon: MessageDialogIcon.Confirmation
             );

@@ -412,12 +412,24 @@ namespace Backoffice.UI.ViewModels
             PrepareNewLocation();
         }
 
+        protected bool CanDuplicate()
+        {
+            // Only a saved record can be duplicated.
+            return LocationModel.Id != null;
+        }
+
         [RelayCommand(CanExecute = nameof(CanDuplicate))]
         private void Duplicate()
         {
             DuplicateLocation();
         }
 
+
+        protected bool CanDelete()
+        {
+            // Only a saved record can be deleted.
+            return LocationModel.Id != null;
+        }
 
         [RelayCommand(CanExecute = nameof(CanDelete))]
         private async Task Delete()

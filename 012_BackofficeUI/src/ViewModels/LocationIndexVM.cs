@@ -83,7 +83,7 @@ namespace Backoffice.UI.ViewModels
                 // Children and their Type are included so the tree can show one level of nesting
                 // with type names without further queries.
                 var locations = await _locationService.GetAllAsync(
-                    includePropertyPaths: new string[]{ 
+                    includes: new string[]{ 
                         $"{nameof(Location.Children)}", 
                         $"{nameof(Location.Children)}.{nameof(Location.Type)}",
                         $"{nameof(Location.Type)}"

@@ -473,10 +473,22 @@ namespace Backoffice.UI.ViewModels
             PrepareNewPackSpec();
         }
 
+        protected bool CanDuplicate()
+        {
+            // Only a saved record can be duplicated.
+            return PackSpecModel.Id != null;
+        }
+
         [RelayCommand(CanExecute = nameof(CanDuplicate))]
         private void Duplicate()
         {
             DuplicatePackSpec();
+        }
+
+        protected bool CanDelete()
+        {
+            // Only a saved record can be deleted.
+            return PackSpecModel.Id != null;
         }
 
         [RelayCommand(CanExecute = nameof(CanDelete))]

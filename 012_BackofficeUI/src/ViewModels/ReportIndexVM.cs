@@ -1,14 +1,11 @@
-using BackOffice.Services;
 using Backoffice.Factories;
 using Backoffice.UI.Views.Dialogs;
-using Backoffice.UI.Views.Terminals;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Reporting.Interfaces;
 using Reporting.Services;
 using Shared.Client.Interfaces;
 using Shared.Client.Models;
-using Shared.Common.Container;
 using Shared.Common.Dtos;
 using Shared.Data.Entities;
 using Shared.DI.Infrastructure;
@@ -222,7 +219,7 @@ namespace Backoffice.UI.ViewModels
         }
 
         [RelayCommand]
-        public async Task GridDoubleClick(Terminal selectedTerminal)
+        public async Task GridDoubleClick(ReportFile selectedReportFile)
         {
             await Edit();
             await Task.CompletedTask;

@@ -73,7 +73,7 @@ namespace Backoffice.UI.ViewModels
 			if (string.IsNullOrWhiteSpace(SeriesModel.Code))
 			{
 				_messageDialogManager.Show(
-					text: "Código inválido ou vazio",
+					messageBoxText: "Código inválido ou vazio",
 					caption: "Erro Validação",
 					button: MessageDialogButton.OK,
 					icon: MessageDialogIcon.Error);
@@ -83,7 +83,7 @@ namespace Backoffice.UI.ViewModels
 			if (string.IsNullOrWhiteSpace(SeriesModel.Name))
 			{
 				_messageDialogManager.Show(
-					text: "Nome inválido ou vazio",
+					messageBoxText: "Nome inválido ou vazio",
 					caption: "Erro Validação",
 					button: MessageDialogButton.OK,
 					icon: MessageDialogIcon.Error);
@@ -99,7 +99,7 @@ namespace Backoffice.UI.ViewModels
 			if (exists is not null && exists.Id != SeriesModel.Id)
 			{
 				_messageDialogManager.Show(
-					text: "Código já existe",
+					messageBoxText: "Código já existe",
 					caption: "Erro Validação",
 					button: MessageDialogButton.OK,
 					icon: MessageDialogIcon.Error);
@@ -133,7 +133,7 @@ namespace Backoffice.UI.ViewModels
 				await LoadSeriesAsync(me.Id!.Value);
 
 				_messageDialogManager.Show(
-					text: message,
+					messageBoxText: message,
 					caption: "Successo",
 					button: MessageDialogButton.OK,
 					icon: MessageDialogIcon.Information);
@@ -150,7 +150,7 @@ namespace Backoffice.UI.ViewModels
 				}
 
 				_messageDialogManager.Show(
-					text: "Erro: " + sb.ToString(),
+					messageBoxText: "Erro: " + sb.ToString(),
 					caption: "Erro",
 					button: MessageDialogButton.OK,
 					icon: MessageDialogIcon.Error);
@@ -163,10 +163,22 @@ namespace Backoffice.UI.ViewModels
 			PrepareNewSeries();
 		}
 
+		protected bool CanDuplicate()
+		{
+			// Only a saved record can be duplicated.
+			return SeriesModel.Id != null;
+		}
+
 		[RelayCommand(CanExecute = nameof(CanDuplicate))]
 		private void Duplicate()
 		{
 			DuplicateSeries();
+		}
+
+		protected bool CanDelete()
+		{
+			// Only a saved record can be deleted.
+			return SeriesModel.Id != null;
 		}
 
 		[RelayCommand(CanExecute = nameof(CanDelete))]

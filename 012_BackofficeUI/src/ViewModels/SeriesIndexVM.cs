@@ -2,27 +2,23 @@ using System;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using Shared.Wpf;
+using Shared.Data.Common;
 using Shared.Data.Entities;
 using Shared.Data.Filters;
 using System.Diagnostics.CodeAnalysis;
 using Shared.Common;
 using Shared.Interfaces;
 using Shared.Wpf.Common;
-using Shared.Wpf.Helpers;
 using System.Windows;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Shared.Client.Interfaces;
 using Shared.Client.Enums;
-using Shared.Client.Extensions;
-using Shared.Wpf.ErrorHandling.Models;
-using Backoffice.UI.Factories;
 using Backoffice.UI.Views;
 using Shared.Events.Interfaces;
 using Shared.Events;
 using Shared.Services;
 using Microsoft.Extensions.Logging;
-using Shared.Data.Models.Local;
 
 
 namespace Backoffice.UI.ViewModels;

@@ -8,6 +8,7 @@ using Shared.Client.Interfaces;
 using Shared.Client.Models;
 using Shared.Client.Services;
 using Shared.Common;
+using Shared.Data.Common;
 using Shared.Data.Entities;
 using Shared.Events;
 using Shared.Events.Interfaces;

@@ -380,10 +380,22 @@ public partial class TerminalTemplateDetailVM : ObservableObject, IDropTarget
         await PrepareNewTerminalTemplateAsync();
     }
 
+    protected bool CanDuplicate()
+    {
+        // Only a saved record can be duplicated.
+        return TerminalTemplateModel.Id != null;
+    }
+
     [RelayCommand(CanExecute = nameof(CanDuplicate))]
     private void Duplicate()
     {
         DuplicateTerminalTemplate();
+    }
+
+    protected bool CanDelete()
+    {
+        // Only a saved record can be deleted.
+        return TerminalTemplateModel.Id != null;
     }
 
     [RelayCommand(CanExecute = nameof(CanDelete))]

@@ -14,7 +14,6 @@ using Shared.Events;
 using Shared.Events.Interfaces;
 using Shared.Interfaces;
 using System.Collections.ObjectModel;
-using static Shared.Common.Utils;
 
 namespace Backoffice.UI.ViewModels
 {
@@ -252,6 +251,12 @@ namespace Backoffice.UI.ViewModels
         private void New()
         {
             PrepareNewUom();
+        }
+
+        protected bool CanDuplicate()
+        {
+            // Only a saved record can be duplicated.
+            return UomModel.Id != null;
         }
 
         [RelayCommand(CanExecute = nameof(CanDuplicate))]

@@ -5,9 +5,7 @@ using Backoffice.UI.ViewModels;
 using Shared.Client.Wpf.Common;
 using Shared.Data.Entities;
 using Shared.DI.Infrastructure;
-using Shared.Services.Common;
 using Shared.Wpf.Common;
-using Shared.Wpf.Messaging;
 
 namespace Backoffice.UI.Views
 {

@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Windows;
 using Shared.Client.Wpf.Common;
 using Backoffice.UI.ViewModels;
-using Shared.Common.Extensions;
 
 namespace Backoffice.UI.Views;
 public partial class SeriesDetailWindow : BackofficeWindow
