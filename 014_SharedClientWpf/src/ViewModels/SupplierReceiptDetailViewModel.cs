@@ -130,7 +130,11 @@ namespace Shared.Client.Wpf.ViewModels
         [RelayCommand]
         void ProductSearch()
         {
-
+            var dialog = new TerminalDialogs.ProductSearchDialog(null, ["UOM"]);
+            if (dialog.ShowDialog() == true && dialog.Result != null)
+            {
+                DocumentLineModel.Product = dialog.Result;
+            }
         }
 
         [RelayCommand]
