@@ -172,7 +172,7 @@ public static class ServiceConfiguration
 
         // Register underlying page view models...
         services.AddTransient<InternalMovementViewModel>();
-        services.AddTransient<EggTransportViewModel>();
+        services.AddTransient<TransportViewModel>();
         
         services.AddTransient<TransportReceiptViewModel>();
         services.AddTransient<StockEntryViewModel>();
