@@ -2,11 +2,7 @@ using Backoffice.Services;
 using Backoffice.UI.Views.Dialogs;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using GongSolutions.Wpf.DragDrop;
-using Shared.Client.Converters;
 using Shared.Client.Enums;
-using Shared.Client.Extensions;
-using Shared.Client.Helpers;
 using Shared.Client.Interfaces;
 using Shared.Client.Models;
 using Shared.Common;
@@ -14,8 +10,6 @@ using Shared.Data.Common;
 using Shared.Data.Entities;
 using Shared.DI.Infrastructure;
 using Shared.Services;
-using Shared.Client.Common;
-using Shared.Events.Supplier;
 using Shared.Interfaces;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
@@ -398,6 +392,10 @@ namespace Backoffice.UI.ViewModels
         {
             PrepareNewSupplier();
         }
+
+        // Duplicate and Delete need a stored record, one with an Id.
+        private bool CanDuplicate() => SupplierModel.Id != null;
+        private bool CanDelete() => SupplierModel.Id != null;
 
         [RelayCommand(CanExecute = nameof(CanDuplicate))]
         private void Duplicate()
