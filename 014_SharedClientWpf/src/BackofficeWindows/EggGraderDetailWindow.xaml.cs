@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.IO;
 using System.Text;
 using System.Windows;
 using System.Windows.Data;
@@ -331,7 +332,7 @@ namespace Shared.Client.Wpf.BackofficeWindows
         {
             if (eggGraderProductMappingModel is null) return;
 
-            var window = new EggGraderProductSearchWindow(null);
+            var window = new TerminalDialogs.EggGraderProductSearchDialog(null);
 
             var result = window.ShowDialog();
             // A cancelled dialog or an empty result leaves the row unchanged.
