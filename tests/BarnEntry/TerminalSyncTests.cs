@@ -69,7 +69,7 @@ public class TerminalSyncTests : IClassFixture<ApiServerFixture>
         return (await new ApiBaseEntityService<T>(office.GetRequiredService<IApiClient>(), office.GetRequiredService<IEntityEventStore>()).AddAsync(entity))!;
     }
 
-    private Task<Series> NewSeries() => OnServer(new Series { Code = "S" + Random.Shared.Next(1000, 9999), Name = "Série de teste", Active = true });
+    private Task<Series> NewSeries() => OnServer(new Series { Code = "S" + Guid.NewGuid().ToString("N")[..6], Name = "Série de teste", Active = true });
 
     [Fact]
     public async Task SyncAll_copies_the_servers_master_data_into_the_migrated_local_database()
