@@ -9,15 +9,12 @@ using Telvorix.Models;
 using Shared.Client.Enums;
 using Shared.Client.Interfaces;
 using Shared.Client.Managers;
-using Shared.Client.Wpf.Components;
 using Shared.Client.Wpf.Dialogs;
 using Shared.Client.Wpf.Views;
 using Shared.Data.Entities;
 using Shared.DI.Infrastructure;
 using Shared.Events;
 using Shared.Events.Interfaces;
-using Shared.Exceptions;
-using Shared.Extensions;
 using Shared.Interfaces;
 using Shared.Services;
 
