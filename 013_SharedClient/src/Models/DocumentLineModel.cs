@@ -9,7 +9,6 @@ namespace Shared.Client.Models;
 public partial class DocumentLineModel : ObservableValidator
 {
 	[ObservableProperty]
-	[property: ExcludeFromCodeCoverage]
 	private bool isSelected;
 
 

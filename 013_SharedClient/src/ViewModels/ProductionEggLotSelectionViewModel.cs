@@ -153,7 +153,7 @@ public partial class ProductionEggLotSelectionViewModel : ObservableObject
         {
           eggSourceTypeCode         = EggSourceTypeCode.Purchased;
           var relevantDocumentType  = _documentTypes.First(dt => dt.Code == "RM").Id!.Value;
-          var relevantDocuments     = (await _documentService.GetAllOfType(relevantDocumentType, nameof(Document.Supplier), nameof(Document.DocumentLines), $"{nameof(Document.DocumentLines)}.{nameof(DocumentLine.DocumentLineAllocations)}")).Where(d => (d.DocumentLines ?? new List<DocumentLine>()).SelectMany(dl => dl.DocumentLineAllocations ?? new List<DocumentLineAllocation>()).Any(dla => dla.ProductId == lot.ProductId && dla.LotId == lot.Id)).ToList();
+          var relevantDocuments     = (await _documentService.GetAllOfType(relevantDocumentType, [nameof(Document.Supplier), nameof(Document.DocumentLines), $"{nameof(Document.DocumentLines)}.{nameof(DocumentLine.DocumentLineAllocations)}"])).Where(d => (d.DocumentLines ?? new List<DocumentLine>()).SelectMany(dl => dl.DocumentLineAllocations ?? new List<DocumentLineAllocation>()).Any(dla => dla.ProductId == lot.ProductId && dla.LotId == lot.Id)).ToList();
           if ( relevantDocuments.Count > 0 )
           {
             var document            = relevantDocuments.First();
@@ -167,7 +167,7 @@ public partial class ProductionEggLotSelectionViewModel : ObservableObject
         {
           eggSourceTypeCode         = EggSourceTypeCode.Produced;
           var relevantDocumentType  = _documentTypes.First(dt => dt.Code == "GR").Id!.Value;
-          var relevantDocuments     = (await _documentService.GetAllOfType(relevantDocumentType, nameof(Document.OriginLocation), nameof(Document.DocumentLines), $"{nameof(Document.DocumentLines)}.{nameof(DocumentLine.DocumentLineAllocations)}")).Where(d => (d.DocumentLines ?? new List<DocumentLine>()).SelectMany(dl => dl.DocumentLineAllocations ?? new List<DocumentLineAllocation>()).Any(dla => dla.ProductId == lot.ProductId && dla.LotId == lot.Id)).ToList();
+          var relevantDocuments     = (await _documentService.GetAllOfType(relevantDocumentType, [nameof(Document.OriginLocation), nameof(Document.DocumentLines), $"{nameof(Document.DocumentLines)}.{nameof(DocumentLine.DocumentLineAllocations)}"])).Where(d => (d.DocumentLines ?? new List<DocumentLine>()).SelectMany(dl => dl.DocumentLineAllocations ?? new List<DocumentLineAllocation>()).Any(dla => dla.ProductId == lot.ProductId && dla.LotId == lot.Id)).ToList();
           if ( relevantDocuments.Count > 0 )
           {
             var document            = relevantDocuments.First();

@@ -46,7 +46,7 @@ namespace Shared.Client.ViewModels
 
             // Register event handlers
 
-            _entityEventStore.RegisterHandler<EntityChangedEvent<Document>>(_ =>
+            _entityEventStore.RegisterHandler<EntityChangedEvent<Document>>(evt =>
             {
                 // Any change to any Document reloads the whole stock map; the task is discarded,
                 // so an exception inside it goes unobserved.
