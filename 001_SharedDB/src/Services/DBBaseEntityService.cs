@@ -321,5 +321,24 @@ namespace Shared.DB.Services
 			await _entityEventStore.Raise(new EntityDeletedEvent<TEntity>(entity));
 			return result;
 		}
+
+		/// <summary>
+		/// Stores a parent's child rows as given, after the parent (a repository stores one row
+		/// alone): each linked to the parent by link, the stored ones no longer listed deleted.
+		/// </summary>
+		protected static async Task SyncChildrenAsync<TChild>(IBaseEntityRepository<TChild> repository, IQueryable<TChild> stored, List<TChild> children, Action<TChild> link) where TChild : BaseDBEntity
+		{
+			var storedIds = await stored.Select(c => c.Id).ToListAsync();
+			foreach (var id in storedIds.Except(children.Select(c => c.Id)))
+			{
+				await repository.DeleteAsync(id!.Value);
+			}
+			foreach (var child in children)
+			{
+				link(child);
+				if (storedIds.Contains(child.Id)) await repository.UpdateAsync(child);
+				else await repository.AddAsync(child);
+			}
+		}
 	}
 }

@@ -3,6 +3,7 @@ using Shared.Data.DbContexts;
 using Shared.Data.Entities;
 using Shared.Data.Filters;
 using Shared.DB.Interfaces;
+using Shared.DB.Repositories;
 using Shared.Events.Interfaces;
 using Shared.Interfaces;
 
@@ -11,6 +12,8 @@ namespace Shared.DB.Services
     public class DBProductService : DBBaseEntityService<Product>, IProductService
     {
         private readonly IProductRepository _productRepository;
+        private readonly IProductPackagingRepository _productPackagingRepository;
+        private readonly IProductPackagingLineRepository _productPackagingLineRepository;
 
         public DBProductService(
             AppDbContext dbContext,
@@ -19,6 +22,46 @@ namespace Shared.DB.Services
         ) : base(dbContext, productRepository, entityEventStore)
         {
             _productRepository = productRepository;
+            _productPackagingRepository = new DBProductPackagingRepository(dbContext);
+            _productPackagingLineRepository = new DBProductPackagingLineRepository(dbContext);
+        }
+
+        public override Task<Product?> AddAsync(Product product) => SaveWithPackagingsAsync(product, base.AddAsync);
+
+        public override Task<Product?> UpdateAsync(Product product) => SaveWithPackagingsAsync(product, base.UpdateAsync);
+
+        /// <summary>
+        /// The packagings and their lines travel on the product (ProductPackagingDetailVM edits
+        /// them in place); they are stored after it. A product sent without its list keeps its
+        /// packagings.
+        /// </summary>
+        private async Task<Product?> SaveWithPackagingsAsync(Product product, Func<Product, Task<Product?>> save)
+        {
+            var packagings = product.ProductPackagings;
+            product.ProductPackagings = null;
+            var saved = await save(product);
+            if (saved?.Id == null || packagings == null) return saved;
+
+            var lines = packagings.ToDictionary(p => p, p => p.ProductPackagingLines);
+            await SyncChildrenAsync(_productPackagingRepository, _dbContext.ProductPackagings.Where(p => p.ProductId == saved.Id), packagings, packaging =>
+            {
+                packaging.ProductId = saved.Id;
+                packaging.Product = null;
+                packaging.ProductPackagingLines = null;
+            });
+            foreach (var (packaging, packagingLines) in lines.Where(l => l.Value != null))
+            {
+                await SyncChildrenAsync(_productPackagingLineRepository, _dbContext.ProductPackagingLines.Where(l => l.ProductPackagingId == packaging.Id), packagingLines, line =>
+                {
+                    line.ProductPackagingId = packaging.Id;
+                    line.ProductPackaging = null;
+                    line.Product = null;
+                    line.UOM = null;
+                });
+                packaging.ProductPackagingLines = packagingLines;
+            }
+            saved.ProductPackagings = packagings;
+            return saved;
         }
 
         public async Task<Product?> FindByReferenceAsync(string reference, string[]? includes = null)

@@ -8,6 +8,8 @@ namespace Shared.Common.JsonConverters
 {
     public class ExpressionJsonConverter : JsonConverter<Expression>
     {
+        public override bool CanConvert(Type typeToConvert) => typeof(Expression).IsAssignableFrom(typeToConvert);
+
         public override Expression Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
         {
             string serializedExpression = reader.GetString() ?? "";
