@@ -9,14 +9,16 @@ namespace ApiServer;
 
 /// <summary>
 /// The hub calls Service_Call cannot carry (Shared.Client.Network.ApiHub's named calls): the
-/// report layouts, answered by LocalReportFileService; the lots' filtered GetAllAsync; and the
+/// report layouts, answered by LocalReportFileService; the lots' two GetAllAsync; and the
 /// print requests, which the stand-in only records (PrintRequests).
 /// </summary>
 public partial class ApiServerHub
 {
     private LocalReportFileService ReportFiles => ActivatorUtilities.GetServiceOrCreateInstance<LocalReportFileService>(_services);
 
-    public Task<List<Lot>> Lot_GetAll(LotFilter? filter, string[]? includes) => _services.GetRequiredService<ILotService>().GetAllAsync(filter, includes);
+    public Task<List<Lot>> Lot_GetAllFiltered(LotFilter? filter, string[]? includes) => _services.GetRequiredService<ILotService>().GetAllAsync(filter, includes);
+
+    public Task<List<Lot>> Lot_GetAll(string[]? includes, bool includeDeleted) => _services.GetRequiredService<ILotService>().GetAllAsync(includes, includeDeleted);
 
     public Task<List<ReportFile>> ReportFile_GetAll(bool includeDeleted) => ReportFiles.GetAllAsync(includeDeleted);
 

@@ -5,6 +5,7 @@ using Shared.Client.Services;
 using Shared.Data.Common;
 using Shared.Data.Entities;
 using Shared.Data.Enums;
+using Shared.Data.Filters;
 using Shared.Events;
 using Shared.Events.Interfaces;
 using Shared.Interfaces;
@@ -125,6 +126,22 @@ public class ApiEntityServicesTests : IClassFixture<ApiServerFixture>
         Assert.Equal(screens.Select(s => s.Id), readTemplate!.TerminalTemplateScreens.OrderBy(s => s.SortOrder).Select(s => s.TerminalScreenId));
         var packaging = Assert.Single(readProduct!.ProductPackagings);
         Assert.Equal(("5601234567892", 6.0), (packaging.GTIN, Assert.Single(packaging.ProductPackagingLines).Quantity));
+    }
+
+    [Fact]
+    public async Task Lots_narrow_by_their_filter_while_the_base_list_keeps_them_all()
+    {
+        var hatchery = Guid.Parse("9706615D-226D-42DC-A9A5-E7EBF0AB2585");
+        var purchased = Guid.Parse("D9128417-BEF5-4499-96EB-C0CB86203782");
+        var client = await _server.ConnectAsync();
+        var series = await (await ServiceAsync<ApiSeriesService>(client)).SaveAsync(new Series { Code = "L", Name = "Série L", Active = true });
+        var product = await (await ServiceAsync<ApiProductService>(client)).SaveAsync(NewProduct("LOT-1"));
+        var lots = await ServiceAsync<ApiLotService>(client);
+        await lots.SaveAsync(new Lot { Code = "L-INC", LotTypeId = hatchery, SeriesId = series!.Id, ProductId = product!.Id });
+        await lots.SaveAsync(new Lot { Code = "L-COM", LotTypeId = purchased, SeriesId = series.Id, ProductId = product.Id });
+
+        Assert.Equal(["L-COM"], (await lots.GetAllAsync(new LotFilter { LotTypeId = purchased })).Select(l => l.Code));
+        Assert.Equal(["L-COM", "L-INC"], (await lots.GetAllAsync(includes: null, includeDeleted: false)).Select(l => l.Code).Order());
     }
 
     [Fact]

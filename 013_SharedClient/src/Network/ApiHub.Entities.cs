@@ -7,12 +7,14 @@ namespace Shared.Client.Network;
 
 /// <summary>
 /// The hub calls of the Api services that Service_CallAsync cannot carry: the report layouts
-/// (IReportFileService is not a Shared.Interfaces service), the lots' filtered GetAllAsync (an
-/// overload of the same name and count) and the print requests.
+/// (IReportFileService is not a Shared.Interfaces service), the lots' two GetAllAsync (overloads
+/// of the same name and count) and the print requests.
 /// </summary>
 public partial class ApiHub
 {
-    public Task<List<Lot>> Lot_GetAllAsync(LotFilter? filter, string[]? includes) => Connection.InvokeAsync<List<Lot>>("Lot_GetAll", filter, includes);
+    public Task<List<Lot>> Lot_GetAllFilteredAsync(LotFilter? filter, string[]? includes) => Connection.InvokeAsync<List<Lot>>("Lot_GetAllFiltered", filter, includes);
+
+    public Task<List<Lot>> Lot_GetAllAsync(string[]? includes, bool includeDeleted) => Connection.InvokeAsync<List<Lot>>("Lot_GetAll", includes, includeDeleted);
 
     public Task<List<ReportFile>> ReportFile_GetAllAsync(bool includeDeleted) => Connection.InvokeAsync<List<ReportFile>>("ReportFile_GetAll", includeDeleted);
 

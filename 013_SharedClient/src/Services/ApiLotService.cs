@@ -10,10 +10,12 @@ public class ApiLotService(IApiClient apiClient, IEntityEventStore entityEventSt
     : ApiBaseEntityService<Lot>(apiClient, entityEventStore), ILotService
 {
     /// <summary>
-    /// Its own hub call: the base GetAllAsync takes two arguments as well, so a call by name and
-    /// count could not tell the two apart.
+    /// The two GetAllAsync take two arguments each, so a call by name and count could not tell
+    /// them apart on the server: each has its own hub call.
     /// </summary>
-    public Task<List<Lot>> GetAllAsync(LotFilter? filter = null, string[]? includes = null) => _apiClient.Hub.Lot_GetAllAsync(filter, includes);
+    public Task<List<Lot>> GetAllAsync(LotFilter? filter = null, string[]? includes = null) => _apiClient.Hub.Lot_GetAllFilteredAsync(filter, includes);
+
+    public new Task<List<Lot>> GetAllAsync(string[]? includes = null, bool includeDeleted = false) => _apiClient.Hub.Lot_GetAllAsync(includes, includeDeleted);
 
     public Task<DateTime?> GetLastUpdatedAtAsync(LotFilter? filter = null, bool includeDeleted = false) => CallAsync<DateTime?>(nameof(GetLastUpdatedAtAsync), filter, includeDeleted);
 
