@@ -1,5 +1,6 @@
 using Microsoft.EntityFrameworkCore;
 using Shared.Common.Network;
+using Shared.Common.Services;
 using Shared.Data.DbContexts;
 using Shared.Events.Interfaces;
 using Shared.Events.Services;
@@ -28,6 +29,8 @@ public static class ApiServerApp
             options.UseSqlite($"Data Source=\"{database}\"", b => b.MigrationsAssembly("Migrations.Sqlite").UseQuerySplittingBehavior(QuerySplittingBehavior.SplitQuery)));
         builder.Services.AddSingleton<IEntityEventStore, EntityEventStore>();
         AddDatabaseServices(builder.Services);
+        // DBProductionRunService's helper, registered by its class as the programs register it.
+        builder.Services.AddScoped<ProductionReplenishmentService>();
         builder.Services.AddSingleton<ConnectedTerminals>();
         builder.Services.AddSingleton(new ReleaseStore(
             Path.GetFullPath(settings["UpdatesDirectory"] ?? "Updates"),
