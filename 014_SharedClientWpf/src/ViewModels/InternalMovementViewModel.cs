@@ -3,6 +3,7 @@ using CommunityToolkit.Mvvm.Input;
 
 using Reporting.Interfaces;
 
+using Shared.Client.Enums;
 using Shared.Client.Interfaces;
 using Shared.Client.Managers;
 using Shared.Client.Models;
@@ -603,11 +604,11 @@ public partial class InternalMovementViewModel : ObservableObject
         var viewModel = new ReprintDocumentViewModel(
             documentType: _msDocumentType!,
 
-            documentPrinterId: _terminal!.DocumentPrinter,
-            documentReportId: _terminal!.DocumentReport,
+            printer: _terminal!.DocumentPrinter,
+            reportFile: _terminal!.DocumentReport,
 
-            destinationLocations: DestinationLocations.ToList(),
-            selectedDestinationLocation: SelectedDestinationLocation);
+            warehouses: DestinationLocations.ToList(),
+            defaultWarehouse: SelectedDestinationLocation);
 
         var factory = ServiceLocator.GetRequiredService<Func<ReprintDocumentViewModel, IReprintDocumentDialog>>();
         var dialog = factory(viewModel);

@@ -513,13 +513,13 @@ namespace Shared.Client.Wpf.ViewModels
 
                     nameof(Data.Entities.ProductionRun.ProductionRunProducts),
                     $"{nameof(Data.Entities.ProductionRun.ProductionRunProducts)}.{nameof(Data.Entities.ProductionRunProduct.BOM)}",
-                    $"{nameof(Data.Entities.ProductionRun.ProductionRunProducts)}.{nameof(Data.Entities.ProductionRunProduct.BOM)}.{nameof(Data.Entities.BillOfMaterial.Lines)}",
-                    $"{nameof(Data.Entities.ProductionRun.ProductionRunProducts)}.{nameof(Data.Entities.ProductionRunProduct.BOM)}.{nameof(Data.Entities.BillOfMaterial.Lines)}.{nameof(Data.Entities.BillOfMaterialLine.Product)}",
-                    $"{nameof(Data.Entities.ProductionRun.ProductionRunProducts)}.{nameof(Data.Entities.ProductionRunProduct.BOM)}.{nameof(Data.Entities.BillOfMaterial.Lines)}.{nameof(Data.Entities.BillOfMaterialLine.Product)}.{nameof(Data.Entities.BillOfMaterialLine.Product.ProductType)}",
+                    $"{nameof(Data.Entities.ProductionRun.ProductionRunProducts)}.{nameof(Data.Entities.ProductionRunProduct.BOM)}.{nameof(Data.Entities.BOM.Lines)}",
+                    $"{nameof(Data.Entities.ProductionRun.ProductionRunProducts)}.{nameof(Data.Entities.ProductionRunProduct.BOM)}.{nameof(Data.Entities.BOM.Lines)}.{nameof(Data.Entities.BOMLine.Product)}",
+                    $"{nameof(Data.Entities.ProductionRun.ProductionRunProducts)}.{nameof(Data.Entities.ProductionRunProduct.BOM)}.{nameof(Data.Entities.BOM.Lines)}.{nameof(Data.Entities.BOMLine.Product)}.{nameof(Data.Entities.BOMLine.Product.ProductType)}",
                     $"{nameof(Data.Entities.ProductionRun.ProductionRunProducts)}.{nameof(Data.Entities.ProductionRunProduct.Product)}.{nameof(Data.Entities.Product.BOMs)}",
-                    $"{nameof(Data.Entities.ProductionRun.ProductionRunProducts)}.{nameof(Data.Entities.ProductionRunProduct.Product)}.{nameof(Data.Entities.Product.BOMs)}.{nameof(Data.Entities.BillOfMaterial.Lines)}",
-                    $"{nameof(Data.Entities.ProductionRun.ProductionRunProducts)}.{nameof(Data.Entities.ProductionRunProduct.Product)}.{nameof(Data.Entities.Product.BOMs)}.{nameof(Data.Entities.BillOfMaterial.Lines)}.{nameof(Data.Entities.BillOfMaterialLine.Product)}",
-                    $"{nameof(Data.Entities.ProductionRun.ProductionRunProducts)}.{nameof(Data.Entities.ProductionRunProduct.Product)}.{nameof(Data.Entities.Product.BOMs)}.{nameof(Data.Entities.BillOfMaterial.Lines)}.{nameof(Data.Entities.BillOfMaterialLine.Product)}.{nameof(Data.Entities.BillOfMaterialLine.Product.ProductType)}",
+                    $"{nameof(Data.Entities.ProductionRun.ProductionRunProducts)}.{nameof(Data.Entities.ProductionRunProduct.Product)}.{nameof(Data.Entities.Product.BOMs)}.{nameof(Data.Entities.BOM.Lines)}",
+                    $"{nameof(Data.Entities.ProductionRun.ProductionRunProducts)}.{nameof(Data.Entities.ProductionRunProduct.Product)}.{nameof(Data.Entities.Product.BOMs)}.{nameof(Data.Entities.BOM.Lines)}.{nameof(Data.Entities.BOMLine.Product)}",
+                    $"{nameof(Data.Entities.ProductionRun.ProductionRunProducts)}.{nameof(Data.Entities.ProductionRunProduct.Product)}.{nameof(Data.Entities.Product.BOMs)}.{nameof(Data.Entities.BOM.Lines)}.{nameof(Data.Entities.BOMLine.Product)}.{nameof(Data.Entities.BOMLine.Product.ProductType)}",
                     $"{nameof(Data.Entities.ProductionRun.ProductionRunProducts)}.{nameof(Data.Entities.ProductionRunProduct.Product)}.{nameof(Data.Entities.Product.EggGrade)}",
                     $"{nameof(Data.Entities.ProductionRun.ProductionRunProducts)}.{nameof(Data.Entities.ProductionRunProduct.Product)}.{nameof(Data.Entities.Product.ProductEggSizeMappings)}",
                     $"{nameof(Data.Entities.ProductionRun.ProductionRunProducts)}.{nameof(Data.Entities.ProductionRunProduct.Product)}.{nameof(Data.Entities.Product.ProductEggSizeMappings)}.{nameof(Data.Entities.ProductEggSizeMapping.EggSize)}",
@@ -1192,7 +1192,7 @@ namespace Shared.Client.Wpf.ViewModels
             if (printPackagingLabelDialog.DialogResult != true || !printPackagingLabelDialog.Result.HasValue)
                 return;
 
-            var output = printPackagingLabelDialog.Result.Value;
+            (string SelectedPrinterName, ReportFile SelectedReportFile, int SelectedCopies) output = printPackagingLabelDialog.Result.Value;
 
             // Preparar dados informação
             var laneOutput = ProductionRunModel.GetLaneOutputs().First(lo => lo.Lane == firstLane);

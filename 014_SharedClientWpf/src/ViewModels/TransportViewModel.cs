@@ -838,8 +838,9 @@ namespace Shared.Client.Wpf.ViewModels
                         };
                         if (content.Lot?.Id != null)
                         {
-                            // LayDate stays null when the lot is not among those returned.
-                            documentLineAllocation.LayDate = lots.FirstOrDefault(l => l.Id == content.Lot.Id)?.LayDate;
+                            // The allocation's lay date is its lot's: the fetched lot, with its LayDate,
+                            // replaces the stock level's when it is among those returned.
+                            documentLineAllocation.Lot = lots.FirstOrDefault(l => l.Id == content.Lot.Id) ?? content.Lot;
                         }
 
                         documentLine.DocumentLineAllocations.Add(documentLineAllocation);
