@@ -120,13 +120,13 @@ namespace Shared.Client.Wpf.ViewModels
                 // Estados do documento
                 _documentStatuses = await _documentStatusService.GetAllAsync();
 
-                // First throws if no status has code "finished" or no document type has code "RM".
-                // The catch then reports it, and the view model stays without these values.
+                // First throws if no status has code "finished" or no document type has code "EX"
+                // (Expedição). The catch then reports it, and the view model stays without these values.
                 _closedDocumentStatus = _documentStatuses.First(ds => ds.Code == "finished");
 
                 // Tipo de documento
                 var documentTypes = await _documentTypeService.GetAllAsync();
-                _documentType = documentTypes.First(d => d.Code == "RM");
+                _documentType = documentTypes.First(d => d.Code == "EX");
 
                 await RefreshTerminal();
                 await RefreshData();
@@ -505,25 +505,32 @@ namespace Shared.Client.Wpf.ViewModels
             Document document = new Document
             {
                 DocumentTypeId = _documentType.Id,
+                DocumentType = _documentType,
                 DocumentStatusId = _closedDocumentStatus.Id,
                 SeriesId = _terminalSeries.Id,
-                Date = DateTime.Now,
-                CustomerId = SelectedCustomer?.Id
+                Series = _terminalSeries,
+                Date = Date,
+                CustomerId = SelectedCustomer?.Id,
+                OriginLocationId = SelectedOriginLocation?.Id
             };
 
 
             document.DocumentLines = [];
-            // Lines are numbered from 1 in their on-screen order. Every line needs a Product and a
-            // UOM here, or the Id reads throw.
+            // Lines are numbered from 1 in their on-screen order. The "Referente ao documento"
+            // header lines carry no product and are not saved; each order line keeps its link to
+            // the order line it ships.
             int i = 1;
-            foreach (var line in Lines)
+            foreach (var line in Lines.Where(l => l.Product != null))
             {
                 DocumentLine docLine = new DocumentLine
                 {
                     LineNumber = i,
                     ProductId = line.Product!.Id,
                     UOMId = line.UOM!.Id,
-                    Quantity = line.Quantity
+                    Quantity = line.Quantity,
+                    OrderedQuantity = line.OrderedQuantity,
+                    OriginDocumentId = line.OriginDocumentId,
+                    OriginDocumentLineId = line.OriginDocumentLineId
                 };
                 document.DocumentLines.Add(docLine);
                 i++;
