@@ -38,6 +38,7 @@ namespace BarnEntry.WPF.Infrastructure
             // What the terminal screens resolve beyond the client's common services.
             collection.AddTransient<ProductionReplenishmentService>();
             collection.AddTransient<StockMovementHelperService>();
+            collection.AddTransient<DocumentPrintingService>();
             collection.AddTransient<ICustomerService, DBCustomerService>();
             collection.AddTransient<IEggGraderService, DBEggGraderService>();
             collection.AddTransient<IEggGraderProductService, DBEggGraderProductService>();
