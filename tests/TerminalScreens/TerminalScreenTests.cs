@@ -27,7 +27,9 @@ public class TerminalScreenTests : IClassFixture<TerminalServices>
         scope.GetRequiredService<Messages>().Shown.Clear();
         var viewModel = scope.GetRequiredService<StockEntryViewModel>();
         await viewModel.Initialization;
-        await Task.Delay(50); // the pavilion's warehouses and products load after its selection
+        // The pavilion's warehouses and products load after its selection.
+        for (int i = 0; i < 100 && viewModel.SelectedProduct == null; i++)
+            await Task.Delay(50);
         return viewModel;
     }
 
