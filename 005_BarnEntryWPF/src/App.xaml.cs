@@ -7,6 +7,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Serilog;
 using Serilog.Events;
+using Shared.Client.Enums;
 using Shared.Client.Interfaces;
 using Shared.Client.Managers;
 using Shared.Client.Models;
@@ -84,23 +85,23 @@ namespace BarnEntry.WPF
                 }
 
                 VelopackApp.Build().SetAutoApplyOnStartup(false)
-                    .WithFirstRun((v) =>
+                    .OnFirstRun((v) =>
                     {
                     })
-                    .WithBeforeUpdateFastCallback((v) =>
+                    .OnBeforeUpdateFastCallback((v) =>
                     {
                         logger.LogInformation($"WithBeforeUpdateFastCallback: {v}");
                     })
-                    .WithAfterUpdateFastCallback((v) =>
+                    .OnAfterUpdateFastCallback((v) =>
                     {
                         logger.LogInformation($"WithAfterUpdateFastCallback: {v}");
                     })
-                     .WithRestarted((v) =>
+                     .OnRestarted((v) =>
                      {
                          _restarted = true;
                          logger.LogInformation($"WithRestarted: {v}");
                      })
-                     .Run(logger);
+                     .Run();
 
                 var app = new App();
                 app.InitializeComponent();
@@ -159,6 +160,7 @@ namespace BarnEntry.WPF
                 ShutdownMode = ShutdownMode.OnExplicitShutdown;
 
                 UpgradeApplication();
+                InitReportManager();
 
 
                 // Show main window
@@ -282,9 +284,11 @@ namespace BarnEntry.WPF
                                 return;
                             }
                             var zipPackage = new Velopack.NuGet.ZipPackage(localZipPath);
-                            var velopackAsset = VelopackAsset.FromZipPackage(zipPackage);
+                            var velopackAsset = await VelopackAsset.FromZipPackageGenerateChecksumAsync(zipPackage);
                             if (velopackAsset.Version is null) { MessageBox.Show("Erro: versão nula"); return; }
                             
+                            // Update.exe applies a package only from the locator's packages folder; the download lands in the temp folder.
+                            File.Copy(localZipPath, Path.Combine(VelopackLocator.Current.PackagesDir!, velopackAsset.FileName), true);
                             var update = new UpdateManager(Path.GetFullPath(localZipPath));
                             update.ApplyUpdatesAndRestart(velopackAsset, null);
                         }
