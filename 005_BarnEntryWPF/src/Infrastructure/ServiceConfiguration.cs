@@ -13,6 +13,8 @@ using Shared.Client.Wpf.Managers;
 using Shared.Client.Wpf.ViewModels;
 using Shared.Client.Wpf.Windows;
 using Shared.Common.Services;
+using Shared.DB.Interfaces;
+using Shared.DB.Repositories;
 using Shared.DB.Services;
 using Shared.Interfaces;
 using Shared.Wpf.Managers;
@@ -47,6 +49,23 @@ namespace BarnEntry.WPF.Infrastructure
             collection.AddTransient<IProductionStateService, DBProductionStateService>();
             collection.AddTransient<Func<SearchOpenShippingsDialogViewModel, ISearchOpenShippingsDialog>>(provider => viewModel => new SearchOpenShippingsDialog(viewModel));
             collection.AddTransient<Func<DocumentECSearchDialogViewModel, IDocumentECSearchDialog>>(provider => viewModel => new DocumentECSearchDialog(viewModel));
+            // The production screen's grader settings, and the repositories of the services above, with the local database as 001 registers the others.
+            collection.AddTransient<IEggGraderTypeService, DBEggGraderTypeService>();
+            collection.AddTransient<IEggGraderTypeRepository, DBEggGraderTypeRepository>();
+            collection.AddTransient<IEggGraderProductionSystemMappingService, DBEggGraderProductionSystemMappingService>();
+            collection.AddTransient<IEggGraderProductionSystemMappingRepository, DBEggGraderProductionSystemMappingRepository>();
+            collection.AddTransient<ILocationTypeService, DBLocationTypeService>();
+            collection.AddTransient<ICustomerShippingAddressRepository, DBCustomerShippingAddressRepository>();
+            collection.AddTransient<IEggGraderRepository, DBEggGraderRepository>();
+            collection.AddTransient<IEggGraderLayingHouseRepository, DBEggGraderLayingHouseRepository>();
+            collection.AddTransient<IEggGraderProductMappingRepository, DBEggGraderProductMappingRepository>();
+            collection.AddTransient<IEggGraderProductRepository, DBEggGraderProductRepository>();
+            collection.AddTransient<IProductionRunRepository, DBProductionRunRepository>();
+            collection.AddTransient<IProductionRunProductRepository, DBProductionRunProductRepository>();
+            collection.AddTransient<IProductionRunSupplyRepository, DBProductionRunSupplyRepository>();
+            collection.AddTransient<IProductionRunStatusRepository, DBProductionRunStatusRepository>();
+            collection.AddTransient<IProductionRunSupplyStatusRepository, DBProductionRunSupplyStatusRepository>();
+            collection.AddTransient<IProductionStateRepository, DBProductionStateRepository>();
 
             collection.AddSingleton<TerminalScaleManager>();
             collection.AddSingleton<IMessageDialogManager, TerminalMessageDialogManager>();
