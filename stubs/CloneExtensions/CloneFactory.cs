@@ -1,11 +1,10 @@
-// Stand-in for the CloneExtensions package (not served here): CloneFactory.GetClone(), the deep copy the detail view
-// models take of an entity (and the entities it holds) before a dialog edits it. The copy is made by DeepCloner.
+// Stand-in for the CloneExtensions package (not served here): GetClone(), the one member the screens
+// and the Backoffice call, a deep copy of an object graph, here made by the served DeepCloner package.
 using Force.DeepCloner;
 
-namespace CloneExtensions
+namespace CloneExtensions;
+
+public static class CloneFactory
 {
-    public static class CloneFactory
-    {
-        public static T GetClone<T>(this T source) => source.DeepClone();
-    }
+    public static T GetClone<T>(this T source) => source.DeepClone();
 }
