@@ -387,6 +387,11 @@ public class DBInventoryRepository : IInventoryRepository
             list.Add(m.Movement);
         }
 
+        // The balances need every earlier movement; only the rows from the filter's start date on
+        // are shown.
+        if (filter?.StartDate is DateTime startDate)
+            list = list.Skip(FindStartIndex(list, startDate)).ToList();
+
         list = list.OrderByDescending(m => m.Date).ToList();
 
         return list;

@@ -94,6 +94,10 @@ namespace Backoffice.UI.ViewModels
         [NotifyPropertyChangedFor(nameof(DocumentTitleColor))]
         private DocumentModel documentModel = new DocumentModel();
 
+        /// <summary>True once the document is stored: a stored document is edited, not created.</summary>
+        public bool IsEditMode => DocumentModel.Id != null;
+
+
         [ObservableProperty]
         private ObservableCollection<DocumentStatus> documentStatuses = new ObservableCollection<DocumentStatus>();
 
@@ -616,6 +620,12 @@ namespace Backoffice.UI.ViewModels
         private void New()
         {
             PrepareNewDocument();
+        }
+
+        protected bool CanDuplicate()
+        {
+            // Only a saved document can be duplicated.
+            return DocumentModel.Id != null;
         }
 
         [RelayCommand(CanExecute = nameof(CanDuplicate))]

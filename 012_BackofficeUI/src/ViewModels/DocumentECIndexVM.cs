@@ -1,4 +1,5 @@
 using Shared.Common;
+using Shared.Data.Common;
 using Shared.Data.Entities;
 using Shared.DI.Infrastructure;
 using Shared.Events;

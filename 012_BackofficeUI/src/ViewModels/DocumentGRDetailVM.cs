@@ -74,6 +74,10 @@ namespace Backoffice.UI.ViewModels
         [NotifyCanExecuteChangedFor(nameof(DeleteCommand))]
         private DocumentModel documentModel = new DocumentModel();
 
+        /// <summary>True once the document is stored: a stored document is edited, not created.</summary>
+        public bool IsEditMode => DocumentModel.Id != null;
+
+
         [ObservableProperty]
         private ObservableCollection<HandlingUnit> handlingUnits = new ObservableCollection<HandlingUnit>();
         [ObservableProperty]

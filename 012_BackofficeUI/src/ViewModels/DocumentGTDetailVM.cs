@@ -70,6 +70,10 @@ namespace Backoffice.UI.ViewModels
         [CommunityToolkit.Mvvm.ComponentModel.NotifyPropertyChangedFor(nameof(DocumentTitle))]
         private DocumentModel documentModel = new DocumentModel();
 
+        /// <summary>True once the document is stored: a stored document is edited, not created.</summary>
+        public bool IsEditMode => DocumentModel.Id != null;
+
+
         [CommunityToolkit.Mvvm.ComponentModel.ObservableProperty]
         private System.Collections.ObjectModel.ObservableCollection<HandlingUnit> handlingUnits = new ObservableCollection<HandlingUnit>();
 
@@ -948,6 +952,12 @@ namespace Backoffice.UI.ViewModels
         void New()
         {
             PrepareNewDocument();
+        }
+
+        protected bool CanDuplicate()
+        {
+            // Only a saved document can be duplicated.
+            return DocumentModel.Id != null;
         }
 
         [CommunityToolkit.Mvvm.Input.RelayCommand(CanExecute = nameof(CanDuplicate))]

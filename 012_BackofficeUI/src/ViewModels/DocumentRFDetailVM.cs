@@ -87,6 +87,10 @@ public partial class DocumentRFDetailVM : ObservableValidator
     /// title.
     /// </summary>
     [ObservableProperty][NotifyCanExecuteChangedFor(nameof(DuplicateCommand))][NotifyCanExecuteChangedFor(nameof(DeleteCommand))][NotifyPropertyChangedFor(nameof(IsEditMode))][NotifyPropertyChangedFor(nameof(DocumentTitle))] DocumentModel documentModel = new DocumentModel();
+
+    /// <summary>True once the document is stored: a stored document is edited, not created.</summary>
+    public bool IsEditMode => DocumentModel.Id != null;
+
     [ObservableProperty] ObservableCollection<DocumentStatus> documentStatuses = new ObservableCollection<DocumentStatus>();
     [ObservableProperty][NotifyCanExecuteChangedFor(nameof(RemoveLineCommand))] public DocumentLineModel selectedLine;
     [ObservableProperty] public List<Location> locations = new List<Location>();
@@ -526,6 +530,12 @@ public partial class DocumentRFDetailVM : ObservableValidator
     void New()
     {
         PrepareNewDocument();
+    }
+
+    protected bool CanDuplicate()
+    {
+        // Only a saved document can be duplicated.
+        return DocumentModel.Id != null;
     }
 
     [RelayCommand(CanExecute = nameof(CanDuplicate))]

@@ -68,6 +68,10 @@ namespace Backoffice.UI.ViewModels
 		[NotifyPropertyChangedFor(nameof(DocumentTitle))]
 		private DocumentModel documentModel = new DocumentModel();
 
+		/// <summary>True once the document is stored: a stored document is edited, not created.</summary>
+		public bool IsEditMode => DocumentModel.Id != null;
+
+
 		[ObservableProperty]
 		private ObservableCollection<HandlingUnit> handlingUnits = new ObservableCollection<HandlingUnit>();
 		[ObservableProperty]
@@ -1022,6 +1026,12 @@ namespace Backoffice.UI.ViewModels
 		private void New()
 		{
 			PrepareNewDocument();
+		}
+
+		protected bool CanDuplicate()
+		{
+			// Only a saved document can be duplicated.
+			return DocumentModel.Id != null;
 		}
 
 		[RelayCommand(CanExecute = nameof(CanDuplicate))]
