@@ -117,7 +117,7 @@ public partial class DocumentMSDetailVM : ObservableObject
     private async Task LoadDocumentAsync(Guid documentId)
     {
         string[] includes = [
-            "DocumentType", "DocumentStatus", "OriginLocation", "DestinationLocation",
+            "DocumentType", "DocumentStatus", "OriginLocation", "DestinationLocation", "Customer",
             "DocumentLines", "DocumentLines.Product", "DocumentLines.Product.ProductType", "DocumentLines.Product.StockTrackingType", "DocumentLines.UOM",
             "DocumentLines.DocumentLineAllocations", "DocumentLines.DocumentLineAllocations.Product", "DocumentLines.DocumentLineAllocations.Lot",
             "DocumentLines.DocumentLineAllocations.OriginLocation", "DocumentLines.DocumentLineAllocations.OriginHandlingUnit",
