@@ -94,6 +94,10 @@ namespace Backoffice.UI.ViewModels
         [NotifyPropertyChangedFor(nameof(DocumentTitleColor))]
         private DocumentModel documentModel = new DocumentModel();
 
+        /// <summary>A stored document is being edited (as CanDuplicate and CanDelete read it).</summary>
+        public bool IsEditMode => DocumentModel.Id != null;
+        private bool CanDuplicate() => DocumentModel.Id != null;
+
         [ObservableProperty]
         private ObservableCollection<DocumentStatus> documentStatuses = new ObservableCollection<DocumentStatus>();
 
@@ -420,7 +424,7 @@ namespace Backoffice.UI.ViewModels
             // unchanged and returns false.
             if (string.IsNullOrWhiteSpace(SelectedLine.ProductReference))
             {
-                var productSearchWindow = new Backoffice.UI.Views.ProductSearchWindow(null, null);
+                var productSearchWindow = new Shared.Client.Wpf.Windows.ProductSearchWindow(null, null);
 
                 bool? result = productSearchWindow.ShowDialog();
                 if (result != true || productSearchWindow.Result == null)

@@ -1,3 +1,4 @@
+using Shared.Data.Common;
 using Shared.Common;
 using Shared.Data.Entities;
 using Shared.DI.Infrastructure;
@@ -10,8 +11,6 @@ using System.Collections.ObjectModel;
 using CommunityToolkit.Mvvm.Input;
 using Shared.Client.Enums;
 using Shared.Client.Interfaces;
-using Shared.Wpf.Common.Interfaces;
-using Backoffice.UI.Helpers;
 using Backoffice.UI.Views;
 using Shared.Common.Models;
 

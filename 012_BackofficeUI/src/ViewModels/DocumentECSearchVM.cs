@@ -1,5 +1,4 @@
 using BCrypt.Net;
-using Backoffice.Events.Infrastructure.Events.Documents;
 using Backoffice.Factories;
 using Backoffice.Services;
 using CommunityToolkit.Mvvm.ComponentModel;
@@ -9,8 +8,6 @@ using Shared.Client.Interfaces;
 using Shared.Client.Models;
 using Shared.Data.Configurations;
 using Shared.Data.Entities;
-using Shared.Events.Infrastructure.EventArgs;
-using Shared.Events.Infrastructure.Events.Lines;
 using Shared.Events.Interfaces;
 using Shared.Interfaces;
 using System.Collections.ObjectModel;

@@ -18,6 +18,7 @@ using Shared.Events.Interfaces;
 using Shared.Common.Validators;
 using Shared.DI.Infrastructure;
 using Shared.Services;
+using Shared.Client.Wpf.Windows;
 
 namespace Backoffice.UI.ViewModels
 {
@@ -73,6 +74,9 @@ namespace Backoffice.UI.ViewModels
         [NotifyCanExecuteChangedFor(nameof(DuplicateCommand))]
         [NotifyCanExecuteChangedFor(nameof(DeleteCommand))]
         private DocumentModel documentModel = new DocumentModel();
+
+        /// <summary>A stored document is being edited (as CanDuplicate and CanDelete read it).</summary>
+        public bool IsEditMode => DocumentModel.Id != null;
 
         [ObservableProperty]
         private ObservableCollection<HandlingUnit> handlingUnits = new ObservableCollection<HandlingUnit>();

@@ -4,7 +4,6 @@ using CommunityToolkit.Mvvm.Input;
 using Microsoft.Extensions.DependencyInjection;
 using Shared.Common;
 using Shared.Data.Entities;
-using Shared.Enums;
 using Shared.Events;
 using Shared.Events.Interfaces;
 using Shared.Interfaces;

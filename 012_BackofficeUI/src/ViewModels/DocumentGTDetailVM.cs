@@ -1,3 +1,4 @@
+using Shared.Client.Wpf.Windows;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -17,7 +18,6 @@ using Shared.Common.Validators;
 using Shared.Data.Common;
 using Shared.Data.Entities;
 using Shared.Data.Enums;
-using Shared.Data.Expressions;
 using Shared.Data.Filters;
 using Shared.DI.Infrastructure;
 using Shared.Events;
@@ -70,6 +70,10 @@ namespace Backoffice.UI.ViewModels
         [CommunityToolkit.Mvvm.ComponentModel.NotifyPropertyChangedFor(nameof(IsEditMode))]
         [CommunityToolkit.Mvvm.ComponentModel.NotifyPropertyChangedFor(nameof(DocumentTitle))]
         private DocumentModel documentModel = new DocumentModel();
+
+        /// <summary>A stored document is being edited (as CanDuplicate and CanDelete read it).</summary>
+        public bool IsEditMode => DocumentModel.Id != null;
+        private bool CanDuplicate() => DocumentModel.Id != null;
 
         [CommunityToolkit.Mvvm.ComponentModel.ObservableProperty]
         private System.Collections.ObjectModel.ObservableCollection<HandlingUnit> handlingUnits = new ObservableCollection<HandlingUnit>();

@@ -112,7 +112,7 @@ namespace Backoffice.UI.ViewModels
                 },
             ];
 
-            _entityEventStore.RegisterHandler<EntityChangedEvent<Series>>(_ =>
+            _entityEventStore.RegisterHandler<EntityChangedEvent<Series>>(evt =>
             {
                 _ = RefreshSeriesOptionsAsync();
             });

@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Text;
 using Backoffice.UI.Views;
-using Backoffice.UI.Wrappers;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Extensions.DependencyInjection;
@@ -88,6 +87,10 @@ public partial class DocumentRFDetailVM : ObservableValidator
     /// title.
     /// </summary>
     [ObservableProperty][NotifyCanExecuteChangedFor(nameof(DuplicateCommand))][NotifyCanExecuteChangedFor(nameof(DeleteCommand))][NotifyPropertyChangedFor(nameof(IsEditMode))][NotifyPropertyChangedFor(nameof(DocumentTitle))] DocumentModel documentModel = new DocumentModel();
+
+        /// <summary>A stored document is being edited (as CanDuplicate and CanDelete read it).</summary>
+        public bool IsEditMode => DocumentModel.Id != null;
+        private bool CanDuplicate() => DocumentModel.Id != null;
     [ObservableProperty] ObservableCollection<DocumentStatus> documentStatuses = new ObservableCollection<DocumentStatus>();
     [ObservableProperty][NotifyCanExecuteChangedFor(nameof(RemoveLineCommand))] public DocumentLineModel selectedLine;
     [ObservableProperty] public List<Location> locations = new List<Location>();

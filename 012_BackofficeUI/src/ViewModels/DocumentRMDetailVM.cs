@@ -1,13 +1,11 @@
+using Shared.Client.Wpf.Windows;
 using Backoffice.UI.Views;
 using CloneExtensions;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using GongSolutions.Wpf.DragDrop;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
-using Shared.Client.Attributes;
 using Shared.Client.Enums;
-using Shared.Client.Extensions;
 using Shared.Client.Interfaces;
 using Shared.Client.Managers;
 using Shared.Client.Models;
@@ -69,6 +67,10 @@ namespace Backoffice.UI.ViewModels
 		[NotifyPropertyChangedFor(nameof(IsEditMode))]
 		[NotifyPropertyChangedFor(nameof(DocumentTitle))]
 		private DocumentModel documentModel = new DocumentModel();
+
+        /// <summary>A stored document is being edited (as CanDuplicate and CanDelete read it).</summary>
+        public bool IsEditMode => DocumentModel.Id != null;
+        private bool CanDuplicate() => DocumentModel.Id != null;
 
 		[ObservableProperty]
 		private ObservableCollection<HandlingUnit> handlingUnits = new ObservableCollection<HandlingUnit>();

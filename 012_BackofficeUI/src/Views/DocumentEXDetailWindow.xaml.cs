@@ -16,7 +16,6 @@ using Shared.Settings;
 using Shared.Utils;
 using Shared.Wpf.Components;
 using Shared.Wpf.Extensions;
-using Syncfusion.UI.Xaml.Grid;
 using System;
 using System.Net.Mime;
 using System.Windows;

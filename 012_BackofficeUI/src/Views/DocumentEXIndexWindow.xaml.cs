@@ -1,7 +1,6 @@
 using Backoffice.UI.ViewModels;
 using Shared.Client.Wpf.Common;
 using Shared.DI.Infrastructure; // Required for ServiceLocator
-using Syncfusion.UI.Xaml.Grid;
 using System.Windows;
 
 namespace Backoffice.UI.Views

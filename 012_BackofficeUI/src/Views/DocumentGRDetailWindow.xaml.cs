@@ -1,18 +1,12 @@
 using Backoffice.UI.ViewModels;
 using Shared.Client.Wpf.Common;
 using Shared.Events;
-using Shared.Events.Common;
-using Shared.Service;
-using Shared.Settings;
-using Shared.Utils;
 using Shared.Wpf.Components;
-using Shared.Wpf.Extensions;
 using System;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Syncfusion.UI.Xaml.Grid;
 
 namespace Backoffice.UI.Views
 {

@@ -12,7 +12,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Syncfusion.UI.Xaml.Grid;
 
 namespace Backoffice.UI.Views
 {
