@@ -2,6 +2,7 @@ using Backoffice.UI.Views;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Shared.Data.Entities;
+using Shared.Events;
 using Shared.Events.Interfaces;
 using Shared.Interfaces;
 using Shared.Wpf.Common;
@@ -198,9 +199,9 @@ namespace Backoffice.UI.ViewModels
                         CurrentPage,
                         PageSize,
                         SearchQuery,
-                        nameof(Document.DestinationLocation),
+                        [nameof(Document.DestinationLocation),
                         nameof(Document.OriginLocation),
-                        nameof(Document.DocumentStatus)
+                        nameof(Document.DocumentStatus)]
                     );
 
                     // Items is cleared and refilled in place rather than replaced, because the

@@ -66,10 +66,9 @@ public partial class DocumentEXIndexVM : ObservableObject, IEntityIndexVM<Docume
                 Application.Current.Dispatcher.BeginInvoke(async () => await RefreshDataAsync());
         });
 
-        // The constructor blocks until the "EX" type and first page are loaded, running on the
-        // thread pool so awaited continuations do not need the blocked UI thread; a failure here
-        // surfaces as an AggregateException from the constructor.
-        Task.Run(async () => await LoadDataAsync()).Wait();
+        // The "EX" type and first page load without blocking the constructor, as the other
+        // document indexes do; the continuations return to the UI thread that owns Items.
+        _ = LoadDataAsync();
     }
 
     private async Task LoadDataAsync()

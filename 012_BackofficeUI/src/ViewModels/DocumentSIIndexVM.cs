@@ -1,13 +1,10 @@
-using Backoffice.UI.Base;
 using Backoffice.UI.Views;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Shared.Client.Services;
 using Shared.Common;
 using Shared.Data.Entities;
-using Shared.Enums;
 using Shared.Interfaces;
-using Shared.Messages;
 using Shared.Wpf.Common;
 using System.Collections.ObjectModel;
 using Shared.Events.Interfaces;

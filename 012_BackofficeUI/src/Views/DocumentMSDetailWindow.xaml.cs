@@ -1,12 +1,7 @@
 using Backoffice.UI.ViewModels;
 using Shared.Client.Wpf.Common;
 using Shared.Events;
-using Shared.Events.Common;
-using Shared.Service;
-using Shared.Settings;
-using Shared.Utils;
 using Shared.Wpf.Components;
-using Shared.Wpf.Extensions;
 using System;
 using System.Threading.Tasks;
 using System.Windows;
