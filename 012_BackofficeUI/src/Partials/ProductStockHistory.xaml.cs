@@ -147,6 +147,7 @@ namespace Backoffice.UI.Partials
 
             var filter = new InventoryFilter()
             {
+                ProductId = productId,
                 LocationId = SelectedWarehouse?.Id,
                 StartDate = StartDate,
                 EndDate = EndDate
@@ -154,7 +155,8 @@ namespace Backoffice.UI.Partials
 
             var data = await _inventoryService.GetStockHistoryAsync(ProductId!.Value, filter);
 
-            StockHistory = data;
+            // The movement query applies the filter's end date only; the start date is applied here.
+            StockHistory = StartDate is DateTime startDate ? data.Where(m => m.Date.Date >= startDate.Date).ToList() : data;
         }
 
         partial void OnStartDateChanged(DateTime? oldValue, DateTime? newValue)

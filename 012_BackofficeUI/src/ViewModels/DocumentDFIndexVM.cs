@@ -225,7 +225,7 @@ namespace Backoffice.UI.ViewModels
         public async Task Add()
         {
             // A null id opens the detail window for a new document.
-            var detailWindow = new DocumentGRDetailWindow(null);
+            var detailWindow = new DocumentDFDetailWindow(null);
             detailWindow.ShowDialog();
 
             await Task.CompletedTask;
@@ -243,7 +243,7 @@ namespace Backoffice.UI.ViewModels
             if (SelectedItem is null)
                 return;
 
-            var detailWindow = new DocumentGRDetailWindow(SelectedItem.Id);
+            var detailWindow = new DocumentDFDetailWindow(SelectedItem.Id);
             detailWindow.ShowDialog();
 
             await Task.CompletedTask;
