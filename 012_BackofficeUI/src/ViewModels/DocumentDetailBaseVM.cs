@@ -6,7 +6,6 @@ using Shared.Client.Enums;
 using Shared.Client.Interfaces;
 using Shared.Client.Managers;
 using Shared.Client.Models;
-using Shared.Client.Wpf.Windows;
 using Shared.Common.Validators;
 using Shared.Data.Entities;
 using Shared.Data.Filters;

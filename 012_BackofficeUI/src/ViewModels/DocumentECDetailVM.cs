@@ -424,7 +424,7 @@ namespace Backoffice.UI.ViewModels
             // unchanged and returns false.
             if (string.IsNullOrWhiteSpace(SelectedLine.ProductReference))
             {
-                var productSearchWindow = new Shared.Client.Wpf.Windows.ProductSearchWindow(null, null);
+                var productSearchWindow = new Backoffice.UI.Views.ProductSearchWindow(null, null);
 
                 bool? result = productSearchWindow.ShowDialog();
                 if (result != true || productSearchWindow.Result == null)

@@ -18,7 +18,6 @@ using Shared.Events.Interfaces;
 using Shared.Common.Validators;
 using Shared.DI.Infrastructure;
 using Shared.Services;
-using Shared.Client.Wpf.Windows;
 
 namespace Backoffice.UI.ViewModels
 {

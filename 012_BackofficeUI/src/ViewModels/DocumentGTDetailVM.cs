@@ -1,4 +1,3 @@
-using Shared.Client.Wpf.Windows;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

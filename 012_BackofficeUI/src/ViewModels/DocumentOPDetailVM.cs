@@ -1,7 +1,7 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
+using Backoffice.UI.Views;
 using Shared.Client.Models;
-using Shared.Client.Wpf.Windows;
 using Shared.Data.Entities;
 using Shared.Data.Enums;
 using System.Collections.ObjectModel;

@@ -1,4 +1,3 @@
-using Shared.Client.Wpf.Windows;
 using Backoffice.UI.Views;
 using CloneExtensions;
 using CommunityToolkit.Mvvm.ComponentModel;
