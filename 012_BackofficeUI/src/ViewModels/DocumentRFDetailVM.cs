@@ -88,9 +88,9 @@ public partial class DocumentRFDetailVM : ObservableValidator
     /// </summary>
     [ObservableProperty][NotifyCanExecuteChangedFor(nameof(DuplicateCommand))][NotifyCanExecuteChangedFor(nameof(DeleteCommand))][NotifyPropertyChangedFor(nameof(IsEditMode))][NotifyPropertyChangedFor(nameof(DocumentTitle))] DocumentModel documentModel = new DocumentModel();
 
-        /// <summary>A stored document is being edited (as CanDuplicate and CanDelete read it).</summary>
-        public bool IsEditMode => DocumentModel.Id != null;
-        private bool CanDuplicate() => DocumentModel.Id != null;
+    /// <summary>A stored document is being edited (as CanDuplicate and CanDelete read it).</summary>
+    public bool IsEditMode => DocumentModel.Id != null;
+    private bool CanDuplicate() => DocumentModel.Id != null;
     [ObservableProperty] ObservableCollection<DocumentStatus> documentStatuses = new ObservableCollection<DocumentStatus>();
     [ObservableProperty][NotifyCanExecuteChangedFor(nameof(RemoveLineCommand))] public DocumentLineModel selectedLine;
     [ObservableProperty] public List<Location> locations = new List<Location>();

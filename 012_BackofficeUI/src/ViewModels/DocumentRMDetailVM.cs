@@ -2,6 +2,7 @@ using Backoffice.UI.Views;
 using CloneExtensions;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
+using GongSolutions.Wpf.DragDrop;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
 using Shared.Client.Enums;
@@ -67,9 +68,9 @@ namespace Backoffice.UI.ViewModels
 		[NotifyPropertyChangedFor(nameof(DocumentTitle))]
 		private DocumentModel documentModel = new DocumentModel();
 
-        /// <summary>A stored document is being edited (as CanDuplicate and CanDelete read it).</summary>
-        public bool IsEditMode => DocumentModel.Id != null;
-        private bool CanDuplicate() => DocumentModel.Id != null;
+		/// <summary>A stored document is being edited (as CanDuplicate and CanDelete read it).</summary>
+		public bool IsEditMode => DocumentModel.Id != null;
+		private bool CanDuplicate() => DocumentModel.Id != null;
 
 		[ObservableProperty]
 		private ObservableCollection<HandlingUnit> handlingUnits = new ObservableCollection<HandlingUnit>();
