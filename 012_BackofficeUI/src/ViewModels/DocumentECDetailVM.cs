@@ -94,6 +94,10 @@ namespace Backoffice.UI.ViewModels
         [NotifyPropertyChangedFor(nameof(DocumentTitleColor))]
         private DocumentModel documentModel = new DocumentModel();
 
+        /// <summary>A stored document is being edited (as CanDuplicate and CanDelete read it).</summary>
+        public bool IsEditMode => DocumentModel.Id != null;
+        private bool CanDuplicate() => DocumentModel.Id != null;
+
         [ObservableProperty]
         private ObservableCollection<DocumentStatus> documentStatuses = new ObservableCollection<DocumentStatus>();
 

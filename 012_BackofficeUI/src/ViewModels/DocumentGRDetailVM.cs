@@ -74,6 +74,9 @@ namespace Backoffice.UI.ViewModels
         [NotifyCanExecuteChangedFor(nameof(DeleteCommand))]
         private DocumentModel documentModel = new DocumentModel();
 
+        /// <summary>A stored document is being edited (as CanDuplicate and CanDelete read it).</summary>
+        public bool IsEditMode => DocumentModel.Id != null;
+
         [ObservableProperty]
         private ObservableCollection<HandlingUnit> handlingUnits = new ObservableCollection<HandlingUnit>();
         [ObservableProperty]
