@@ -94,9 +94,9 @@ namespace Backoffice.UI.ViewModels
         [NotifyPropertyChangedFor(nameof(DocumentTitleColor))]
         private DocumentModel documentModel = new DocumentModel();
 
-        /// <summary>True once the document is stored: a stored document is edited, not created.</summary>
+        /// <summary>A stored document is being edited (as CanDuplicate and CanDelete read it).</summary>
         public bool IsEditMode => DocumentModel.Id != null;
-
+        private bool CanDuplicate() => DocumentModel.Id != null;
 
         [ObservableProperty]
         private ObservableCollection<DocumentStatus> documentStatuses = new ObservableCollection<DocumentStatus>();
@@ -620,12 +620,6 @@ namespace Backoffice.UI.ViewModels
         private void New()
         {
             PrepareNewDocument();
-        }
-
-        protected bool CanDuplicate()
-        {
-            // Only a saved document can be duplicated.
-            return DocumentModel.Id != null;
         }
 
         [RelayCommand(CanExecute = nameof(CanDuplicate))]

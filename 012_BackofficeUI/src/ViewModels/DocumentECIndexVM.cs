@@ -1,5 +1,5 @@
-using Shared.Common;
 using Shared.Data.Common;
+using Shared.Common;
 using Shared.Data.Entities;
 using Shared.DI.Infrastructure;
 using Shared.Events;

@@ -67,7 +67,7 @@ public partial class DocumentEXIndexVM : ObservableObject, IEntityIndexVM<Docume
         });
 
         // The "EX" type and first page load without blocking the constructor, as the other
-        // index screens load theirs.
+        // document indexes do; the continuations return to the UI thread that owns Items.
         _ = LoadDataAsync();
     }
 

@@ -74,9 +74,8 @@ namespace Backoffice.UI.ViewModels
         [NotifyCanExecuteChangedFor(nameof(DeleteCommand))]
         private DocumentModel documentModel = new DocumentModel();
 
-        /// <summary>True once the document is stored: a stored document is edited, not created.</summary>
+        /// <summary>A stored document is being edited (as CanDuplicate and CanDelete read it).</summary>
         public bool IsEditMode => DocumentModel.Id != null;
-
 
         [ObservableProperty]
         private ObservableCollection<HandlingUnit> handlingUnits = new ObservableCollection<HandlingUnit>();

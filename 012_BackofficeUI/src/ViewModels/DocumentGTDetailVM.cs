@@ -70,9 +70,9 @@ namespace Backoffice.UI.ViewModels
         [CommunityToolkit.Mvvm.ComponentModel.NotifyPropertyChangedFor(nameof(DocumentTitle))]
         private DocumentModel documentModel = new DocumentModel();
 
-        /// <summary>True once the document is stored: a stored document is edited, not created.</summary>
+        /// <summary>A stored document is being edited (as CanDuplicate and CanDelete read it).</summary>
         public bool IsEditMode => DocumentModel.Id != null;
-
+        private bool CanDuplicate() => DocumentModel.Id != null;
 
         [CommunityToolkit.Mvvm.ComponentModel.ObservableProperty]
         private System.Collections.ObjectModel.ObservableCollection<HandlingUnit> handlingUnits = new ObservableCollection<HandlingUnit>();
@@ -952,12 +952,6 @@ namespace Backoffice.UI.ViewModels
         void New()
         {
             PrepareNewDocument();
-        }
-
-        protected bool CanDuplicate()
-        {
-            // Only a saved document can be duplicated.
-            return DocumentModel.Id != null;
         }
 
         [CommunityToolkit.Mvvm.Input.RelayCommand(CanExecute = nameof(CanDuplicate))]

@@ -88,9 +88,9 @@ public partial class DocumentRFDetailVM : ObservableValidator
     /// </summary>
     [ObservableProperty][NotifyCanExecuteChangedFor(nameof(DuplicateCommand))][NotifyCanExecuteChangedFor(nameof(DeleteCommand))][NotifyPropertyChangedFor(nameof(IsEditMode))][NotifyPropertyChangedFor(nameof(DocumentTitle))] DocumentModel documentModel = new DocumentModel();
 
-    /// <summary>True once the document is stored: a stored document is edited, not created.</summary>
+    /// <summary>A stored document is being edited (as CanDuplicate and CanDelete read it).</summary>
     public bool IsEditMode => DocumentModel.Id != null;
-
+    private bool CanDuplicate() => DocumentModel.Id != null;
     [ObservableProperty] ObservableCollection<DocumentStatus> documentStatuses = new ObservableCollection<DocumentStatus>();
     [ObservableProperty][NotifyCanExecuteChangedFor(nameof(RemoveLineCommand))] public DocumentLineModel selectedLine;
     [ObservableProperty] public List<Location> locations = new List<Location>();
@@ -530,12 +530,6 @@ public partial class DocumentRFDetailVM : ObservableValidator
     void New()
     {
         PrepareNewDocument();
-    }
-
-    protected bool CanDuplicate()
-    {
-        // Only a saved document can be duplicated.
-        return DocumentModel.Id != null;
     }
 
     [RelayCommand(CanExecute = nameof(CanDuplicate))]

@@ -1,14 +1,12 @@
-using System.Windows;
-
-namespace Backoffice.UI.ViewModels;
-
-/// <summary>
-/// Initial stock (SI): the stock found at a location when the program starts to be used, entered
-/// as the internal movement screen enters its lines, with the destination alone in the header.
-/// </summary>
-public partial class DocumentSIDetailVM : DocumentMSDetailVM
+namespace Backoffice.UI.ViewModels
 {
-    public Window? Window { get; set; }
-
-    public DocumentSIDetailVM(Guid? documentId = null) : base(documentId, "SI") { }
+    /// <summary>
+    /// Initial stock (SI): products, lots and quantities entered into the destination location.
+    /// </summary>
+    public partial class DocumentSIDetailVM : DocumentDetailBaseVM
+    {
+        public DocumentSIDetailVM(Guid? documentId = null) : base("SI", documentId)
+        {
+        }
+    }
 }
