@@ -195,10 +195,12 @@ public static class ServiceConfiguration
             return new ReprintDocumentDialog(documentDialogViewModel);
         });
         
+#if REPRINT_LABELS // Out: no file holds ReprintLabelsViewModel, IReprintLabelsDialog or ReprintLabelsDialog, and nothing asks for this factory.
         services.AddTransient<Func<ReprintLabelsViewModel, IReprintLabelsDialog>>(provider=> reprintLabelsViewModel =>
         {
            return  new ReprintLabelsDialog(reprintLabelsViewModel);
         });
+#endif
         
         // Same pattern as the dialogs above, written as a lambda that returns the factory. The
         // behaviour is identical: one new dialog per call, built from the caller's view model.
@@ -324,7 +326,7 @@ public static class ServiceConfiguration
         services.AddTransient<ProductDetailVM>();
         services.AddTransient<ProductDetailWindow>();
         services.AddTransient<ProductSearchVM>();
-        services.AddTransient<ProductSearchWindow>();
+        services.AddTransient<Backoffice.UI.Views.ProductSearchWindow>();
         services.AddSingleton<IProductEggSizeMappingService, ApiProductEggSizeMappingService>();
         services.AddSingleton<IProductHandlingUnitTypeMappingService, ApiProductHandlingUnitTypeMappingService>();
         services.AddTransient<IProductTypeService, ApiProductTypeService>();
