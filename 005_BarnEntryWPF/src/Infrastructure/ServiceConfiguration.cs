@@ -84,6 +84,7 @@ namespace BarnEntry.WPF.Infrastructure
             collection.AddSingleton<IUIThreadHelper, WpfUIThreadHelper>();
             collection.AddTransient<ApiDocumentPrintingService, ApiDocumentPrintingService>();
 
+#if REPRINT_DIALOGS // Out until ReprintDocumentDialog, ReprintLabelsDialog, IReprintLabelsDialog and ReprintLabelsViewModel exist: no file holds them yet.
             collection.AddTransient<Func<ReprintDocumentViewModel, IReprintDocumentDialog>>(provider =>
             {
                 return reprintDocumentViewModel =>
@@ -99,6 +100,7 @@ namespace BarnEntry.WPF.Infrastructure
                     return new ReprintLabelsDialog(reprintLabelsViewModel);
                 };
             });
+#endif
 
         }
     }
