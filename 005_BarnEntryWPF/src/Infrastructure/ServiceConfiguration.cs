@@ -84,7 +84,6 @@ namespace BarnEntry.WPF.Infrastructure
             collection.AddSingleton<IUIThreadHelper, WpfUIThreadHelper>();
             collection.AddTransient<ApiDocumentPrintingService, ApiDocumentPrintingService>();
 
-#if REPRINT_DIALOGS // Out until ReprintDocumentDialog, ReprintLabelsDialog, IReprintLabelsDialog and ReprintLabelsViewModel exist: no file holds them yet.
             collection.AddTransient<Func<ReprintDocumentViewModel, IReprintDocumentDialog>>(provider =>
             {
                 return reprintDocumentViewModel =>
@@ -93,6 +92,7 @@ namespace BarnEntry.WPF.Infrastructure
                 };
             });
 
+#if REPRINT_LABELS // Out: no file holds ReprintLabelsViewModel, IReprintLabelsDialog or ReprintLabelsDialog, and nothing asks for this factory.
             collection.AddTransient<Func<ReprintLabelsViewModel, IReprintLabelsDialog>>(provider =>
             {
                 return reprintLabelsViewModel =>
