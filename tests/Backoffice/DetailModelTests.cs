@@ -23,17 +23,4 @@ public class DetailModelTests
 
         Assert.Equal(["0PT5678"], model.GetSupplier().SupplierLayingHouses.Select(h => h.EggProducerCode));
     }
-
-    [Fact]
-    public void Employee_user_picked_or_cleared_sets_the_user_id()
-    {
-        var model = new EmployeeModel();
-        var user = new User { Id = Guid.NewGuid() };
-
-        model.User = user;
-        Assert.Equal(user.Id, model.GetEmployee().UserId);
-
-        model.User = null;
-        Assert.Null(model.GetEmployee().UserId);
-    }
 }

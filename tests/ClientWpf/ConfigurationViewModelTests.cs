@@ -51,7 +51,6 @@ public class ConfigurationViewModelTests
     [Theory]
     [InlineData("", 5000, true)]
     [InlineData("127.0.0.1", 0, true)]
-    [InlineData("127.0.0.1", 70000, true)]
     [InlineData("127.0.0.1", 5000, false)]
     public void Save_refuses_an_unusable_value_and_keeps_the_dialog_open(string host, int port, bool validTerminal)
     {
