@@ -140,8 +140,10 @@ public class DocumentServiceTests : IDisposable
         }
 
         var history = await _database.Get<IInventoryService>().GetStockHistoryAsync(ProductId);
+        var fromLater = await _database.Get<IInventoryService>().GetStockHistoryAsync(ProductId, new InventoryFilter { StartDate = Today.AddDays(2) });
 
         Assert.Equal(new[] { (2.0, 5.0), (3.0, 3.0) }, history.Select(m => (m.Quantity, m.Balance)));
+        Assert.Empty(fromLater);
     }
 
     [Fact]

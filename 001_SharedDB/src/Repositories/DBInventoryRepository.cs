@@ -307,6 +307,7 @@ public class DBInventoryRepository : IInventoryRepository
         // same document at the same location stay as separate history rows instead of netting to
         // zero.
         var dbMovements = await query
+            .Where(m => m.ProductId == productId)
             .GroupBy(m => new { m.DocumentId, m.ProductId, m.ProductPackagingId, m.HandlingUnitId, m.LotId, m.LocationId, m.UOMId, m.Date, m.Direction, m.Status })
             .Select(g => new
             {
@@ -386,6 +387,11 @@ public class DBInventoryRepository : IInventoryRepository
             m.Movement.Balance = runningBalance;
             list.Add(m.Movement);
         }
+
+        // Rows before the filter's start date are left out after the balance is built, so the first
+        // row shown still carries the stock accumulated before it.
+        if (filter?.StartDate is DateTime startDate)
+            list = list.Skip(FindStartIndex(list, startDate)).ToList();
 
         list = list.OrderByDescending(m => m.Date).ToList();
 

@@ -147,7 +147,6 @@ namespace Backoffice.UI.Partials
 
             var filter = new InventoryFilter()
             {
-                ProductId = productId,
                 LocationId = SelectedWarehouse?.Id,
                 StartDate = StartDate,
                 EndDate = EndDate
@@ -155,8 +154,7 @@ namespace Backoffice.UI.Partials
 
             var data = await _inventoryService.GetStockHistoryAsync(ProductId!.Value, filter);
 
-            // The movement query applies the filter's end date only; the start date is applied here.
-            StockHistory = StartDate is DateTime startDate ? data.Where(m => m.Date.Date >= startDate.Date).ToList() : data;
+            StockHistory = data;
         }
 
         partial void OnStartDateChanged(DateTime? oldValue, DateTime? newValue)
