@@ -10,7 +10,8 @@ namespace ApiServer;
 /// <summary>
 /// Stands in for the API server the programs connect to. Settings (section ApiServer): Host,
 /// Port, Database (the SQLite file, created and migrated by Migrations.Sqlite at start),
-/// UpdatesDirectory (the application update packages) and Version (default: this assembly's).
+/// UpdatesDirectory (the application update packages), Version (default: this assembly's) and
+/// AdminPassword (the seeded admin's password, set while the database holds the seed's placeholder).
 /// </summary>
 public static class ApiServerApp
 {
@@ -39,7 +40,15 @@ public static class ApiServerApp
         var app = builder.Build();
         using (var scope = app.Services.CreateScope())
         {
-            scope.ServiceProvider.GetRequiredService<AppDbContext>().Database.Migrate();
+            var db = scope.ServiceProvider.GetRequiredService<AppDbContext>();
+            db.Database.Migrate();
+            if (settings["AdminPassword"] is { Length: > 0 } password)
+            {
+                // Stored as the BCrypt hash the user screen stores, through the stamped save.
+                foreach (var admin in db.Users.Where(u => u.Password == "<ADMIN_PASSWORD_HASH>").ToList())
+                    admin.Password = BCrypt.Net.BCrypt.HashPassword(password);
+                db.SaveChangesAsync().GetAwaiter().GetResult();
+            }
         }
         app.MapHub<ApiServerHub>("/hub");
         return app;

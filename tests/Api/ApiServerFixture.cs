@@ -23,6 +23,7 @@ public sealed class ApiServerFixture : IAsyncLifetime
 {
     public string Directory { get; } = Path.Combine(Path.GetTempPath(), "apiserver-" + Guid.NewGuid().ToString("N"));
     public int Port { get; } = FreePort();
+    public const string AdminPassword = "admin-segredo";
     private WebApplication? _app;
     private readonly List<ServiceProvider> _clients = [];
 
@@ -40,7 +41,7 @@ public sealed class ApiServerFixture : IAsyncLifetime
         System.IO.Directory.CreateDirectory(Path.Combine(Directory, "Updates"));
         _app = ApiServerApp.Create([
             "--ApiServer:Host=127.0.0.1", $"--ApiServer:Port={Port}", $"--ApiServer:Database={Path.Combine(Directory, "Api.db")}",
-            $"--ApiServer:UpdatesDirectory={Path.Combine(Directory, "Updates")}", "--ApiServer:Version=2.1.0"]);
+            $"--ApiServer:UpdatesDirectory={Path.Combine(Directory, "Updates")}", "--ApiServer:Version=2.1.0", $"--ApiServer:AdminPassword={AdminPassword}"]);
         await _app.StartAsync();
     }
 

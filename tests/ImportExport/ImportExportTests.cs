@@ -92,8 +92,7 @@ public class ImportExportTests : IDisposable
     public async Task ExportedCustomersImportBackUpdatingTheEditedOneByCodeAndAddingTheNewOne()
     {
         var db = _host.Db;
-        var portugal = new Country { Id = Guid.NewGuid(), Name = "Portugal", Iso2 = "PT" };
-        db.Add(portugal);
+        var portugal = await db.Countries.SingleAsync(c => c.Iso2 == "PT");
         db.AddRange(
             new Customer { Id = Guid.NewGuid(), Code = "C001", VatNumber = "500000001", Name = "Mercearia Antiga", CountryId = portugal.Id, Active = true },
             new Customer { Id = Guid.NewGuid(), Code = "C002", VatNumber = "500000002", Name = "Padaria Central", CountryId = portugal.Id, Active = true });

@@ -107,9 +107,10 @@ public class AppDbContext : DbContext
             t => t.Namespace == "Shared.Data.Configurations");
 
         // Reference data. TestDataSeed and DraralixDataSeed hold sample and site rows that point
-        // at rows no seed holds (a country, a grader location), so they are not applied here.
+        // at rows no seed holds (a grader location), so they are not applied here.
         ActivityStatusSeed.Seed(modelBuilder);
         CompanySeed.Seed(modelBuilder);
+        CountrySeed.Seed(modelBuilder);
         DocumentStatusSeed.Seed(modelBuilder);
         DocumentTypeSeed.Seed(modelBuilder);
         DocumentTypeDocumentStatusMappingSeed.Seed(modelBuilder);

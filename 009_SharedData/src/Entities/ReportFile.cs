@@ -9,7 +9,7 @@ namespace Shared.Data.Entities
     public class ReportFile : BaseDBEntity
     {
         public string Name { get; set; } = string.Empty;
-        public byte[] Content { get; set; }
+        public byte[]? Content { get; set; }
         public string ReportTypeId { get; set; } = string.Empty;
     }
 }

@@ -157,6 +157,8 @@ public static class ServiceConfiguration
         // selection above depends on it being shared.
         services.AddSingleton<SessionManager>();
         services.AddSingleton<ApiDocumentPrintingService>();
+        // The touch mode's egg transport screen prints through this one, as the terminal does.
+        services.AddTransient<DocumentPrintingService>();
         // The window factory is a singleton, but the windows and view models it resolves are
         // transient, so each request returns a new instance.
         services.AddSingleton<IWindowFactory, WindowFactory>();
