@@ -552,16 +552,19 @@ namespace Shared.DB.Services
                 .Where(dla => dla.DestinationHandlingUnit != null && dla.DestinationHandlingUnit.Id == null)
                 .ToList();
 
-            // Extract unique handling units from the filtered allocations
+            // Extract unique handling units from the filtered allocations. Over the API each
+            // allocation brings its own copy of a pallet the screen put on several lines; the
+            // copies share the screen's temporary label (PAL0001), so they make one unit. A unit
+            // without a label stands alone.
             var handlingUnitsToCreate = documentLineAllocationsWithTemporaryHandlingUnit
-                .Select(dla => dla.DestinationHandlingUnit)
-                .Select(hu => hu!)
-                .Distinct()
+                .Select(dla => dla.DestinationHandlingUnit!)
+                .GroupBy(hu => string.IsNullOrEmpty(hu.LabelCode) ? (object)hu : hu.LabelCode)
                 .ToList();
 
             // Generate an entity for each unique handling unit needing creation
-            foreach (var handlingUnitToCreate in handlingUnitsToCreate)
+            foreach (var copies in handlingUnitsToCreate)
             {
+                var handlingUnitToCreate = copies.First();
                 handlingUnitToCreate.Date = document.Date;
                 handlingUnitToCreate.SeriesId = documentSeries.Id!.Value;
                 handlingUnitToCreate.SeriesCode = documentSeries.Code;
@@ -586,7 +589,7 @@ namespace Shared.DB.Services
                 }
 
                 var handlingUnitCreated = await _handlingUnitRepository.AddAsync(handlingUnitToCreate);
-                handlingUnitToCreate.Id = handlingUnitCreated.Id;
+                foreach (var copy in copies) copy.Id = handlingUnitCreated.Id;
             }
 
             // Update the handling unit IDs in the allocations to the newly generated values

@@ -55,6 +55,9 @@ namespace Shared.DB.Services
                 {
                     line.ProductPackagingId = packaging.Id;
                     line.ProductPackaging = null;
+                    // The packaging dialog sets the Product and UOM objects alone.
+                    line.ProductId = line.Product?.Id ?? line.ProductId;
+                    line.UOMId = line.UOM?.Id ?? line.UOMId;
                     line.Product = null;
                     line.UOM = null;
                 });
