@@ -496,8 +496,11 @@ namespace Backoffice.UI.ViewModels
 
             // Related entities are swapped for the instances held in the bound lists so the
             // selectors match them. A value missing from its list becomes null, for example a
-            // status that cannot be selected or a pavilion that no longer produces eggs.
-            DocumentModel.DocumentStatus = DocumentStatuses.FirstOrDefault(ds => ds.Id == DocumentModel.DocumentStatusId);
+            // pavilion that no longer produces eggs. A status that cannot be selected (canceled)
+            // is added to the list to show it, as the GT screen does.
+            var documentStatus = DocumentStatuses.FirstOrDefault(ds => ds.Id == DocumentModel.DocumentStatusId);
+            if (documentStatus == null && DocumentModel.DocumentStatus != null) DocumentStatuses.Add(documentStatus = DocumentModel.DocumentStatus);
+            DocumentModel.DocumentStatus = documentStatus;
             DocumentModel.Series = Series.FirstOrDefault(s => s.Id == DocumentModel.SeriesId);
 
             DocumentModel.OriginLocation = Pavilions.FirstOrDefault(l => l.Id == DocumentModel.OriginLocationId);

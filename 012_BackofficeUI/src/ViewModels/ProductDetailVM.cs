@@ -37,6 +37,7 @@ public partial class ProductDetailVM : ObservableObject
     private readonly IUOMService _uomService;
     private readonly IActivityStatusService _activityStatusService;
     private readonly IStockTrackingTypeService _stockTrackingTypeService;
+    private readonly IEggProductionSystemService _eggProductionSystemService;
     private readonly IBOMService _bomService;
     private readonly IProductHandlingUnitTypeMappingService _productHandlingUnitTypeMappingService;
 
@@ -48,6 +49,7 @@ public partial class ProductDetailVM : ObservableObject
     [ObservableProperty] private List<UOM> uoms = [];
     [ObservableProperty] private List<ActivityStatus> activityStatuses = [];
     [ObservableProperty] private List<StockTrackingType> stockTrackingTypes = [];
+    [ObservableProperty] private List<EggProductionSystem> eggProductionSystems = [];
 
     [ObservableProperty]
     [NotifyCanExecuteChangedFor(nameof(DuplicateCommand))]
@@ -78,6 +80,7 @@ public partial class ProductDetailVM : ObservableObject
         _uomService = ServiceLocator.GetRequiredService<IUOMService>();
         _activityStatusService = ServiceLocator.GetRequiredService<IActivityStatusService>();
         _stockTrackingTypeService = ServiceLocator.GetRequiredService<IStockTrackingTypeService>();
+        _eggProductionSystemService = ServiceLocator.GetRequiredService<IEggProductionSystemService>();
         _bomService = ServiceLocator.GetRequiredService<IBOMService>();
         _productHandlingUnitTypeMappingService = ServiceLocator.GetRequiredService<IProductHandlingUnitTypeMappingService>();
 
@@ -92,6 +95,7 @@ public partial class ProductDetailVM : ObservableObject
             Uoms = await _uomService.GetAllAsync();
             ActivityStatuses = await _activityStatusService.GetAllAsync();
             StockTrackingTypes = await _stockTrackingTypeService.GetAllAsync();
+            EggProductionSystems = await _eggProductionSystemService.GetAllAsync();
 
             if (productId == null)
                 PrepareNewProduct();
@@ -111,6 +115,7 @@ public partial class ProductDetailVM : ObservableObject
         product.UOM = Uoms.FirstOrDefault(u => u.Id == product.UOMId)!;
         product.ActivityStatus = ActivityStatuses.FirstOrDefault(a => a.Id == product.ActivityStatusId)!;
         product.StockTrackingType = StockTrackingTypes.FirstOrDefault(s => s.Id == product.StockTrackingTypeId)!;
+        product.EggProductionSystem = EggProductionSystems.FirstOrDefault(e => e.Id == product.EggProductionSystemId)!;
 
         ProductPackagings.Clear();
         foreach (var item in product.ProductPackagings ?? []) ProductPackagings.Add(item);
@@ -171,10 +176,12 @@ public partial class ProductDetailVM : ObservableObject
         product.UOMId = product.UOM?.Id;
         product.ActivityStatusId = product.ActivityStatus?.Id;
         product.StockTrackingTypeId = product.StockTrackingType?.Id;
+        product.EggProductionSystemId = product.EggProductionSystem?.Id;
         product.ProductType = null!;
         product.UOM = null!;
         product.ActivityStatus = null!;
         product.StockTrackingType = null!;
+        product.EggProductionSystem = null!;
         product.ProductPackagings = [.. ProductPackagings];
         product.BOMs = null!;
         product.ProductHandlingUnitTypeMappings = null!;
