@@ -112,7 +112,7 @@ namespace Shared.DB.Repositories
             }
 
             // Gives the latest change time among the units that match the filter.
-            var entity = await query.MaxAsync(entity => entity.UpdatedAt);
+            var entity = await query.MaxAsync(entity => (DateTime?)entity.UpdatedAt);
             return entity;
         }
 

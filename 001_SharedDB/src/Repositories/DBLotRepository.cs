@@ -137,7 +137,7 @@ namespace Shared.DB.Repositories
             }
 
             // MaxAsync on a nullable DateTime returns null for an empty set instead of throwing.
-            return await query.MaxAsync(entity => entity.UpdatedAt);
+            return await query.MaxAsync(entity => (DateTime?)entity.UpdatedAt);
         }
 
         /// <summary>

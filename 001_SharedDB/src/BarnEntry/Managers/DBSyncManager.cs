@@ -4,6 +4,7 @@ using Shared.Client.Interfaces;
 using Shared.Client.Services;
 using Shared.Data.DbContexts;
 using Shared.Data.Entities;
+using Shared.Data.Filters;
 using Shared.DB.Repositories;
 using Shared.DB.Services;
 using Shared.Events.Interfaces;
@@ -40,7 +41,8 @@ public class DBSyncManager
     /// Every table the callbacks re-sync, referenced tables before the ones that point at them;
     /// countries, egg graders and pack specs have no callback of their own but are referenced by
     /// companies and locations, terminals and pack spec products. A table that fails is logged and
-    /// the others still sync, so the terminal starts with all the server could give.
+    /// the others still sync, so the terminal starts with all the server could give. Last, the
+    /// documents saved here that the server lacks go up.
     /// </summary>
     public async Task SyncAll()
     {
@@ -49,7 +51,7 @@ public class DBSyncManager
             Sync<Country>, SyncCompany, SyncUOMs, SyncSeries, SyncLocationTypes, SyncLocations, Sync<EggGrader>,
             SyncHandlingUnitTypes, Sync<PackSpec>, SyncReportFiles, SyncProducts, SyncProductHandlingUnitTypeMappings,
             SyncPackSpecProducts, SyncUsers, SyncEmployees, SyncVehicles, SyncDrivers, SyncTerminalTemplates,
-            SyncTerminalTemplateScreens, SyncTerminals,
+            SyncTerminalTemplateScreens, SyncTerminals, SyncDocuments,
         ];
         foreach (var sync in syncs)
         {
@@ -89,7 +91,13 @@ public class DBSyncManager
     public Task SyncProducts() => Sync<Product>();
     public Task SyncProductHandlingUnitTypeMappings() => Sync<ProductHandlingUnitTypeMapping>();
     public Task SyncPackSpecProducts() => Sync<PackSpecProduct>();
-    public Task SyncReportFiles() => Sync<ReportFile>();
+    /// <summary>
+    /// Report layouts travel through their own hub calls (IReportFileService is not a
+    /// Shared.Interfaces service), which have no change list: the ones changed here are picked
+    /// from the whole set.
+    /// </summary>
+    public Task SyncReportFiles() => Sync<ReportFile>(async since =>
+        (await new ApiReportFileService(_apiClient, _entityEventStore).GetAllAsync(true)).Where(r => r.UpdatedAt > since).ToList());
     public Task SyncSeries() => Sync<Series>();
     public Task SyncTerminals() => Sync<Terminal>();
     public Task SyncTerminalTemplates() => Sync<TerminalTemplate>();
@@ -115,9 +123,29 @@ public class DBSyncManager
     }
 
     /// <summary>
+    /// Sends the local documents that the server lacks or holds older: those saved without a
+    /// connection or whose send failed.
+    /// </summary>
+    public async Task SyncDocuments()
+    {
+        using var scope = _serviceProvider.CreateScope();
+        var local = await scope.ServiceProvider.GetRequiredKeyedService<IDocumentService>("DB").GetAllAsync();
+        if (local.Count == 0) return;
+
+        var onServer = (await new ApiDocumentService(_apiClient, _entityEventStore).GetByIdsAsync(local.Select(d => d.Id!.Value)))
+            .ToDictionary(d => d.Id!.Value, d => d.UpdatedAt);
+        foreach (var document in local.Where(d => !onServer.TryGetValue(d.Id!.Value, out var updatedAt) || updatedAt < d.UpdatedAt))
+        {
+            await TrySyncDocument(document.Id!.Value);
+        }
+    }
+
+    /// <summary>
     /// Sends one local document, with its lines, allocations and packaging allocations, to the
-    /// server, which stores it unless it already holds the same or a newer copy. True when the
-    /// server answered; false when there is no connection or the call failed.
+    /// server, which stores it unless it already holds the same or a newer copy. The lots and
+    /// handling units of its series that the server lacks (those its allocations point at were
+    /// created here) go first. True when the server answered; false when there is no connection
+    /// or the call failed.
     /// </summary>
     public async Task<bool> TrySyncDocument(Guid documentId)
     {
@@ -134,6 +162,18 @@ public class DBSyncManager
             ]);
             if (document == null) return false;
 
+            var serverLots = new ApiLotService(_apiClient, _entityEventStore);
+            var lotFilter = new LotFilter { SeriesId = document.SeriesId };
+            var lotsSince = await serverLots.GetLastUpdatedAtAsync(lotFilter, true) ?? DateTime.MinValue;
+            var lots = await scope.ServiceProvider.GetRequiredService<ILotService>().GetUpdatedSinceAsync(lotsSince, lotFilter, null, true);
+            if (lots.Count > 0) await serverLots.SyncManyAsync(lots);
+
+            var serverHandlingUnits = new ApiHandlingUnitService(_apiClient, _entityEventStore);
+            var handlingUnitFilter = new HandlingUnitFilter { SeriesId = document.SeriesId };
+            var handlingUnitsSince = await serverHandlingUnits.GetLastUpdatedAtAsync(handlingUnitFilter, true) ?? DateTime.MinValue;
+            var handlingUnits = await scope.ServiceProvider.GetRequiredService<IHandlingUnitService>().GetUpdatedSinceAsync(handlingUnitsSince, handlingUnitFilter, null, true);
+            if (handlingUnits.Count > 0) await serverHandlingUnits.SyncManyAsync(handlingUnits);
+
             var synced = await scope.ServiceProvider.GetRequiredKeyedService<IDocumentService>("Api").SyncManyAsync([document]);
             return synced.Count == 1;
         }
@@ -146,6 +186,11 @@ public class DBSyncManager
 
     private Task Sync<TEntity>() where TEntity : BaseDBEntity
     {
+        return Sync<TEntity>(since => new ApiBaseEntityService<TEntity>(_apiClient, _entityEventStore).GetUpdatedSinceAsync(since, includeDeleted: true));
+    }
+
+    private Task Sync<TEntity>(Func<DateTime, Task<List<TEntity>>> changedSince) where TEntity : BaseDBEntity
+    {
         return Locked(async () =>
         {
             using var scope = _serviceProvider.CreateScope();
@@ -153,7 +198,7 @@ public class DBSyncManager
             var repository = new DBBaseEntityRepository<TEntity>(dbContext);
             var since = await repository.GetLastUpdatedAt() ?? DateTime.MinValue;
 
-            var changed = await new ApiBaseEntityService<TEntity>(_apiClient, _entityEventStore).GetUpdatedSinceAsync(since, includeDeleted: true);
+            var changed = await changedSince(since);
             if (changed.Count == 0) return;
 
             var local = new DBBaseEntityService<TEntity>(dbContext, repository, _entityEventStore);
