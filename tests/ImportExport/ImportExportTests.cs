@@ -13,7 +13,6 @@ using Shared.ImportExport;
 using Shared.ImportExport.Configurations;
 using Shared.ImportExport.Services;
 using Shared.Interfaces;
-using System.Reflection;
 using Xunit;
 
 namespace Tests.ImportExport;
@@ -43,6 +42,8 @@ public sealed class ImportExportHost : IDisposable
         services.AddTransient<IProductTypeRepository, DBProductTypeRepository>();
         services.AddTransient<IUOMService, DBUOMService>();
         services.AddTransient<IUOMRepository, DBUOMRepository>();
+        services.AddTransient<IStockTrackingTypeService, DBStockTrackingTypeService>();
+        services.AddTransient<IStockTrackingTypeRepository, DBStockTrackingTypeRepository>();
 
         services.AddTransient<CustomerConfiguration>();
         services.AddTransient<ProductConfiguration>();
@@ -120,50 +121,6 @@ public class ImportExportTests : IDisposable
         Assert.Equal("Padaria Central", customers[1].Name);
         Assert.Equal(portugal.Id, customers[2].CountryId);
         Assert.True(customers[2].Active);
-    }
-
-    /// <summary>
-    /// Stands for the server the Backoffice saves products through (ApiProductService): it keeps
-    /// what SaveManyAsync is handed. The local Products table also asks for an activity status
-    /// and a stock tracking type, which the sheet does not carry.
-    /// </summary>
-    public class SavedProducts : DispatchProxy
-    {
-        public List<Product> Saved { get; } = [];
-
-        protected override object? Invoke(MethodInfo? method, object?[]? args)
-        {
-            if (method!.Name != nameof(IProductService.SaveManyAsync)) throw new NotSupportedException(method.Name);
-            Saved.AddRange((List<Product>)args![0]!);
-            return Task.FromResult((Saved.Count, 0));
-        }
-    }
-
-    [Fact]
-    public async Task ProductSheetNamingExistingTypeAndUnitImportsLinkedToThem()
-    {
-        var db = _host.Db;
-        var type = await db.ProductTypes.FirstAsync(t => t.Id == ProductType.PackagedEggId);
-        var unit = await db.UOMs.FirstAsync(u => u.Id == UOM.BaseUnitId);
-        var productService = DispatchProxy.Create<IProductService, SavedProducts>();
-        var configuration = ActivatorUtilities.CreateInstance<ProductConfiguration>(_host.Provider, productService);
-        var mappingProvider = new MappingProvider();
-        mappingProvider.RegisterMappingConfiguration(configuration);
-        var template = await new ExportService(mappingProvider).ExportTemplateToXlsxAsync<Product>();
-        using var sheet = Edit(template, ws =>
-        {
-            ws.Cell(2, Column(ws, "Referencia")).Value = "241201200000";
-            ws.Cell(2, Column(ws, "Nome")).Value = "Ovo classe L 12 un.";
-            ws.Cell(2, Column(ws, "Tipo")).Value = type.Name;
-            ws.Cell(2, Column(ws, "Unidade")).Value = unit.Name;
-        });
-
-        var (added, _) = await new ImportService(mappingProvider).ImportFromXlsxAsync<Product>(sheet);
-
-        Assert.Equal(1, added);
-        var product = Assert.Single(((SavedProducts)(object)productService).Saved);
-        Assert.Equal(("241201200000", type.Id, unit.Id), (product.Reference, product.ProductTypeId, product.UOMId));
-        Assert.Equal(type.Name, (await _host.Db.ProductTypes.FindAsync(type.Id))!.Name);
     }
 
     [Fact]

@@ -13,14 +13,16 @@ namespace Shared.ImportExport.Configurations
         private readonly IProductService _productService;
         private readonly IProductTypeService _productTypeService;
         private readonly IUOMService _uomService;
+        private readonly IStockTrackingTypeService _stockTrackingTypeService;
 
         public override string SheetLabel { get; } = "Produtos";
 
-        public ProductConfiguration(IProductService productService, IProductTypeService productTypeService, IUOMService uomService)
+        public ProductConfiguration(IProductService productService, IProductTypeService productTypeService, IUOMService uomService, IStockTrackingTypeService stockTrackingTypeService)
         {
             _productService = productService;
             _productTypeService = productTypeService;
             _uomService = uomService;
+            _stockTrackingTypeService = stockTrackingTypeService;
 
             // Column order here is the sheet's column order; headers are the keys matched against
             // imported row data.
@@ -72,6 +74,12 @@ namespace Shared.ImportExport.Configurations
                 {
                     ColumnHeader = "Ativo",
                     ExportSelector = c => c.ActivityStatus.Code == ActivityStatus.ActiveCode,
+                    // Read as a bool column is read (blank is false) and linked to the seeded status.
+                    PropertySetter = (product, value) =>
+                    {
+                        product.ActivityStatusId = !string.IsNullOrWhiteSpace(value) && bool.Parse(value.Trim()) ? ActivityStatus.ActiveId : ActivityStatus.InactiveId;
+                        return Task.CompletedTask;
+                    },
                 },
             ];
         }
@@ -98,6 +106,10 @@ namespace Shared.ImportExport.Configurations
 
         public override async Task<(int added, int edited)> Save(List<Product> items)
         {
+            // Every row is new (see Find); like a new product on the product screen, which selects
+            // no stock control, it gets the "none" type.
+            var none = (await _stockTrackingTypeService.GetAllAsync()).First(t => t.Code == "none");
+            items.ForEach(p => p.StockTrackingTypeId ??= none.Id);
             return await _productService.SaveManyAsync(items);
         }
     }
