@@ -38,6 +38,10 @@ public class TelvorixOmniClient
     /// </summary>
     private void RealTimeFileMonitorOnStateUpdated(object? sender, OmniaLinkStateUpdate state)
     {
+        if (state.ProductList != null)
+        {
+            ProcessEvent(state.Timestamp, state.ProductList);
+        }
         if (state.SupplyList != null)
         {
             ProcessEvent(state.Timestamp, state.SupplyList);

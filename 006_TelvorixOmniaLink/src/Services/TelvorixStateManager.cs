@@ -187,7 +187,8 @@ public class TelvorixStateManager
     }
 
     /// <summary>
-    /// Only templates with an unknown Id are added. Existing ones are neither updated nor removed.
+    /// Templates with an unknown Id are added and known ones replaced (a rename keeps the Id); none
+    /// are removed.
     /// </summary>
     private void ProcessProductList(ProductList productList, DateTime eventDateTime)
     {
@@ -195,8 +196,12 @@ public class TelvorixStateManager
 
         foreach (var productTemplate in productList.ProductTemplates)
         {
-            var existing = TelvorixState.ProductTemplates.FirstOrDefault(pt => pt.Id == productTemplate.Id);
-            if (existing == null)
+            var existing = TelvorixState.ProductTemplates.FindIndex(pt => pt.Id == productTemplate.Id);
+            if (existing >= 0)
+            {
+                TelvorixState.ProductTemplates[existing] = productTemplate;
+            }
+            else
             {
                 TelvorixState.ProductTemplates.Add(productTemplate);
                 string message = $"{eventDateTime} | ProductTemplate_Added: {productTemplate.Name} ({productTemplate.Id})";

@@ -1,3 +1,4 @@
+using System.Xml;
 using Telvorix.Models;
 using Telvorix.Serialization.Xml;
 
@@ -182,7 +183,7 @@ internal static class XmlToModelConverter
             SelectedGrades = productType.SelectedGrades.Select(g => g.Value).ToList(),
 
             // DIRECTLY MAPPED PROPERTIES
-            InkjetText = new Models.InkjetText() {Id = productType.InkjetTextId.ToString() ?? "", Label = productType.InkjetTextLabel},
+            InkjetText = new Models.InkjetText() {Id = InkjetTextId(productType.InkjetTextId), Label = productType.InkjetTextLabel},
             PackPrintLayoutId = productType.PackPrintLayoutId,
             SelectedLanes = productType.SelectedLanes.Select(lane => lane).ToList(),
             BestBeforeDate = productType.Dates.BestBeforeDate,
@@ -252,11 +253,16 @@ internal static class XmlToModelConverter
             SelectedGrades = laneType.Product.SelectedGrades.Select(g => g.Value).ToList(),
 
             // DIRECTLY MAPPED PROPERTIES
-            InkjetText = new Models.InkjetText(){Id = laneType.Product.InkjetTextId?.ToString() ?? "", Label = laneType.Product.InkjetTextLabel },
+            InkjetText = new Models.InkjetText(){Id = InkjetTextId(laneType.Product.InkjetTextId), Label = laneType.Product.InkjetTextLabel },
             PackPrintLayoutId = laneType.Product.PackPrintLayoutId,
             SelectedLanes = laneType.Product.SelectedLanes.Select(lane => lane).ToList()
         };
     }
+
+    /// <summary>
+    /// InkjetTextId is typed object, which XmlSerializer fills with the element's nodes.
+    /// </summary>
+    private static string InkjetTextId(object? id) => id is XmlNode[] nodes ? string.Concat(nodes.Select(n => n.Value)) : id?.ToString() ?? "";
 
     /// <summary>
     /// Lane data may carry a missing or non-numeric egg count; this maps such values, and
