@@ -393,6 +393,7 @@ namespace Shared.Client.Wpf.ViewModels
 
                 if(eggGraderProduct.Name != existingEggGraderProduct.Name)
                 {
+                    eggGraderProduct.Id = existingEggGraderProduct.Id;
                     await _eggGraderProductService.SaveAsync(eggGraderProduct);
                     existingEggGraderProduct.Name = eggGraderProduct.Name;
                 }
