@@ -1,8 +1,11 @@
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using Microsoft.Extensions.DependencyInjection;
 using Shared.Client.Models;
 using Shared.Client.Services;
 using Shared.Data.Entities;
 using Tests.Api;
+using Tests.TerminalScreens;
 using Xunit;
 
 namespace Tests.Backoffice;
@@ -108,24 +111,34 @@ public class Issue21BackofficeSaveTests(ApiServerFixture server) : IClassFixture
     }
 
     [Fact]
-    public async Task Cancelled_GR_reloads_into_its_screen_model_with_status_canceled()
+    public async Task Cancelled_GR_reloads_into_its_detail_screen_with_status_canceled()
     {
         var client = await server.ConnectAsync();
         var id = await SaveGRAsync(client, "C21");
         var documents = Service<ApiDocumentService>(client);
-
-        // DocumentGRDetailVM.Delete, then LoadDocumentAsync with its includes.
+        var mappings = Service<ApiDocumentTypeDocumentStatusMappingService>(client);
         await documents.SetDocumentStatusAsync(id, DocumentStatus.Canceled);
-        var document = await documents.FindByIdAsync(id, [
-            "DocumentType", "DocumentStatus", "DestinationLocation", "OriginLocation", "DocumentLines", "DocumentLines.Product",
-            "DocumentLines.Product.ProductType", "DocumentLines.Product.StockTrackingType", "DocumentLines.UOM", "DocumentLines.DocumentLineAllocations",
-            "DocumentLines.DocumentLineAllocations.Product", "DocumentLines.DocumentLineAllocations.Product.ProductType",
-            "DocumentLines.DocumentLineAllocations.Product.StockTrackingType", "DocumentLines.DocumentLineAllocations.Lot",
-            "DocumentLines.DocumentLineAllocations.DestinationHandlingUnit", "DocumentLines.DocumentLineAllocations.UOM"]);
-        var model = new DocumentModel(document!);
-        var mappings = await Service<ApiDocumentTypeDocumentStatusMappingService>(client).GetAllAsync();
 
-        Assert.Equal(DocumentStatus.Canceled, model.DocumentStatus?.Code);
-        Assert.True(mappings.Single(m => m.DocumentTypeId == document!.DocumentTypeId && m.DocumentStatusId == model.DocumentStatusId).IsFinal);
+        // DocumentGRDetailVM (Backoffice, net10.0-windows; WPF does not run here) made without its constructor and
+        // given what its constructor and RefreshData give LoadDocumentAsync, as Delete reloads after the cancel.
+        var type = Assembly.LoadFrom(Path.Combine(AppContext.BaseDirectory, "Backoffice.dll")).GetType("Backoffice.UI.ViewModels.DocumentGRDetailVM", true)!;
+        var screen = RuntimeHelpers.GetUninitializedObject(type);
+        FieldInfo Field(string name) => type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance)!;
+        void Set(string field, object value) => Field(field).SetValue(screen, value);
+        Task Run(string method, params object[] arguments) => (Task)type.GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(screen, arguments)!;
+        Set("_documentService", documents);
+        Set("_handlingUnitService", Service<ApiHandlingUnitService>(client));
+        Set("_documentTypeDocumentStatusMappingService", mappings);
+        Set("_uiThreadHelper", new InlineThread());
+        Set("_grDocumentType", (await Service<ApiDocumentTypeService>(client).GetAllAsync()).First(t => t.Code == "GR"));
+        Set("_documentTypeDocumentStatusMappings", await mappings.GetAllAsync());
+        Set("documentModel", new DocumentModel());
+        foreach (var list in new[] { "handlingUnits", "documentStatuses", "pavilions", "warehouses", "series" })
+            Set(list, Activator.CreateInstance(Field(list).FieldType)!);
+        await Run("RefreshDocumentStatuses");
+        await Run("LoadDocumentAsync", id);
+
+        Assert.Equal(DocumentStatus.Canceled, ((DocumentModel)type.GetProperty("DocumentModel")!.GetValue(screen)!).DocumentStatus?.Code);
+        Assert.True((bool)type.GetProperty("IsClosed")!.GetValue(screen)!);
     }
 }
