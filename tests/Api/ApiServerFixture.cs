@@ -5,6 +5,7 @@ using Backoffice.Hubs;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Data.Sqlite;
 using Microsoft.Extensions.DependencyInjection;
+using Shared.Data.Entities;
 using Shared.Client.Interfaces;
 using Shared.Client.Network;
 using Shared.Client.Services;
@@ -72,6 +73,13 @@ public sealed class ApiServerFixture : IAsyncLifetime
         await client.InitAsync("127.0.0.1", Port, terminalId);
         Assert.True(await client.TryConnectAsync());
         return provider;
+    }
+
+    /// <summary>Saves an entity on the server as the Backoffice does, through the Api services.</summary>
+    public async Task<T> OnServer<T>(T entity) where T : BaseDBEntity
+    {
+        var office = await ConnectAsync();
+        return (await new ApiBaseEntityService<T>(office.GetRequiredService<IApiClient>(), office.GetRequiredService<IEntityEventStore>()).AddAsync(entity))!;
     }
 
     /// <summary>The server's own services, for what the test sets up on its side.</summary>

@@ -17,16 +17,16 @@ public class Issue20FreshDatabaseTests : IClassFixture<ApiServerFixture>
 
     public Issue20FreshDatabaseTests(ApiServerFixture server) => _server = server;
 
-    private async Task<T> ServiceAsync<T>(IServiceProvider client) => ActivatorUtilities.CreateInstance<T>(client);
+    private static T Service<T>(IServiceProvider client) => ActivatorUtilities.CreateInstance<T>(client);
 
     [Fact]
     public async Task Terminal_of_a_seeded_type_with_a_printer_is_saved_and_read_back()
     {
         var client = await _server.ConnectAsync();
-        var fixedType = (await (await ServiceAsync<ApiTerminalTypeService>(client)).GetAllAsync()).Single(t => t.Code == "fixed");
-        var terminals = await ServiceAsync<ApiTerminalService>(client);
+        var fixedType = (await Service<ApiTerminalTypeService>(client).GetAllAsync()).Single(t => t.Code == "fixed");
+        var terminals = Service<ApiTerminalService>(client);
         var terminal = await terminals.SaveAsync(new Terminal { Code = "T20", Name = "Balcão", Active = true, DocumentNumCopies = 1, TerminalTypeId = fixedType.Id });
-        await (await ServiceAsync<ApiTerminalPrinterService>(client)).SaveAsync(new TerminalPrinter { TerminalId = terminal!.Id, Name = "CITIZEN CT-S310II" });
+        await Service<ApiTerminalPrinterService>(client).SaveAsync(new TerminalPrinter { TerminalId = terminal!.Id, Name = "CITIZEN CT-S310II" });
 
         var read = await terminals.FindByIdAsync(terminal.Id!.Value, [nameof(Terminal.TerminalType), nameof(Terminal.TerminalPrinters)]);
 
@@ -38,7 +38,7 @@ public class Issue20FreshDatabaseTests : IClassFixture<ApiServerFixture>
     public async Task New_customer_defaults_to_Portugal_and_one_of_another_EU_country_is_saved()
     {
         var client = await _server.ConnectAsync();
-        var countries = await (await ServiceAsync<ApiCountryService>(client)).GetAllAsync();
+        var countries = await Service<ApiCountryService>(client).GetAllAsync();
         var customers = client.GetRequiredService<ICustomerService>();
         var model = new CustomerModel { Country = countries.First(x => x.Iso2 == "PT"), Code = "C20", Name = "Huevos del Sur", Active = true };
         var defaultCountryId = model.CountryId;
@@ -57,7 +57,7 @@ public class Issue20FreshDatabaseTests : IClassFixture<ApiServerFixture>
     [Fact]
     public async Task Layout_with_no_content_is_added_from_the_report_screen_and_listed()
     {
-        IReportFileService reportFiles = await ServiceAsync<ApiReportFileService>(await _server.ConnectAsync());
+        IReportFileService reportFiles = Service<ApiReportFileService>(await _server.ConnectAsync());
 
         await reportFiles.AddAsync(new ReportFile { Name = "Guia em branco", ReportTypeId = "documents" });
 

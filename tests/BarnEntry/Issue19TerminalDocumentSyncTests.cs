@@ -26,12 +26,6 @@ public class Issue19TerminalDocumentSyncTests : IClassFixture<ApiServerFixture>
 
     public Issue19TerminalDocumentSyncTests(ApiServerFixture server) => _server = server;
 
-    private async Task<T> OnServer<T>(T entity) where T : BaseDBEntity
-    {
-        var office = await _server.ConnectAsync();
-        return (await new ApiBaseEntityService<T>(office.GetRequiredService<IApiClient>(), office.GetRequiredService<IEntityEventStore>()).AddAsync(entity))!;
-    }
-
     private async Task<ApiDocumentService> ServerDocuments()
     {
         var office = await _server.ConnectAsync();
@@ -45,16 +39,16 @@ public class Issue19TerminalDocumentSyncTests : IClassFixture<ApiServerFixture>
     private async Task<(TerminalClient Barn, StockEntryViewModel Screen, Messages Messages, Series Series, Location Warehouse)> OpenEggEntryAsync()
     {
         var code = Guid.NewGuid().ToString("N")[..6].ToUpperInvariant();
-        var series = await OnServer(new Series { Code = code[..3], Name = "Série " + code, Active = true });
-        var building = await OnServer(new Location { Code = "B" + code, Name = "Exploração", TypeId = new Guid("71b83636-68db-4c7f-ad31-975a4858c9f7"), Active = true });
-        var pavilion = await OnServer(new Location { Code = "P" + code, Name = "Pavilhão", TypeId = new Guid("0f550165-5cef-4445-9e76-2eeafe281b15"), ParentId = building.Id, EggProducerCode = "3PT" + code, Active = true });
-        var warehouse = await OnServer(new Location { Code = "W" + code, Name = "Armazém", TypeId = LocationType.WarehouseId, ParentId = building.Id, Active = true });
-        await OnServer(new Product
+        var series = await _server.OnServer(new Series { Code = code[..3], Name = "Série " + code, Active = true });
+        var building = await _server.OnServer(new Location { Code = "B" + code, Name = "Exploração", TypeId = new Guid("71b83636-68db-4c7f-ad31-975a4858c9f7"), Active = true });
+        var pavilion = await _server.OnServer(new Location { Code = "P" + code, Name = "Pavilhão", TypeId = new Guid("0f550165-5cef-4445-9e76-2eeafe281b15"), ParentId = building.Id, EggProducerCode = "3PT" + code, Active = true });
+        var warehouse = await _server.OnServer(new Location { Code = "W" + code, Name = "Armazém", TypeId = LocationType.WarehouseId, ParentId = building.Id, Active = true });
+        await _server.OnServer(new Product
         {
             Reference = "OV" + code, Name = "Ovo solo", ProductTypeId = ProductType.RawEggId, UOMId = UOM.BaseUnitId, ActivityStatusId = ActivityStatus.ActiveId,
             StockTrackingTypeId = new Guid("7F162576-0291-499B-B893-C90D45C52B16"), EggProductionSystemId = new Guid("1ff59cca-cda7-49c8-aad9-bceb0e667323"),
         });
-        var terminal = await OnServer(new Terminal { Code = code[..4], Name = "Terminal", Active = true, TerminalTypeId = new Guid("56BAD1CD-1B3E-4741-9600-1C18CA391656"), LocationId = pavilion.Id, SeriesId = series.Id });
+        var terminal = await _server.OnServer(new Terminal { Code = code[..4], Name = "Terminal", Active = true, TerminalTypeId = new Guid("56BAD1CD-1B3E-4741-9600-1C18CA391656"), LocationId = pavilion.Id, SeriesId = series.Id });
 
         var barn = await TerminalClient.ConnectAsync(_server.Port);
         await barn.Provider.GetRequiredService<DBSyncManager>().SyncAll();
@@ -88,8 +82,9 @@ public class Issue19TerminalDocumentSyncTests : IClassFixture<ApiServerFixture>
         Assert.Equal([180.0, 360.0], stock.Select(s => s.Quantity).Order());
         Assert.Equal(2, stock.Select(s => s.HandlingUnit.LabelCode).Distinct().Count());
         Assert.All(stock, s => Assert.EndsWith("261210", s.Lot.Code));
-        var document = Assert.Single(await (await ServerDocuments()).GetAllAsync(series.Id));
-        Assert.Equal(2, (await (await ServerDocuments()).FindByIdAsync(document.Id!.Value, [nameof(Document.DocumentLines)]))!.DocumentLines!.Count);
+        var documents = await ServerDocuments();
+        var document = Assert.Single(await documents.GetAllAsync(series.Id));
+        Assert.Equal(2, (await documents.FindByIdAsync(document.Id!.Value, [nameof(Document.DocumentLines)]))!.DocumentLines!.Count);
     }
 
     [Fact]
@@ -112,8 +107,9 @@ public class Issue19TerminalDocumentSyncTests : IClassFixture<ApiServerFixture>
         await barn.Provider.GetRequiredService<DBSyncManager>().SyncAll();
         await barn.Provider.GetRequiredService<DBSyncManager>().SyncAll();
 
-        var document = Assert.Single(await (await ServerDocuments()).GetAllAsync(series.Id));
-        var line = Assert.Single((await (await ServerDocuments()).FindByIdAsync(document.Id!.Value,
+        var documents = await ServerDocuments();
+        var document = Assert.Single(await documents.GetAllAsync(series.Id));
+        var line = Assert.Single((await documents.FindByIdAsync(document.Id!.Value,
             [nameof(Document.DocumentLines), $"{nameof(Document.DocumentLines)}.{nameof(DocumentLine.DocumentLineAllocations)}"]))!.DocumentLines!);
         Assert.Equal(240, line.Quantity);
         Assert.NotNull(Assert.Single(line.DocumentLineAllocations!).DestinationHandlingUnitId);

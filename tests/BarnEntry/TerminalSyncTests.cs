@@ -62,34 +62,27 @@ public class TerminalSyncTests : IClassFixture<ApiServerFixture>
 
     public TerminalSyncTests(ApiServerFixture server) => _server = server;
 
-    /// <summary>Saves an entity on the server as the Backoffice does, through the Api services.</summary>
-    private async Task<T> OnServer<T>(T entity) where T : BaseDBEntity
-    {
-        var office = await _server.ConnectAsync();
-        return (await new ApiBaseEntityService<T>(office.GetRequiredService<IApiClient>(), office.GetRequiredService<IEntityEventStore>()).AddAsync(entity))!;
-    }
-
-    private Task<Series> NewSeries() => OnServer(new Series { Code = "S" + Guid.NewGuid().ToString("N")[..6], Name = "Série de teste", Active = true });
+    private Task<Series> NewSeries() => _server.OnServer(new Series { Code = "S" + Guid.NewGuid().ToString("N")[..6], Name = "Série de teste", Active = true });
 
     [Fact]
     public async Task SyncAll_copies_the_servers_master_data_into_the_migrated_local_database()
     {
-        var location = await OnServer(new Location { Code = "ARM1", Name = "Armazém 1", TypeId = LocationType.WarehouseId, Active = true });
+        var location = await _server.OnServer(new Location { Code = "ARM1", Name = "Armazém 1", TypeId = LocationType.WarehouseId, Active = true });
         var series = await NewSeries();
-        var user = await OnServer(new User { Username = "operador", Name = "Operador", PinCode = "4321", Active = true });
-        var product = await OnServer(new Product
+        var user = await _server.OnServer(new User { Username = "operador", Name = "Operador", PinCode = "4321", Active = true });
+        var product = await _server.OnServer(new Product
         {
             Reference = "OVO1", Name = "Ovo fresco", ProductTypeId = ProductType.RawEggId, ActivityStatusId = ActivityStatus.ActiveId,
             UOMId = Guid.Parse("4f36f3fe-f2b6-4e92-8e3f-cce7c21c05d1"), StockTrackingTypeId = Guid.Parse("D7941425-0836-4613-A9A5-C8F676B26B16"),
         });
-        var terminal = await OnServer(new Terminal
+        var terminal = await _server.OnServer(new Terminal
         {
             Code = "T1", Name = "Terminal 1", Active = true, TerminalTypeId = Guid.Parse("310D05B5-0217-45F5-BE41-1AD235537EA1"),
             LocationId = location.Id, SeriesId = series.Id,
         });
-        var employee = await OnServer(new Employee { Name = "Motorista" });
-        var vehicle = await OnServer(new Vehicle { LicensePlate = "AA-00-BB" });
-        var driver = await OnServer(new Driver { Name = "Motorista", EmployeeId = employee.Id, VehicleId = vehicle.Id, Active = true });
+        var employee = await _server.OnServer(new Employee { Name = "Motorista" });
+        var vehicle = await _server.OnServer(new Vehicle { LicensePlate = "AA-00-BB" });
+        var driver = await _server.OnServer(new Driver { Name = "Motorista", EmployeeId = employee.Id, VehicleId = vehicle.Id, Active = true });
         var hub = (await _server.ConnectAsync()).GetRequiredService<IApiClient>().Hub;
         var company = (await hub.Service_CallAsync<Company?>("Company", "GetAsync"))!;
         company.Name = "Avícola de Teste";
@@ -116,7 +109,7 @@ public class TerminalSyncTests : IClassFixture<ApiServerFixture>
         var received = new TaskCompletionSource();
         barn.Provider.GetRequiredService<IEntityEventStore>().RegisterHandler<EntityCreatedEvent<Driver>>(_ => received.TrySetResult());
 
-        var driver = await OnServer(new Driver { Name = "Condutor novo", Active = true });
+        var driver = await _server.OnServer(new Driver { Name = "Condutor novo", Active = true });
         await received.Task.WaitAsync(Timeout);
 
         using var db = barn.Database();
@@ -156,7 +149,7 @@ public class TerminalSyncTests : IClassFixture<ApiServerFixture>
     {
         await using var barn = await TerminalClient.ConnectAsync(_server.Port);
         await barn.Provider.GetRequiredService<DBSyncManager>().SyncAll();
-        var driver = await OnServer(new Driver { Name = "Condutor de saída", Active = true });
+        var driver = await _server.OnServer(new Driver { Name = "Condutor de saída", Active = true });
         var deleted = new TaskCompletionSource();
         barn.Provider.GetRequiredService<IEntityEventStore>().RegisterHandler<EntityDeletedEvent<Driver>>(_ => deleted.TrySetResult());
 
