@@ -341,11 +341,16 @@ namespace Shared.DB.Repositories
             if (currentEntity == null)
                 return null;
 
-            var next = await _dbSet
+            var query = _dbSet
                 .AsNoTracking()
                 .Where(d => d.DocumentTypeId == documentTypeId && d.SeriesId == seriesId)
-                .Where(d => d.Number == currentEntity.Number + 1)
-                .FirstOrDefaultAsync();
+                .Where(d => d.Number == currentEntity.Number + 1);
+
+            if (includes != null)
+                foreach (var include in includes)
+                    query = query.Include(include);
+
+            var next = await query.FirstOrDefaultAsync();
 
             return next;
         }
@@ -359,11 +364,16 @@ namespace Shared.DB.Repositories
             if (currentEntity == null) 
                 return null;
 
-            var previous = await _dbSet
+            var query = _dbSet
                 .AsNoTracking()
                 .Where(d => d.DocumentTypeId == documentTypeId && d.SeriesId == seriesId)
-                .Where(d => d.Number == currentEntity.Number - 1)
-                .FirstOrDefaultAsync();
+                .Where(d => d.Number == currentEntity.Number - 1);
+
+            if (includes != null)
+                foreach (var include in includes)
+                    query = query.Include(include);
+
+            var previous = await query.FirstOrDefaultAsync();
 
             return previous;
         }
