@@ -37,6 +37,8 @@ namespace Shared.DB.Services
             await SyncChildrenAsync(_bomLineRepository, _dbContext.BOMLines.Where(l => l.BOMId == saved.Id), lines, line =>
             {
                 line.BOMId = saved.Id;
+                line.ProductId = line.Product?.Id ?? line.ProductId;
+                line.UOMId = line.UOM?.Id ?? line.UOMId;
                 line.Product = null;
                 line.UOM = null;
             });

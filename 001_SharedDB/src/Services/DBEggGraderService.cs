@@ -115,7 +115,7 @@ namespace Shared.DB.Services
 		{
 			// Two entries with the same LocationId are refused before anything is read or written.
 			// Entries with a null LocationId also count as duplicates of each other.
-			if (eggGraderLayingHouses.GroupBy(ps => ps.LocationId).Any(g => g.Count() > 1))
+			if (eggGraderLayingHouses.GroupBy(ps => ps.Location != null ? ps.Location.Id : ps.LocationId).Any(g => g.Count() > 1))
 			{
 				throw new InvalidOperationException("Cannot have duplicate LocationId values for the same EggGrader.");
 			}
@@ -152,6 +152,10 @@ namespace Shared.DB.Services
 		{
 			// Both navigations are cleared so that only the row's own columns and foreign keys are
 			// written.
+			if (eggGraderLayingHouse.Location != null)
+			{
+				eggGraderLayingHouse.LocationId = eggGraderLayingHouse.Location.Id;
+			}
 			eggGraderLayingHouse.Location = null;
 			eggGraderLayingHouse.EggGrader = null;
 				
@@ -171,7 +175,7 @@ namespace Shared.DB.Services
 		/// </summary>
 		private async Task SyncEggGraderProductMappings(EggGrader eggGrader, List<EggGraderProductMapping> eggGraderProductMappings)
 		{
-			if (eggGraderProductMappings.GroupBy(ps => ps.ProductId).Any(g => g.Count() > 1))
+			if (eggGraderProductMappings.GroupBy(ps => ps.Product != null ? ps.Product.Id : ps.ProductId).Any(g => g.Count() > 1))
 			{
 				throw new InvalidOperationException("Cannot have duplicate ProductId values for the same EggGrader.");
 			}
