@@ -635,10 +635,9 @@ public class DBProductionRunService : DBBaseEntityService<ProductionRun>, IProdu
                         productionOrder.DocumentLines.Add(cps);
                     }
 
-                    // Packing material line quantity grows by exactly 1 per scan, whatever
-                    // bom.Quantity says. The BOM loop, by contrast, recomputes its line quantity
-                    // from its allocations.
-                    cps.Quantity += 1;
+                    // Packing material line quantity grows by bom.Quantity per scan. The BOM loop,
+                    // by contrast, recomputes its line quantity from its allocations.
+                    cps.Quantity += bom.Quantity;
 
                     if (cps.DocumentLineAllocations == null)
                         cps.DocumentLineAllocations = new List<DocumentLineAllocation>();
@@ -672,9 +671,9 @@ public class DBProductionRunService : DBBaseEntityService<ProductionRun>, IProdu
                         cps.DocumentLineAllocations.Add(supplyAllocation);
                     }
 
-                    // The allocation also grows by 1 per scan, so it stays in step with the line's
-                    // own +1 above.
-                    supplyAllocation.Quantity += 1;
+                    // The allocation also grows by bom.Quantity per scan, so it stays in step with
+                    // the line's own increment above.
+                    supplyAllocation.Quantity += bom.Quantity;
                 }
             }
 
