@@ -23,6 +23,8 @@ public class ShameMigrate
     /// </summary>
     private readonly MigrationDbContext _dbContext;
 
+    private readonly DbTransaction? _callerTransaction;
+
     public ShameMigrate(DatabaseFacade database)
     {
         // ProviderName selects which EF provider the private context uses; only SQL Server and
@@ -30,13 +32,17 @@ public class ShameMigrate
         var provider = database.ProviderName;
         var connection = database.GetDbConnection();
         _dbContext = new MigrationDbContext(connection, provider!);
+        _callerTransaction = database.CurrentTransaction?.GetDbTransaction();
     }
 
     public void Migrate()
     {
         // Both SaveChanges calls share this transaction, so levels are never left without their
         // materials being linked.
-        using var transaction = _dbContext.Database.BeginTransaction();
+        var ownsTransaction = _callerTransaction == null;
+        using var transaction = ownsTransaction
+            ? _dbContext.Database.BeginTransaction()
+            : _dbContext.Database.UseTransaction(_callerTransaction)!;
         try
         {
             // 1. Criar níveis únicos base em PackSpecLevel
@@ -94,13 +100,19 @@ public class ShameMigrate
 
             _dbContext.SaveChanges();
 
-            transaction.Commit();
+            if (ownsTransaction)
+            {
+                transaction.Commit();
+            }
         }
         catch
         {
-            // Undoes both the level inserts and the material updates before rethrowing the
-            // original error.
-            transaction.Rollback();
+            // When the transaction is owned here, undoes both the level inserts and the material
+            // updates before rethrowing the original error.
+            if (ownsTransaction)
+            {
+                transaction.Rollback();
+            }
             throw;
         }
     }
