@@ -306,6 +306,11 @@ public partial class App : Application
                             Environment.Exit(0);
                             return;
                         }
+
+                        await ServiceLocator.GetRequiredService<DBSyncManager>().SyncAll();
+
+                        if (_sessionManager.IsLoggedIn() == false && IsLoginWindowOpen == false)
+                            ShowLogin();
                     }
                 }
                 else
