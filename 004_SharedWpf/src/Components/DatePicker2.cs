@@ -12,8 +12,9 @@ namespace Shared.Wpf.Components
     {
         public DatePicker2()
         {
-            // Searches the visual tree depth-first; in the constructor the template is usually not
-            // applied yet, so this may find nothing.
+            Loaded += (sender, args) =>
+            {
+            // Searches the visual tree depth-first; once loaded, the templates have been applied.
             var datePickerTextBox = GetChildOfType<DatePickerTextBox>(this);
 
             if (datePickerTextBox != null)
@@ -26,6 +27,7 @@ namespace Shared.Wpf.Components
                     watermarkControl.Content = string.Empty;
                 }
             }
+            };
         }
 
         /// <summary>
