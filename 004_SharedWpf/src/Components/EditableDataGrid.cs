@@ -29,11 +29,16 @@ public class EditableDataGrid : DataGrid
     }
 
     /// <summary>
-    /// The default collection instance is shared by every grid that does not assign its own, so
-    /// adding to it on one grid affects all of them.
+    /// Each grid gets its own collection in the constructor unless another one is assigned.
     /// </summary>
     public static readonly DependencyProperty FullRowsProperty =
         DependencyProperty.Register("FullRows", typeof(DataGridFullRowColumnCollection), typeof(EditableDataGrid), new PropertyMetadata(new DataGridFullRowColumnCollection()));
+
+    /// <summary>
+    /// Holds the content a cell had before a full-row template replaced it
+    /// </summary>
+    private static readonly DependencyProperty ReplacedContentProperty =
+        DependencyProperty.RegisterAttached("ReplacedContent", typeof(object), typeof(EditableDataGrid));
 
     #endregion
 
@@ -63,6 +68,7 @@ public class EditableDataGrid : DataGrid
 
     public EditableDataGrid()
     {
+        SetCurrentValue(FullRowsProperty, new DataGridFullRowColumnCollection());
     }
 
     #endregion
@@ -132,6 +138,19 @@ public class EditableDataGrid : DataGrid
         var panel = FindVisualChild<DataGridCellsPanel>(row);
         if (panel is null) return;
 
+        for (int i = 0; i < presenter.Items.Count; i++)
+        {
+            if (presenter.ItemContainerGenerator.ContainerFromIndex(i) is not DataGridCell replacedCell) continue;
+            var original = replacedCell.ReadLocalValue(ReplacedContentProperty);
+            if (original == DependencyProperty.UnsetValue) continue;
+            replacedCell.Content = original;
+            replacedCell.ClearValue(ReplacedContentProperty);
+        }
+        if (panel is CustomDataGridCellsPanel previousPanel)
+        {
+            previousPanel.IsFullRow = false;
+        }
+
         foreach (var cell in FullRows)
         {
             // The property is looked up by name on the row's item at run time; a name not found on
@@ -151,6 +170,7 @@ public class EditableDataGrid : DataGrid
 
             FrameworkElement? content = LoadTemplateContent(row.DataContext, dataGridCell, cell.Template);
             if (content is null) return;
+            dataGridCell.SetValue(ReplacedContentProperty, dataGridCell.Content);
             dataGridCell.Content = content;
             
             var customPanel = panel as CustomDataGridCellsPanel;
@@ -332,13 +352,12 @@ public class EditableDataGrid : DataGrid
     {
         if (parent is null) return null;
 
-        // Returns the first IInputElement found, which for most cell templates is an outer element
-        // and not the editor itself.
+        // Returns the first focusable IInputElement found.
         for (int i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)
         {
             var child = VisualTreeHelper.GetChild(parent, i);
             var result = child as IInputElement;
-            if (result is not null)
+            if (result is not null && result.Focusable)
                 return result;
             var searchResult = FindInputElement(child);
             if (searchResult is not null)
