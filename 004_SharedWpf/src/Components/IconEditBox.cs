@@ -47,16 +47,25 @@ namespace Shared.Wpf.Components
             new PropertyMetadata(null));
 
         [ObservableProperty]
-        private object? icon;
-
-        [ObservableProperty]
         private Visibility clearVisibility = Visibility.Collapsed;
 
-        [ObservableProperty]
-        private double iconWidth;
+        public object? Icon
+        {
+            get => this.GetValue(IconProperty);
+            set => this.SetValue(IconProperty, value);
+        }
 
-        [ObservableProperty]
-        private double iconHeight;
+        public double IconWidth
+        {
+            get => (double)this.GetValue(IconWidthProperty);
+            set => this.SetValue(IconWidthProperty, value);
+        }
+
+        public double IconHeight
+        {
+            get => (double)this.GetValue(IconHeightProperty);
+            set => this.SetValue(IconHeightProperty, value);
+        }
 
         static IconEditBox()
         {
