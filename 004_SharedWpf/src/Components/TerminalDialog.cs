@@ -72,7 +72,7 @@ namespace Shared.Wpf.Components
         private void TerminalDialog_ContentRendered(object? sender, EventArgs e)
         {
             // Get the original logical sizes
-            _originalWidth = Width;
+            _originalWidth = ActualWidth;
             // Measured after the first render, while SizeToContent still sized the window to its
             // content.
             _originalHeight = ActualHeight;
@@ -93,6 +93,7 @@ namespace Shared.Wpf.Components
             Top -= (Height - _originalHeight) / 2;
 
             // Set the content grid size to the original logical size
+            UpdateLayout();
             _contentGrid.Width = _rootGrid.ActualWidth / _scaleX;
             // Dividing by the scale makes the transformed content fill the root grid: 600 / 1.5 =
             // 400 logical units.
