@@ -105,14 +105,20 @@ namespace Shared.Wpf.Components
             switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Add:
+                    if (sender is IList sourceList && e.NewItems != null && e.NewStartingIndex >= 0
+                        && e.NewStartingIndex + e.NewItems.Count < sourceList.Count)
+                    {
+                        RefreshTree();
+                        break;
+                    }
                     if (e.NewItems != null)
                     {
                         foreach (var newItem in e.NewItems)
                         {
                             // Convert or add the new item
                             var newTreeElement = CreateTreeGridElement(newItem);
-                            // New items are added through the model regardless of their index in
-                            // the source collection.
+                            // Items appended at the end are added through the model; an insert
+                            // elsewhere rebuilds the tree.
                             _treeGridModel.Add(newTreeElement);
                         }
                     }
@@ -133,9 +139,14 @@ namespace Shared.Wpf.Components
                     }
                     break;
 
+                case NotifyCollectionChangedAction.Replace:
+                case NotifyCollectionChangedAction.Move:
+                    RefreshTree();
+                    break;
+
                 case NotifyCollectionChangedAction.Reset:
                     // Reset clears the model without reading the source again; Replace and Move
-                    // leave the model unchanged.
+                    // rebuild the tree from the source.
                     _treeGridModel.Clear();
                     break;
             }
@@ -145,7 +156,7 @@ namespace Shared.Wpf.Components
         {
             foreach (var element in collection)
             {
-                if (Equals(element.DataItem, dataItem))
+                if (ReferenceEquals(element, dataItem) || Equals(element.DataItem, dataItem))
                 {
                     return element;
                 }
