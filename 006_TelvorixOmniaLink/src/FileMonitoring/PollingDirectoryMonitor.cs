@@ -40,8 +40,9 @@ public class PollingDirectoryMonitor
         InitializeFileState();
         // Due time 0 runs the first scan at once; Timeout.Infinite makes it one-shot, so scans
         // never overlap.
-        _timer = new Timer(OnTimer, null, 0, Timeout.Infinite);
         _isMonitoring = true;
+        _timer = new Timer(OnTimer, null, Timeout.Infinite, Timeout.Infinite);
+        _timer.Change(0, Timeout.Infinite);
     }
 
     public void Stop()
@@ -87,7 +88,13 @@ public class PollingDirectoryMonitor
             {
                 // Re-arms only after a scan finishes, so the interval is measured from the end of
                 // one scan to the start of the next.
-                _timer?.Change(_interval, Timeout.Infinite);
+                try
+                {
+                    _timer?.Change(_interval, Timeout.Infinite);
+                }
+                catch (ObjectDisposedException)
+                {
+                }
             }
         }
     }
@@ -110,17 +117,17 @@ public class PollingDirectoryMonitor
             {
                 if(!_fileState.TryGetValue(file, out var lastWriteTime))
                 {
-                    FileCreated?.Invoke(this, file);
+                    Raise(FileCreated, file);
                 } else if(lastWriteTime != writeTime)
                 {
-                    FileChanged?.Invoke(this, file);
+                    Raise(FileChanged, file);
                 }
             }
 
             // Check for deleted files
             foreach (var file in _fileState.Keys.Except(currentState.Keys))
             {
-                FileDeleted?.Invoke(this, file);
+                Raise(FileDeleted, file);
             }
         }
         catch (Exception ex)
@@ -131,5 +138,17 @@ public class PollingDirectoryMonitor
         // Runs even after an error, so a failed listing leaves an empty state and the next scan
         // reports every file as created.
         _fileState = currentState;
+    }
+
+    private void Raise(EventHandler<string> handler, string file)
+    {
+        try
+        {
+            handler?.Invoke(this, file);
+        }
+        catch (Exception ex)
+        {
+            ErrorOccurred?.Invoke(this, ex);
+        }
     }
 }
