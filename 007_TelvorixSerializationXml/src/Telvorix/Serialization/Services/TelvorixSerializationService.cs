@@ -69,7 +69,7 @@ public class TelvorixSerializationService
         if (fileDefinition == null)
             return null;
         var serializer = new XmlSerializer(fileDefinition.Type);
-        using (var stream = new FileStream(filePath, FileMode.Open))
+        using (var stream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
         {
             var model = serializer.Deserialize(stream);
             if (model == null)
