@@ -381,11 +381,11 @@ namespace Telvorix.Serialization.Xml {
         [XmlElement("StartDateTime")]
         [Required(AllowEmptyStrings = true)]
         [DescriptionAttribute("Start moment of this record.")]
-        public GeneralType StartDateTime { get; set; }
+        public GeneralTypeStartDateTime StartDateTime { get; set; }
 
         [XmlElement("StopDateTime")]
         [DescriptionAttribute("Stop moment of this record")]
-        public GeneralType StopDateTime;
+        public GeneralTypeStopDateTime StopDateTime;
     }
     
     [System.Xml.Serialization.XmlTypeAttribute("GeneralTypeStartDateTime", Namespace="omlNamespace")]
