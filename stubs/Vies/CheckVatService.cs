@@ -2,8 +2,8 @@
 // served here): checkVatPortTypeClient, checkVatRequest and checkVatResponse with the members VIESService uses.
 // Instead of calling the web service it answers from a JSON file that the run gives: the path in the VIES_DATA
 // environment variable, or vies.json in the program's folder, holding one entry per VAT number written with its
-// country code (e.g. "PT500000000": { "name": "...", "address": "street\ncity\npostal code" }). A number the file
-// does not hold is answered as the service answers an unknown one: name and address "---".
+// country code (e.g. "PT500000000": { "name": "...", "address": "street\ncity\npostal code", "valid": true }). A number
+// the file does not hold is answered as the service answers an unknown one: name and address "---", not valid.
 using System.IO;
 using System.Text.Json;
 
@@ -19,6 +19,7 @@ namespace Vies
     {
         public string name { get; set; } = "---";
         public string address { get; set; } = "---";
+        public bool valid { get; set; }
     }
 
     public class checkVatPortTypeClient

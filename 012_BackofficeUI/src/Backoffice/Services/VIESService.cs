@@ -78,7 +78,7 @@ public class VIESService
                 Address = onlyAddress,
                 City = city,
                 PostalCode = postalCode,
-                Valid = false,
+                Valid = response.valid,
             };
         return result;
     }
