@@ -56,17 +56,24 @@ namespace Backoffice.UI.ViewModels
 
         private async Task InitializeAsync(Guid? customerId)
         {
-            // Countries must be loaded first, because both preparing a new customer and loading
-            // one look up the country in this list.
-            await RefreshDataAsync();
+            try
+            {
+                // Countries must be loaded first, because both preparing a new customer and loading
+                // one look up the country in this list.
+                await RefreshDataAsync();
 
-            if (customerId == null)
-            {
-                PrepareNewCustomer();
+                if (customerId == null)
+                {
+                    PrepareNewCustomer();
+                }
+                else
+                {
+                    await LoadCustomerAsync(customerId.Value);
+                }
             }
-            else
+            catch (Exception ex)
             {
-                await LoadCustomerAsync(customerId.Value);
+                _messageDialogManager.Show("Erro ao carregar cliente: " + ex.Message, "Erro", MessageDialogButton.OK, MessageDialogIcon.Error);
             }
         }
 
