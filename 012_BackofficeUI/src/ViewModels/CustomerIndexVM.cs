@@ -224,7 +224,16 @@ namespace Backoffice.UI.ViewModels
             {
                 return;
             }
-            await _customerService.DeleteAsync(SelectedItem);
+            try
+            {
+                await _customerService.DeleteAsync(SelectedItem);
+            }
+            catch (Exception ex)
+            {
+                _logger.LogError(ex, "Erro ao apagar cliente.");
+                _messageDialogManager.Show(ex.Message, "Erro ao apagar cliente", MessageDialogButton.OK, MessageDialogIcon.Error);
+                return;
+            }
             // Reloads the current page after a delete. If that removed the last row on the last
             // page, the service decides which page comes back.
             await LoadDataAsync();
