@@ -67,7 +67,14 @@ namespace Backoffice.UI.ViewModels
             }
 
             // Load any required data
-            await RefreshDataAsync();
+            try
+            {
+                await RefreshDataAsync();
+            }
+            catch (Exception ex)
+            {
+                _messageDialogManager.Show($"Erro ao carregar países: {ex.Message}", "Erro", MessageDialogButton.OK, MessageDialogIcon.Exclamation);
+            }
         }
 
 
