@@ -92,6 +92,7 @@ namespace Backoffice.UI.ViewModels
         [NotifyPropertyChangedFor(nameof(IsEditMode))]
         [NotifyPropertyChangedFor(nameof(DocumentTitle))]
         [NotifyPropertyChangedFor(nameof(DocumentTitleColor))]
+        [NotifyPropertyChangedFor(nameof(IsProductionDateEnabled))]
         private DocumentModel documentModel = new DocumentModel();
 
         /// <summary>A stored document is being edited (as CanDuplicate and CanDelete read it).</summary>
@@ -228,7 +229,7 @@ namespace Backoffice.UI.ViewModels
                     // Lines still being entered have no product, so they are skipped.
                     if (poLine.Product != null)
                     {
-                        poLine.Product = await _productService.FindByIdAsync(poLine.Product.Id.Value);
+                        poLine.Product = await _productService.FindByIdAsync(poLine.Product.Id.Value, new[] { nameof(Product.UOM), nameof(Product.ProductType), nameof(Product.ProductPackagings) });
                     }
                 }
             });
@@ -265,6 +266,7 @@ namespace Backoffice.UI.ViewModels
                 {
                     Series.Add(serie);
                 }
+                Series = new List<Series>(Series);
 
                 if (selectedSeriesId.HasValue)
                 {

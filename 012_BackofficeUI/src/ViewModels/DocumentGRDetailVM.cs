@@ -253,7 +253,7 @@ namespace Backoffice.UI.ViewModels
                 {
                     if (documentLine.Product != null)
                     {
-                        var product = await _productService.FindByIdAsync(documentLine.Product.Id!.Value);
+                        var product = await _productService.FindByIdAsync(documentLine.Product.Id!.Value, new[] { nameof(Product.EggProductionSystem), nameof(Product.UOM), nameof(Product.ProductType), nameof(Product.StockTrackingType) });
                         documentLine.Product = product;
                     }
                 }

@@ -363,7 +363,7 @@ namespace Backoffice.UI.ViewModels
                 {
                     if (documentLine.Product != null)
                     {
-                        documentLine.Product = await _productService.FindByIdAsync(documentLine.Product.Id!.Value);
+                        documentLine.Product = await _productService.FindByIdAsync(documentLine.Product.Id!.Value, new[] { "EggProductionSystem", "UOM", "ProductType", "StockTrackingType" });
                     }
                 }
             });

@@ -178,7 +178,7 @@ public partial class DocumentRFDetailVM : ObservableValidator
             foreach (DocumentLineModel line in DocumentModel.DocumentLines)
             {
                 if (line.Product != null)
-                    line.Product = await _productService.FindByIdAsync(line.Product!.Id!.Value);
+                    line.Product = await _productService.FindByIdAsync(line.Product!.Id!.Value, ["UOM", "ProductType"]);
             }
         });
     }

@@ -233,9 +233,9 @@ namespace Backoffice.UI.ViewModels
 				{
 					if(line.Product != null)
 					{
-						// Every line that has a product gets a freshly loaded copy of it, without
-						// includes, whenever any product is updated.
-						line.Product = await _productService.FindByIdAsync(line.Product.Id!.Value);
+						// Every line that has a product gets a freshly loaded copy of it, with the
+						// includes LoadProduct uses, whenever any product is updated.
+						line.Product = await _productService.FindByIdAsync(line.Product.Id!.Value, new[] { nameof(Product.EggProductionSystem), nameof(Product.ProductType), nameof(Product.ProductPackagings), nameof(Product.StockTrackingType), nameof(Product.UOM) });
 					}
 				}
 			});

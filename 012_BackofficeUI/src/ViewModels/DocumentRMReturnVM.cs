@@ -124,7 +124,7 @@ namespace Backoffice.UI.ViewModels
                     {
                         // Replaces each product with a fresh instance looked up by its id; the
                         // cast assumes every assigned product already has an id.
-                        documentLineModel.Product = await _productService.FindByIdAsync((Guid)documentLineModel.Product.Id);
+                        documentLineModel.Product = await _productService.FindByIdAsync((Guid)documentLineModel.Product.Id, new[] { nameof(Product.EggProductionSystem), nameof(Product.ProductType), nameof(Product.ProductPackagings), nameof(Product.StockTrackingType), nameof(Product.UOM) });
                     }
                 }
             });
