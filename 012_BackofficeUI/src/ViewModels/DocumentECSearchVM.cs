@@ -32,6 +32,7 @@ namespace Backoffice.UI.ViewModels
         private readonly Guid _seriesId;
         private readonly Guid _customerId;
         private DocumentType _ecDocumentType = null;
+        private Task _documentsLoad = Task.CompletedTask;
 
         public ObservableCollection<Document> Documents { get; } = new();
         public ObservableCollection<Customer> Customers { get; } = new();
@@ -139,6 +140,7 @@ namespace Backoffice.UI.ViewModels
             // first.
             SelectedCustomer = Customers.FirstOrDefault(s => s.Id == _customerId);
             SelectedSeries = Series.FirstOrDefault(s => s.Id == _seriesId);
+            await _documentsLoad;
         }
 
         private async Task RefreshDataAsync()
@@ -321,13 +323,21 @@ namespace Backoffice.UI.ViewModels
             return true;
         }
 
-        partial void OnSelectedSeriesChanged(Series? oldValue, Series? newValue)
+        async partial void OnSelectedSeriesChanged(Series? oldValue, Series? newValue)
         {
             // A reassignment to the same series does not reload the documents.
             if (oldValue == newValue)
                 return;
 
-            RefreshDocuments();
+            try
+            {
+                _documentsLoad = RefreshDocuments();
+                await _documentsLoad;
+            }
+            catch (Exception ex)
+            {
+                _messageDialogManager.Show(ex.Message, "");
+            }
         }
 
         /// <summary>
