@@ -489,10 +489,9 @@ namespace Backoffice.UI.ViewModels
             }
 
             DocumentModel = new DocumentModel(document);
-            // The handler is attached before OriginLocation is reassigned below, so that
-            // assignment also recomputes _eggProductionSystem and reloads the warehouses.
+            // The handler is attached after OriginLocation is reassigned below. That assignment
+            // is followed by recomputing _eggProductionSystem and awaiting the warehouse reload.
             // Reference lookups on the loaded document depend on that production system.
-            DocumentModel.PropertyChanged += DocumentModel_PropertyChanged;
 
             // Related entities are swapped for the instances held in the bound lists so the
             // selectors match them. A value missing from its list becomes null, for example a
@@ -504,6 +503,9 @@ namespace Backoffice.UI.ViewModels
             DocumentModel.Series = Series.FirstOrDefault(s => s.Id == DocumentModel.SeriesId);
 
             DocumentModel.OriginLocation = Pavilions.FirstOrDefault(l => l.Id == DocumentModel.OriginLocationId);
+            RefreshEggProductionSystem();
+            await RefreshWarehouses();
+            DocumentModel.PropertyChanged += DocumentModel_PropertyChanged;
             DocumentModel.DestinationLocation = Warehouses.FirstOrDefault(l => l.Id == DocumentModel.DestinationLocationId);
 
             // Only pallets referenced by an allocation are fetched, and HandlingUnits is replaced
