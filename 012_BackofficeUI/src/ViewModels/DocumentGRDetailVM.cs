@@ -647,7 +647,7 @@ namespace Backoffice.UI.ViewModels
         [RelayCommand]
         public void LineDetails(DocumentLineModel? selectedLineModel)
         {
-            if (selectedLineModel == null) return;
+            if (selectedLineModel == null || DocumentModel.OriginLocation == null) return;
 
             // The dialog works on a deep clone, so cancelling leaves the line untouched.
             DocumentLine initialState = selectedLineModel.GetDocumentLine().GetClone();

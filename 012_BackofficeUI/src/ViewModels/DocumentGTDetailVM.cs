@@ -719,6 +719,11 @@ namespace Backoffice.UI.ViewModels
             // are merged back only after OK.
             var documentHandlingUnits = HandlingUnits.ToList();
             // An origin location must be set because its producer code is read directly.
+            if (DocumentModel.OriginLocation is null)
+            {
+                return;
+            }
+
             DocumentLineDetailDialog documentLineDetailDialog = new DocumentLineDetailDialog(
                 _gtDocumentType.OperationType,
                 IsClosed,
