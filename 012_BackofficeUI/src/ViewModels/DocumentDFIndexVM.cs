@@ -129,8 +129,8 @@ namespace Backoffice.UI.ViewModels
                 (evt) =>
                 {
                     // _dfDocumentType is set only after LoadDataAsync has fetched the types, so
-                    // this handler relies on that load having finished first.
-                    if (evt.Entity.DocumentTypeId == _dfDocumentType.Id)
+                    // this handler does nothing until that load has finished.
+                    if (_dfDocumentType is not null && evt.Entity.DocumentTypeId == _dfDocumentType.Id)
                     {
                         _ = RefreshDataAsync();
                     }

@@ -83,7 +83,7 @@ public partial class DocumentECIndexVM : ObservableObject, IEntityIndexVM<Docume
         _entityEventStore.RegisterHandler<EntityChangedEvent<Document>>(evt => {
             // Only changes to documents of the EC type reload the list; other document types are
             // ignored.
-            if (evt.Entity.DocumentTypeId == _ecDocumentType!.Id)
+            if (_ecDocumentType is not null && evt.Entity.DocumentTypeId == _ecDocumentType.Id)
             {
                 RefreshDataAsync();
             }

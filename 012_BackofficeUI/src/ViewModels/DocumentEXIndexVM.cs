@@ -59,10 +59,10 @@ public partial class DocumentEXIndexVM : ObservableObject, IEntityIndexVM<Docume
 
         _entityEventStore.RegisterHandler<EntityChangedEvent<Document>>(evt =>
         {
-            // _documentType is set during construction, before any later refresh; only changes to
+            // _documentType is set by the first load, and events before it are ignored; only changes to
             // documents of this type trigger a reload, marshalled onto the UI thread because
             // events may arrive from other threads.
-            if (evt.Entity.DocumentTypeId == _documentType.Id)
+            if (_documentType is not null && evt.Entity.DocumentTypeId == _documentType.Id)
                 Application.Current.Dispatcher.BeginInvoke(async () => await RefreshDataAsync());
         });
 

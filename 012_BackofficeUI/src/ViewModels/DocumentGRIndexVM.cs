@@ -116,7 +116,7 @@ namespace Backoffice.UI.ViewModels
             _entityEventStore.RegisterHandler<EntityChangedEvent<Document>>(evt => {
                 // Only GR documents reload this grid; change events for other document types are
                 // ignored. The handler reads _grDocumentType, which LoadDataAsync sets.
-                if (evt.Entity.DocumentTypeId == _grDocumentType.Id)
+                if (_grDocumentType is not null && evt.Entity.DocumentTypeId == _grDocumentType.Id)
                 {
                     RefreshDataAsync();
                 }

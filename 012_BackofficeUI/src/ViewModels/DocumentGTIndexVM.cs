@@ -42,6 +42,7 @@ namespace Backoffice.UI.ViewModels
         [ObservableProperty]
         [NotifyCanExecuteChangedFor(nameof(EditCommand))]
         [NotifyCanExecuteChangedFor(nameof(DeleteCommand))]
+        [NotifyCanExecuteChangedFor(nameof(PrintLabelsCommand))]
         private Document? selectedItem;
 
         [ObservableProperty]
@@ -120,9 +121,9 @@ namespace Backoffice.UI.ViewModels
             _entityEventStore.RegisterHandler<EntityChangedEvent<Document>>(evt =>
             {
                 // _gtDocumentType is still unset until RefreshDocumentStatusAsync has finished, so
-                // this handler relies on the first load having completed. It reloads only when the
+                // this handler does nothing until the first load has completed. It reloads only when the
                 // changed document is of the GT type.
-                if (evt.Entity.DocumentTypeId == _gtDocumentType.Id)
+                if (_gtDocumentType is not null && evt.Entity.DocumentTypeId == _gtDocumentType.Id)
                 {
                     _ = RefreshDataAsync();
                 }

@@ -104,7 +104,7 @@ namespace Backoffice.UI.ViewModels
             _entityEventStore.RegisterHandler<EntityChangedEvent<Document>>(evt => {
                 // Only changes to documents of this screen's "MS" type reload the list; changes to
                 // other document types are ignored.
-                if (evt.Entity.DocumentTypeId == _msDocumentType.Id)
+                if (_msDocumentType is not null && evt.Entity.DocumentTypeId == _msDocumentType.Id)
                 {
                     RefreshDataAsync();
                 }

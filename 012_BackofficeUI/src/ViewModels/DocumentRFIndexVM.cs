@@ -117,7 +117,7 @@ public partial class DocumentRFIndexVM : ObservableObject, IEntityIndexVM<Docume
         {
             // Only changes to documents of the RF type reload the grid, so edits to other document
             // types do not trigger a query.
-            if (evt.Entity.DocumentTypeId == _rfDocumentType.Id)
+            if (_rfDocumentType is not null && evt.Entity.DocumentTypeId == _rfDocumentType.Id)
             {
                 RefreshDataAsync();
             }

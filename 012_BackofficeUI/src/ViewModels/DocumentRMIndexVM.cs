@@ -127,9 +127,9 @@ public partial class DocumentRMIndexVM : ObservableObject, IEntityIndexVM<Docume
         _entityEventStore.RegisterHandler<EntityChangedEvent<Document>>((evt) =>
         {
             // _rmDocumentType is only assigned once LoadDataAsync has fetched the document types.
-            // This filter relies on that having happened, and limits refreshes to documents of the
+            // This filter does nothing until then, and limits refreshes to documents of the
             // RM type.
-            if (evt.Entity.DocumentTypeId == _rmDocumentType.Id)
+            if (_rmDocumentType is not null && evt.Entity.DocumentTypeId == _rmDocumentType.Id)
             {
                 // Atualizar lista quando um documento é alterado
                 RefreshDataAsync();

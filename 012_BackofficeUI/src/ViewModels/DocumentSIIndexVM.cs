@@ -133,10 +133,9 @@ namespace Backoffice.UI.ViewModels
 
             _entityEventStore.RegisterHandler<EntityChangedEvent<Document>>((evt) =>
             {
-                // The document handler reads _siDocumentType without a check, so a document event
-                // that arrives before RefreshDocumentTypesAsync has completed throws here. Only
-                // documents of the SI type trigger a reload of the list.
-                if (evt.Entity.DocumentTypeId == _siDocumentType!.Id)
+                // A document event that arrives before RefreshDocumentTypesAsync has completed is
+                // ignored. Only documents of the SI type trigger a reload of the list.
+                if (_siDocumentType is not null && evt.Entity.DocumentTypeId == _siDocumentType.Id)
                 {
                     _ = RefreshDataAsync();
                 }
