@@ -388,6 +388,7 @@ namespace Backoffice.UI.ViewModels
                     {
                         Series.Add(series);
                     }
+                    Series = new List<Series>(Series);
 
                     if (selectedSeriesId != null)
                     {

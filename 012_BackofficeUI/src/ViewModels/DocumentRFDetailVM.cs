@@ -213,6 +213,7 @@ public partial class DocumentRFDetailVM : ObservableValidator
             {
                 Series.Add(series);
             }
+            Series = new List<Series>(Series);
 
             // Restaurar o objeto correto da coleção usando o ID
             if (selectedSeriesId.HasValue)
