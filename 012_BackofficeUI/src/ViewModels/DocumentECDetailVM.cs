@@ -321,6 +321,7 @@ namespace Backoffice.UI.ViewModels
             foreach (var line in document.DocumentLines ?? [])
             {
                 // Allocations are not carried over to the copy. Lines and the series are kept.
+                line.Id = null;
                 line.DocumentLineAllocations = new List<DocumentLineAllocation>();
             }
 

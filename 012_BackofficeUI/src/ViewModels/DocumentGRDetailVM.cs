@@ -443,6 +443,7 @@ namespace Backoffice.UI.ViewModels
             document.Id = null;
             foreach (DocumentLine documentLine in document.DocumentLines ?? new List<DocumentLine>())
             {
+                documentLine.Id = null;
                 documentLine.DocumentLineAllocations = new List<DocumentLineAllocation>();
             }
 

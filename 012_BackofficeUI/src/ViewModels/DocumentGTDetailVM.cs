@@ -592,6 +592,7 @@ namespace Backoffice.UI.ViewModels
             {
                 // Allocations are dropped so pallets and lots are not carried over. Lines keep
                 // their product and quantities.
+                line.Id = null;
                 line.DocumentLineAllocations = new List<DocumentLineAllocation>();
             }
 

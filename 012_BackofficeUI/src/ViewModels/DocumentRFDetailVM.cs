@@ -249,6 +249,7 @@ public partial class DocumentRFDetailVM : ObservableValidator
         // A null line list is treated as empty.
         foreach (var line in document.DocumentLines ?? new List<DocumentLine>())
         {
+            line.Id = null;
             line.DocumentLineAllocations = new List<DocumentLineAllocation>();
         }
 

@@ -257,6 +257,7 @@ namespace Backoffice.UI.ViewModels
 				{
 					Series.Add(item);
 				}
+				Series = new List<Series>(Series);
 
 				if (selectedSeriesId != null)
 				{
@@ -298,6 +299,7 @@ namespace Backoffice.UI.ViewModels
 				{
 					Locations.Add(location);
 				}
+				Locations = new List<Location>(Locations);
 
 				if (selectedLocationId != null)
 				{
@@ -389,6 +391,7 @@ namespace Backoffice.UI.ViewModels
 
 			foreach (var documentLine in document.DocumentLines ?? new List<DocumentLine>())
 			{
+				documentLine.Id = null;
 				documentLine.DocumentLineAllocations = new List<DocumentLineAllocation>();
 			}
 
