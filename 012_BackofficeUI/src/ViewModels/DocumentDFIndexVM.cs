@@ -138,8 +138,8 @@ namespace Backoffice.UI.ViewModels
             );
 
             // The initial load is started without being awaited, because a constructor cannot
-            // await; its errors are not observed here.
-            _ = LoadDataAsync();
+            // await; its errors are shown in a message box.
+            _ = LoadInitialDataAsync();
         }
 
         private async Task LoadDataAsync()
@@ -147,6 +147,18 @@ namespace Backoffice.UI.ViewModels
             await RefreshDocumentTypesAsync();
             await RefreshSeriesOptionsAsync();
             await RefreshDataAsync();
+        }
+
+        private async Task LoadInitialDataAsync()
+        {
+            try
+            {
+                await LoadDataAsync();
+            }
+            catch (Exception ex)
+            {
+                System.Windows.MessageBox.Show(ex.Message, "Erro", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+            }
         }
 
         private async Task RefreshDocumentTypesAsync()

@@ -68,7 +68,7 @@ public partial class DocumentEXIndexVM : ObservableObject, IEntityIndexVM<Docume
 
         // The "EX" type and first page load without blocking the constructor, as the other
         // document indexes do; the continuations return to the UI thread that owns Items.
-        _ = LoadDataAsync();
+        _ = LoadInitialDataAsync();
     }
 
     private async Task LoadDataAsync()
@@ -79,6 +79,18 @@ public partial class DocumentEXIndexVM : ObservableObject, IEntityIndexVM<Docume
         _documentType = types.First(t => t.Code == "EX");
 
         await RefreshDataAsync();
+    }
+
+    private async Task LoadInitialDataAsync()
+    {
+        try
+        {
+            await LoadDataAsync();
+        }
+        catch (Exception ex)
+        {
+            MessageBox.Show(ex.Message, "Erro", MessageBoxButton.OK, MessageBoxImage.Error);
+        }
     }
 
     private async Task RefreshDataAsync()

@@ -122,7 +122,7 @@ namespace Backoffice.UI.ViewModels
                 }
             });
 
-            LoadDataAsync();
+            _ = LoadInitialDataAsync();
         }
 
         private DocumentType _grDocumentType;
@@ -134,6 +134,18 @@ namespace Backoffice.UI.ViewModels
             await RefreshDocumentTypesAsync();
             await RefreshSeriesOptionsAsync();
             await RefreshDataAsync();
+        }
+
+        private async Task LoadInitialDataAsync()
+        {
+            try
+            {
+                await LoadDataAsync();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Erro", MessageBoxButton.OK, MessageBoxImage.Error);
+            }
         }
 
         private async Task RefreshDocumentTypesAsync()

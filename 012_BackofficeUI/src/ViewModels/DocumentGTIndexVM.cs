@@ -130,8 +130,8 @@ namespace Backoffice.UI.ViewModels
             });
 
             // This call is not awaited, so the constructor returns before any data is loaded. Any
-            // failure in the load goes unobserved.
-            _ = LoadDataAsync();
+            // failure in the load is shown in a message box.
+            _ = LoadInitialDataAsync();
         }
 
         private async Task LoadDataAsync()
@@ -141,6 +141,18 @@ namespace Backoffice.UI.ViewModels
             await RefreshDocumentStatusAsync();
             await RefreshSeriesOptionsAsync();
             await RefreshDataAsync();
+        }
+
+        private async Task LoadInitialDataAsync()
+        {
+            try
+            {
+                await LoadDataAsync();
+            }
+            catch (Exception ex)
+            {
+                System.Windows.MessageBox.Show(ex.Message, "Erro", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+            }
         }
 
         private async Task RefreshDocumentStatusAsync()

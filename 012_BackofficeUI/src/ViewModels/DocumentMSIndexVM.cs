@@ -111,7 +111,7 @@ namespace Backoffice.UI.ViewModels
             });
             // The constructor starts loading without awaiting it, so the list fills after
             // construction returns.
-            LoadDataAsync();
+            _ = LoadInitialDataAsync();
         }
 
         private async Task LoadDataAsync()
@@ -121,6 +121,18 @@ namespace Backoffice.UI.ViewModels
             await RefreshDocumentTypesAsync();
             await RefreshSeriesOptionsAsync();
             await RefreshDataAsync();
+        }
+
+        private async Task LoadInitialDataAsync()
+        {
+            try
+            {
+                await LoadDataAsync();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Erro", MessageBoxButton.OK, MessageBoxImage.Error);
+            }
         }
 
         private async Task RefreshDocumentTypesAsync()

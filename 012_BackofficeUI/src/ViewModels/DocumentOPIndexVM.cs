@@ -78,7 +78,7 @@ namespace Backoffice.UI.ViewModels
                 }
             });
 
-            LoadDataAsync();
+            _ = LoadInitialDataAsync();
         }
 
         private async Task LoadDataAsync()
@@ -89,6 +89,18 @@ namespace Backoffice.UI.ViewModels
                 await RefreshSeriesOptionsAsync();
             }
             await RefreshDataAsync();
+        }
+
+        private async Task LoadInitialDataAsync()
+        {
+            try
+            {
+                await LoadDataAsync();
+            }
+            catch (Exception ex)
+            {
+                System.Windows.MessageBox.Show(ex.Message, "Erro", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+            }
         }
 
         private async Task RefreshSeriesOptionsAsync()

@@ -123,7 +123,7 @@ public partial class DocumentRFIndexVM : ObservableObject, IEntityIndexVM<Docume
             }
         });
 
-        LoadDataAsync();
+        _ = LoadInitialDataAsync();
     }
 
     private async Task LoadDataAsync()
@@ -133,6 +133,18 @@ public partial class DocumentRFIndexVM : ObservableObject, IEntityIndexVM<Docume
         await RefreshDocumentTypesAsync();
         await RefreshSeriesOptionsAsync();
         await RefreshDataAsync();
+    }
+
+    private async Task LoadInitialDataAsync()
+    {
+        try
+        {
+            await LoadDataAsync();
+        }
+        catch (Exception ex)
+        {
+            MessageBox.Show(ex.Message, "Erro", MessageBoxButton.OK, MessageBoxImage.Error);
+        }
     }
 
     private async Task RefreshDocumentTypesAsync()

@@ -137,7 +137,7 @@ public partial class DocumentRMIndexVM : ObservableObject, IEntityIndexVM<Docume
         });
 
         // Carregar dados iniciais
-        LoadDataAsync();
+        _ = LoadInitialDataAsync();
     }
 
     /// <summary>
@@ -153,6 +153,18 @@ public partial class DocumentRMIndexVM : ObservableObject, IEntityIndexVM<Docume
 
         // Carregar dados da grid (com paginação)
         await RefreshDataAsync();
+    }
+
+    private async Task LoadInitialDataAsync()
+    {
+        try
+        {
+            await LoadDataAsync();
+        }
+        catch (Exception ex)
+        {
+            MessageBox.Show(ex.Message, "Erro", MessageBoxButton.OK, MessageBoxImage.Error);
+        }
     }
 
     private async Task RefreshDocumentTypesAsync()

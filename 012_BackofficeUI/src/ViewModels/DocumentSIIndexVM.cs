@@ -143,7 +143,7 @@ namespace Backoffice.UI.ViewModels
 
 
             // Fire off load process
-            LoadDataAsync();
+            _ = LoadInitialDataAsync();
         }
 
         /// <summary>
@@ -157,6 +157,18 @@ namespace Backoffice.UI.ViewModels
             await RefreshDocumentTypesAsync();
             await RefreshSeriesOptionsAsync();
             await RefreshDataAsync();
+        }
+
+        private async Task LoadInitialDataAsync()
+        {
+            try
+            {
+                await LoadDataAsync();
+            }
+            catch (Exception ex)
+            {
+                System.Windows.MessageBox.Show(ex.Message, "Erro", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+            }
         }
 
 
