@@ -132,16 +132,17 @@ namespace Backoffice.UI.ViewModels
 
         protected async Task RefreshUOMs()
         {
-            // Uoms is a plain List, so clearing and refilling it raises no change notification to
-            // bindings.
+            // Uoms is a plain List, so a newly filled list is assigned to raise the change
+            // notification to bindings.
             await _uiThreadHelper.RunOnUIThreadAsync(async () =>
             {
                 var uoms = await _uomService.GetAllAsync();
-                Uoms.Clear();
+                var loadedUoms = new List<UOM>();
                 foreach (UOM uom in uoms)
                 {
-                    Uoms.Add(uom);
+                    loadedUoms.Add(uom);
                 }
+                Uoms = loadedUoms;
             });
         }
 
