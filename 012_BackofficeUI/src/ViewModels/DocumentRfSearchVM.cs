@@ -30,6 +30,8 @@ namespace Backoffice.UI.ViewModels
 
         private DocumentType _rfDocumentType = null!;
 
+        private bool _isLoading;
+
         public ObservableCollection<Document> Documents { get; } = [];
         public ObservableCollection<Supplier> Suppliers { get; } = [];
         public ObservableCollection<Series> Series { get; } = [];
@@ -135,16 +137,16 @@ namespace Backoffice.UI.ViewModels
             // so the load cannot go on without it.
             _rfDocumentType = docTypes.First(t => t.Code == "RF");
 
+            _isLoading = true;
             await RefreshSuppliers();
             await RefreshSeries();
 
-            // Supplier is set before series because setting the series starts a document refresh,
-            // which returns an empty list while the supplier is still null.
+            // Supplier and series changes start no document refresh while loading.
             SelectedSupplier = Suppliers.FirstOrDefault(s => s.Id == _supplierId);
             SelectedSeries = Series.FirstOrDefault(s => s.Id == _seriesId);
+            _isLoading = false;
 
-            // The refresh started by the series change is not awaited, so this explicit refresh
-            // makes sure the list is current when loading ends.
+            // This single awaited refresh makes sure the list is current when loading ends.
             await RefreshDocuments();
         }
 
@@ -195,10 +197,16 @@ namespace Backoffice.UI.ViewModels
         {
             // Only a change to a different instance reloads; the refresh is fire-and-forget, so
             // its errors are not reported here.
-            if (oldValue == newValue) return;
+            if (oldValue == newValue || _isLoading) return;
 
-            // Only the series triggers a reload; a later supplier change leaves the document list
-            // as it was.
+            // A later supplier change also reloads the document list.
+            _ = RefreshDocuments();
+        }
+
+        partial void OnSelectedSupplierChanged(Supplier? oldValue, Supplier? newValue)
+        {
+            if (oldValue == newValue || _isLoading) return;
+
             _ = RefreshDocuments();
         }
 
