@@ -52,7 +52,14 @@ namespace Backoffice.UI.ViewModels
             }
             else
             {
-                await LoadDriverAsync(driverId.Value);
+                try
+                {
+                    await LoadDriverAsync(driverId.Value);
+                }
+                catch (Exception ex)
+                {
+                    _messageDialogManager.Show("Erro ao carregar motorista: " + ex.Message, "Carregar Motorista", MessageDialogButton.OK, MessageDialogIcon.Error);
+                }
             }
         }
 
