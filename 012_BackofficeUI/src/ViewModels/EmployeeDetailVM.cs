@@ -43,12 +43,19 @@ namespace Backoffice.UI.ViewModels
         {
             // Countries are loaded first so the employee's country can be matched against a filled
             // list.
-            await RefreshData();
-            if (employeeId == null)
-                PrepareNewEmployee();
-            else
+            try
             {
-                await LoadEmployeeAsync(employeeId.Value);
+                await RefreshData();
+                if (employeeId == null)
+                    PrepareNewEmployee();
+                else
+                {
+                    await LoadEmployeeAsync(employeeId.Value);
+                }
+            }
+            catch (Exception ex)
+            {
+                _messageDialogManager.Show("Erro ao carregar funcionário: " + ex.Message, "Erro", MessageDialogButton.Ok, MessageDialogIcon.Error);
             }
         }
 

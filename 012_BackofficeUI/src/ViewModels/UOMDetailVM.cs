@@ -59,14 +59,21 @@ namespace Backoffice.UI.ViewModels
         {
             // Categories must be loaded before LoadUomAsync, because that method resolves the
             // unit's category from UomCategories.
-            await RefreshUomCategories(); // populate the list first
-            if (uomId == null)
+            try
             {
-                PrepareNewUom();
+                await RefreshUomCategories(); // populate the list first
+                if (uomId == null)
+                {
+                    PrepareNewUom();
+                }
+                else
+                {
+                    await LoadUomAsync(uomId.Value);
+                }
             }
-            else
+            catch (Exception ex)
             {
-                await LoadUomAsync(uomId.Value);
+                _messageDialogManager.Show("Erro ao carregar unidade: " + ex.Message, "Erro", MessageDialogButton.OK, MessageDialogIcon.Error);
             }
         }
 
