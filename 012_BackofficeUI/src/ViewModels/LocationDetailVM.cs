@@ -56,7 +56,7 @@ namespace Backoffice.UI.ViewModels
             this._messageDialogManager = ServiceLocator.GetRequiredService<IMessageDialogManager>();
             this._uiThreadHelper = ServiceLocator.GetRequiredService<IUIThreadHelper>();
 
-            InitializeAsync(locationId);
+            _ = InitializeAsync(locationId);
 
         }
 
@@ -66,15 +66,23 @@ namespace Backoffice.UI.ViewModels
         /// </summary>
         private async Task InitializeAsync(Guid? locationId)
         {
-            await RefreshDataAsync();
+            try
+            {
+                await RefreshDataAsync();
 
-            if (!locationId.HasValue)
-            {
-                PrepareNewLocation();
+                if (!locationId.HasValue)
+                {
+                    PrepareNewLocation();
+                }
+                else
+                {
+                    await LoadLocationAsync(locationId.Value);
+                }
             }
-            else
+            catch (Exception ex)
             {
-                await LoadLocationAsync(locationId.Value);
+                _messageDialogManager.Show($"Erro ao carregar local: {ex.Message}", "Local",
+                    MessageDialogButton.OK, MessageDialogIcon.Error);
             }
         }
 
@@ -119,6 +127,8 @@ namespace Backoffice.UI.ViewModels
                     ParentLocations.Add(l);
                 }
 
+                ParentLocations = new List<Location>(ParentLocations);
+
                 if (selectedParentId is not null)
                 {
                     LocationModel.Parent = ParentLocations.FirstOrDefault(u => u.Id == selectedParentId);
@@ -152,6 +162,8 @@ namespace Backoffice.UI.ViewModels
                 {
                     LocationTypes.Add(l);
                 }
+
+                LocationTypes = new List<LocationType>(LocationTypes);
 
 
 
@@ -188,6 +200,8 @@ namespace Backoffice.UI.ViewModels
                 {
                     Countries.Add(c);
                 }
+
+                Countries = new List<Country>(Countries);
 
                 if (selecteCountryId is not null)
                 {
