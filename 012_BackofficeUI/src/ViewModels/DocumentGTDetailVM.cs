@@ -915,7 +915,7 @@ namespace Backoffice.UI.ViewModels
             {
                 if (DocumentModel.DocumentLines.Any(dl => dl.OrderedQuantity > 0 && dl.DocumentLineAllocations.Sum(dla => dla.Quantity) < dl.OrderedQuantity))
                 {
-                    if (_messageDialogManager.Show("Existem linha não satisfeitas\n Tem a certeza que quer fechar o documento?", "Confirmação", MessageDialogButton.YesNo, MessageDialogIcon.Warning) == MessageDialogResult.No)
+                    if (_messageDialogManager.Show("Existem linha não satisfeitas\n Tem a certeza que quer fechar o documento?", "Confirmação", MessageDialogButton.YesNo, MessageDialogIcon.Warning) != MessageDialogResult.Yes)
                     {
                         return false;
                     }

@@ -958,8 +958,8 @@ namespace Backoffice.UI.ViewModels
 					var result = _messageDialogManager.Show(
 						"Existem linha não satisfeitas\n Tem a certeza que quer fechar o documento?",
 						"Confirmação", MessageDialogButton.YesNo, MessageDialogIcon.Question);
-					// Only an explicit No aborts. Any other dialog result continues with the save.
-					if (result == MessageDialogResult.No)
+					// Only an explicit Yes continues with the save. Any other dialog result aborts.
+					if (result != MessageDialogResult.Yes)
 					{
 						return false;
 					}

@@ -236,8 +236,8 @@ namespace Backoffice.UI.ViewModels
                     return false;
                 }
                 // Asks for confirmation when any line has more allocated than ordered, e.g.
-                // ordered 5 with allocations 3 and 4 gives 7 > 5; answering No aborts, any other
-                // result continues.
+                // ordered 5 with allocations 3 and 4 gives 7 > 5; answering Yes continues, any other
+                // result aborts.
                 if (DocumentModel.DocumentLines.Any(dl => dl.OrderedQuantity < dl.DocumentLineAllocations.Sum(dla => dla.Quantity)))
                 {
                     var dlgResult = _messageDialogManager.Show(
@@ -245,7 +245,7 @@ namespace Backoffice.UI.ViewModels
                         "Confirmação",
                         MessageDialogButton.YesNo,
                         MessageDialogIcon.Question);
-                    if (dlgResult == MessageDialogResult.No)
+                    if (dlgResult != MessageDialogResult.Yes)
                     {
                         return false;
                     }

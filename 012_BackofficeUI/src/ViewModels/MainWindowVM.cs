@@ -343,9 +343,9 @@ namespace Backoffice.UI.ViewModels
                 // No icon is passed, so the dialog uses the manager's default for YesNo prompts.
                 MessageDialogResult result = _messageDialogManager.Show("Está disponível uma nova versão.\nPretende atualizar?", "Atualização Disponível", MessageDialogButton.YesNo);
 
-                // Only an explicit No cancels. Any other result, such as the dialog being
-                // dismissed some other way, goes ahead with the update.
-                if (result == MessageDialogResult.No)
+                // Only an explicit Yes proceeds. Any other result, such as the dialog being
+                // dismissed some other way, cancels the update.
+                if (result != MessageDialogResult.Yes)
                     return;
 
                 // newVersion is non-null here because the null case was handled by the branch
