@@ -158,7 +158,15 @@ namespace Backoffice.UI.ViewModels
                 return;
             }
 
-            await _driverService.DeleteAsync(SelectedItem!);
+            try
+            {
+                await _driverService.DeleteAsync(SelectedItem!);
+            }
+            catch (Exception ex)
+            {
+                _messageDialogManager.Show("Não foi possível apagar o motorista: " + ex.Message, "Erro", MessageDialogButton.OK, MessageDialogIcon.Error);
+                return;
+            }
 
 
             // Reloads the same page and search after the delete.

@@ -138,7 +138,15 @@ public partial class EggGraderIndexVM : ObservableObject, IEntityIndexVM<EggGrad
 
         // The list is reloaded after deleting so the removed row disappears and the page count is
         // recalculated.
-        await _eggGraderService.DeleteAsync(SelectedItem);
+        try
+        {
+            await _eggGraderService.DeleteAsync(SelectedItem);
+        }
+        catch (Exception ex)
+        {
+            _messageDialogManager.Show("Não foi possível apagar a classificadora: " + ex.Message, "Erro", MessageDialogButton.OK, MessageDialogIcon.Error);
+            return;
+        }
 
         await LoadDataAsync();
     }

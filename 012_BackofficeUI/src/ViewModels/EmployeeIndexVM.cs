@@ -194,7 +194,15 @@ public partial class EmployeeIndexVM : BaseEntityIndexVM<Employee>, IEntityIndex
         }
 
         // The reload waits for the delete to finish, so the grid reflects the removal.
-        await _employeeService.DeleteAsync(SelectedItem);
+        try
+        {
+            await _employeeService.DeleteAsync(SelectedItem);
+        }
+        catch (Exception ex)
+        {
+            _messageDialogManager.Show("Não foi possível apagar o funcionário: " + ex.Message, "Erro", MessageDialogButton.OK, MessageDialogIcon.Error);
+            return;
+        }
         await LoadDataAsync();
     }
 

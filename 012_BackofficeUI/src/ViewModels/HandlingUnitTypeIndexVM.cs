@@ -175,7 +175,14 @@ namespace Backoffice.UI.ViewModels
             if (result != MessageDialogResult.Yes)
                 return;
             
-            await _handlingUnitTypeService.DeleteAsync(SelectedItem);
+            try
+            {
+                await _handlingUnitTypeService.DeleteAsync(SelectedItem);
+            }
+            catch (Exception ex)
+            {
+                _messageDialogManager.Show("Não foi possível apagar o tipo de unidade de manuseamento: " + ex.Message, "Erro", MessageDialogButton.OK, MessageDialogIcon.Error);
+            }
         }
 
         protected bool CanDelete()

@@ -150,7 +150,15 @@ namespace Backoffice.UI.ViewModels
             // Any answer but Yes, including closing the dialog, cancels the delete.
             if (result != MessageDialogResult.Yes) return;
 
-            await _locationService.DeleteAsync(element);
+            try
+            {
+                await _locationService.DeleteAsync(element);
+            }
+            catch (Exception ex)
+            {
+                _messageDialogManager.Show("Não foi possível apagar o local: " + ex.Message, "Erro", MessageDialogButton.OK, MessageDialogIcon.Error);
+                return;
+            }
             // Reloads explicitly after deleting rather than relying only on the change event
             // handler.
             await LoadDataAsync();

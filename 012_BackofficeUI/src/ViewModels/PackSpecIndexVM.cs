@@ -131,7 +131,15 @@ public partial class PackSpecIndexVM : ObservableObject, IEntityIndexVM<PackSpec
         if (result != MessageDialogResult.Yes)
             return;
             
-        await _packSpecService.DeleteAsync(SelectedItem);
+        try
+        {
+            await _packSpecService.DeleteAsync(SelectedItem);
+        }
+        catch (Exception ex)
+        {
+            _messageDialogManager.Show("Não foi possível apagar a especificação: " + ex.Message, "Erro", MessageDialogButton.OK, MessageDialogIcon.Error);
+            return;
+        }
         // Reloads at once after the delete finishes. If the delete also raises a change event, the
         // list is loaded a second time.
         await LoadDataAsync();

@@ -233,7 +233,15 @@ namespace Backoffice.UI.ViewModels
             if (res != MessageDialogResult.Yes)
                 return;
 
-            await _productService.DeleteAsync(SelectedItem.GetProduct());
+            try
+            {
+                await _productService.DeleteAsync(SelectedItem.GetProduct());
+            }
+            catch (Exception ex)
+            {
+                _messageDialogManager.Show("Não foi possível apagar o produto: " + ex.Message, "Erro", MessageDialogButton.OK, MessageDialogIcon.Error);
+                return;
+            }
 
             // Does a full reload, including both option lists, not just the product page.
             await LoadDataAsync();

@@ -204,7 +204,15 @@ namespace Backoffice.UI.ViewModels
                 return;
             }
 
-            await _reportFileService.DeleteAsync(SelectedReportFile);
+            try
+            {
+                await _reportFileService.DeleteAsync(SelectedReportFile);
+            }
+            catch (Exception ex)
+            {
+                _messageDialogManager.Show("Não foi possível apagar o relatório: " + ex.Message, "Erro", Shared.Client.Enums.MessageDialogButton.OK, Shared.Client.Enums.MessageDialogIcon.Error);
+                return;
+            }
             // Both lists are reloaded after the delete, on top of any refresh raised by the change
             // event.
             await InititalizeAsync();

@@ -141,7 +141,15 @@ public partial class SeriesIndexVM : ObservableObject, IEntityIndexVM<Series>
 
         // SelectedItem is read again after the confirmation dialog; the reload afterwards clears
         // the selection because Items is rebuilt.
-        await _seriesService.DeleteAsync(SelectedItem);
+        try
+        {
+            await _seriesService.DeleteAsync(SelectedItem);
+        }
+        catch (Exception ex)
+        {
+            _messageDialogManager.Show("Não foi possível apagar a serie: " + ex.Message, "Erro", MessageDialogButton.OK, MessageDialogIcon.Error);
+            return;
+        }
         await LoadDataAsync();
     }
 

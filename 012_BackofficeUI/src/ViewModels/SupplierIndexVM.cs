@@ -171,7 +171,15 @@ namespace Backoffice.UI.ViewModels
 			if (result != MessageDialogResult.Yes)
 				return;
 
-			await _supplierService.DeleteAsync(SelectedItem);
+			try
+			{
+				await _supplierService.DeleteAsync(SelectedItem);
+			}
+			catch (Exception ex)
+			{
+				_messageDialogManager.Show("Não foi possível apagar o fornecedor: " + ex.Message, "Erro", MessageDialogButton.OK, MessageDialogIcon.Error);
+				return;
+			}
 			// Reload so the deleted row disappears even if no change event arrives.
 			await LoadDataAsync();
 		}

@@ -141,7 +141,13 @@ public partial class TerminalIndexVM : ObservableObject, IEntityIndexVM<Terminal
     ) != MessageDialogResult.Yes) {
       return;
     }
-    await _terminalService.DeleteAsync(SelectedItem.GetTerminal());
+    try {
+      await _terminalService.DeleteAsync(SelectedItem.GetTerminal());
+    }
+    catch (Exception ex) {
+      _messageDialogManager.Show("Não foi possível apagar o terminal: " + ex.Message, "Erro", MessageDialogButton.OK, MessageDialogIcon.Error);
+      return;
+    }
     await LoadDataAsync();
   }
   protected bool CanDelete() { return SelectedItem is not null; }

@@ -128,7 +128,15 @@ public partial class TerminalTemplateIndexVM : ObservableObject, IEntityIndexVM<
         var result = _messageDialogManager.Show("Tem a certeza que quer apagar este modelo?", "Confirmação", MessageDialogButton.YesNo, MessageDialogIcon.Question);
         if (result != MessageDialogResult.Yes) return;
 
-        await _terminalTemplateService.DeleteAsync(SelectedItem);
+        try
+        {
+            await _terminalTemplateService.DeleteAsync(SelectedItem);
+        }
+        catch (Exception ex)
+        {
+            _messageDialogManager.Show("Não foi possível apagar o modelo: " + ex.Message, "Erro", MessageDialogButton.OK, MessageDialogIcon.Error);
+            return;
+        }
         await LoadDataAsync();
     }
     protected bool CanDelete()

@@ -174,7 +174,14 @@ namespace Backoffice.UI.ViewModels
             if (answer != MessageDialogResult.Yes)
                 return;
 
-            await _uomService.DeleteAsync(SelectedItem);
+            try
+            {
+                await _uomService.DeleteAsync(SelectedItem);
+            }
+            catch (Exception ex)
+            {
+                _messageDialogManager.Show("Não foi possível apagar a unidade: " + ex.Message, "Erro", MessageDialogButton.OK, MessageDialogIcon.Error);
+            }
         }
         /// <summary>
         /// A reference unit stays selectable but cannot be deleted; CanExecute is re-queried

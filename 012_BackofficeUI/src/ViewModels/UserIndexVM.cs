@@ -140,7 +140,15 @@ public partial class UserIndexVM : ObservableObject, IEntityIndexVM<User>
             return;
 
         // After deletion the list is reloaded with the same page and query.
-        await _userService.DeleteAsync(SelectedItem);
+        try
+        {
+            await _userService.DeleteAsync(SelectedItem);
+        }
+        catch (Exception ex)
+        {
+            _messageDialogManager.Show("Não foi possível apagar o utilizador: " + ex.Message, "Erro", MessageDialogButton.OK, MessageDialogIcon.Error);
+            return;
+        }
         await LoadDataAsync();
     }
     protected bool CanDelete()

@@ -139,7 +139,15 @@ public partial class VehicleIndexVM : BaseEntityIndexVM<Vehicle>, IEntityIndexVM
 
         // The list is reloaded after the delete so the removed vehicle disappears, and CurrentPage
         // may shrink if its page is now empty.
-        await _vehicleService.DeleteAsync(SelectedItem);
+        try
+        {
+            await _vehicleService.DeleteAsync(SelectedItem);
+        }
+        catch (Exception ex)
+        {
+            _messageDialogManager.Show("Não foi possível apagar a viatura: " + ex.Message, "Erro", MessageDialogButton.OK, MessageDialogIcon.Error);
+            return;
+        }
         await LoadDataAsync();
     }
 
