@@ -13,6 +13,7 @@ namespace Backoffice.UI.ViewModels
         private readonly ILotService _lotService;
 
         public ObservableCollection<Lot> Lots { get; } = [];
+        private int _lotsVersion;
 
         [ObservableProperty]
         private Product selectedProduct;
@@ -39,6 +40,7 @@ namespace Backoffice.UI.ViewModels
 
         private async Task RefreshLots()
         {
+            var version = ++_lotsVersion;
             // A null SelectedProduct leaves ProductId null; Product is included so the grid can
             // show product data per lot.
             var values = await _lotService.GetAllAsync(
@@ -48,6 +50,11 @@ namespace Backoffice.UI.ViewModels
                     CodeSearch = LotCode
                 },
                 ["Product"]);
+
+            if (version != _lotsVersion)
+            {
+                return;
+            }
 
             // Lots is cleared and refilled in place because the view binds to this one collection
             // instance.

@@ -34,6 +34,7 @@ namespace Backoffice.UI.ViewModels
 
         private List<ActivityStatus> _activityStatus = new();
         private List<ProductType> _productTypes = new();
+        private int _productsVersion;
 
         [ObservableProperty]
         private List<KeyValuePair<Guid?, string>> productTypeOptions = new();
@@ -132,6 +133,7 @@ namespace Backoffice.UI.ViewModels
         {
             await _uiThreadHelper.RunOnUIThreadAsync(async () =>
             {
+                var version = ++_productsVersion;
                 var includes = new[] { nameof(Product.ProductType), nameof(Product.Category), nameof(Product.UOM), nameof(Product.ActivityStatus) };
                 var filters = new ProductFilter
                 {
@@ -145,6 +147,11 @@ namespace Backoffice.UI.ViewModels
                 var productIds = paginatedResults.Items.Select(p => p.Id!.Value).ToList();
 
                 var currentStocks = await _inventoryService.GetCurrentStockForProductsAsync(productIds);
+
+                if (version != _productsVersion)
+                {
+                    return;
+                }
 
                 // Items is cleared only after both awaits finish. The old page stays visible while
                 // loading and is swapped in one pass, without an empty gap between awaits.

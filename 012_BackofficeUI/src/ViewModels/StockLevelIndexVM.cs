@@ -29,6 +29,7 @@ public partial class StockLevelIndexVM : ObservableObject
     public ObservableCollection<StockLevel> StockLevels { get; } = new();
     public ObservableCollection<Location> Locations { get; set; } = new();
     [ObservableProperty] private StockLevel selectedItem;
+    private int _stockLevelsVersion;
     
     public StockLevelIndexVM(
        IInventoryService inventoryService,
@@ -118,6 +119,7 @@ public partial class StockLevelIndexVM : ObservableObject
 
     private async Task RefreshStockLevels()
     {
+        var version = ++_stockLevelsVersion;
         // A null location or product leaves that criterion unset; the lot code is always passed,
         // empty by default.
         List<StockLevel> items = await _inventoryService.GetStockLevelsAsync(new InventoryFilter
@@ -127,6 +129,11 @@ public partial class StockLevelIndexVM : ObservableObject
             LotCode = LotCode
         });
 
+        if (version != _stockLevelsVersion)
+        {
+            return;
+        }
+
         StockLevels.Clear();
         foreach (var item in items)
         {
@@ -135,8 +142,8 @@ public partial class StockLevelIndexVM : ObservableObject
     }
 
     /// <summary>
-    /// Each filter change starts a reload without cancelling the previous one, so overlapping
-    /// reloads can finish in any order.
+    /// Each filter change starts a reload; a reload superseded by a later one discards its
+    /// result.
     /// </summary>
     async partial void OnSelectedLocationChanged(Location oldValue, Location newValue)
     {
