@@ -64,7 +64,7 @@ namespace Backoffice.UI.ViewModels
 
             // The task is not awaited, so the constructor returns before any data is loaded.
             // Exceptions thrown during loading, such as a missing supplier, do not reach the
-            // caller.
+            // caller; they are shown to the user in an error dialog.
             _ = InitializeAsync(supplierId);
         }
 
@@ -110,26 +110,33 @@ namespace Backoffice.UI.ViewModels
         /// </summary>
         private async Task InitializeAsync(Guid? supplierId)
         {
-            var productTypes = await _productTypeService.GetAllAsync();
-
-            SelectableProductTypes.Clear();
-
-            foreach (var productType in productTypes)
+            try
             {
-                SelectableProductTypes.Add(new SelectableItem<ProductType>(productType, false));
+                var productTypes = await _productTypeService.GetAllAsync();
+
+                SelectableProductTypes.Clear();
+
+                foreach (var productType in productTypes)
+                {
+                    SelectableProductTypes.Add(new SelectableItem<ProductType>(productType, false));
+                }
+
+                // PrepareNewSupplier calls First on Countries, which throws if the list is empty or
+                // has no "PT" entry.
+                await RefreshData();
+
+                if (supplierId == null)
+                {
+                    PrepareNewSupplier();
+                }
+                else
+                {
+                    await LoadSupplierAsync(supplierId.Value);
+                }
             }
-
-            // PrepareNewSupplier calls First on Countries, which throws if the list is empty or
-            // has no "PT" entry.
-            await RefreshData();
-
-            if (supplierId == null)
+            catch (Exception ex)
             {
-                PrepareNewSupplier();
-            }
-            else
-            {
-                await LoadSupplierAsync(supplierId.Value);
+                _messageDialogManager.Show($"Erro ao carregar dados: {ex.Message}", "Erro", MessageDialogButton.OK, MessageDialogIcon.Error);
             }
         }
 
