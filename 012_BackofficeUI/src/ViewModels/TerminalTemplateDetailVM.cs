@@ -167,6 +167,7 @@ public partial class TerminalTemplateDetailVM : ObservableObject, IDropTarget
 
         // The item is removed from its source before being placed, so one screen object is never
         // in both lists at once.
+        var sourceIndex = sourceCollection.IndexOf(sourceItem);
         sourceCollection.Remove(sourceItem);
 
         if (dropInfo.DropTargetAdorner == null)
@@ -179,7 +180,12 @@ public partial class TerminalTemplateDetailVM : ObservableObject, IDropTarget
             // the end.
             if (dropInfo.InsertPosition == RelativeInsertPosition.BeforeTargetItem)
             {
-                targetCollection.Insert(dropInfo.InsertIndex, sourceItem);
+                var insertIndex = dropInfo.InsertIndex;
+                if (sourceCollection == targetCollection && sourceIndex >= 0 && sourceIndex < insertIndex)
+                {
+                    insertIndex--;
+                }
+                targetCollection.Insert(insertIndex, sourceItem);
             }
             else
             {
