@@ -29,10 +29,17 @@ namespace Backoffice.UI.ViewModels
 
         private async Task InitializeAsync(Guid? userId)
         {
-            if (userId == null)
-                PrepareNewUser();
-            else
-                await LoadUserAsync(userId.Value);
+            try
+            {
+                if (userId == null)
+                    PrepareNewUser();
+                else
+                    await LoadUserAsync(userId.Value);
+            }
+            catch (Exception ex)
+            {
+                _messageDialogManager.Show("Erro ao carregar utilizador: " + ex.Message, "Erro", MessageDialogButton.OK, MessageDialogIcon.Error);
+            }
         }
 
         // FUNÇÕES AUXILIARES
