@@ -32,16 +32,23 @@ namespace Backoffice.UI.ViewModels
             _messageDialogManager = ServiceLocator.GetRequiredService<IMessageDialogManager>();
             _vehicleService = ServiceLocator.GetRequiredService<IVehicleService>();
             // The constructor cannot await, so loading runs fire-and-forget; a missing id or a
-            // service failure surfaces from the unobserved task, not from the constructor.
+            // service failure is reported in a dialog by InitializeAsync, not by the constructor.
             InitializeAsync(vehicle?.Id);
         }
 
         private async Task InitializeAsync(Guid? vehicleId)
         {
-            if (!vehicleId.HasValue)
-                PrepareNewVehicle();
-            else
-                await LoadVehicleAsync(vehicleId.Value);
+            try
+            {
+                if (!vehicleId.HasValue)
+                    PrepareNewVehicle();
+                else
+                    await LoadVehicleAsync(vehicleId.Value);
+            }
+            catch (Exception ex)
+            {
+                _messageDialogManager.Show($"Erro: {ex.Message}", "Erro", MessageDialogButton.OK, MessageDialogIcon.Error);
+            }
 
             await Task.CompletedTask;
         }
