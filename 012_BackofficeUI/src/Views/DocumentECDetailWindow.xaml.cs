@@ -52,7 +52,7 @@ namespace Backoffice.UI.Views
 
             // Comparing key names as strings matches only the exact Tab and Enter values;
             // Shift+Tab still reports Tab and is treated as forward movement.
-            if (e.Key.ToString() == "Tab" || e.Key.ToString() == "Enter")
+            if (e.Key.ToString() == "Tab" || e.Key.ToString() == "Return")
             {
                 // Marking the key handled stops WPF moving focus before the reference is checked,
                 // so focus moves only after validation.
