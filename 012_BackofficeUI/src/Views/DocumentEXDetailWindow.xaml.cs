@@ -41,7 +41,7 @@ namespace Backoffice.UI.Views
 
             // Key names are compared as strings; Shift+Tab still reports Tab and moves forward
             // after validation.
-            if (e.Key.ToString() == "Tab" || e.Key.ToString() == "Enter")
+            if (e.Key.ToString() == "Tab" || e.Key.ToString() == "Return")
             {
                 // Handled stops the default focus move so validation decides where focus goes.
                 e.Handled = true; // Stop the immediate TAB/ENTER action
