@@ -36,7 +36,7 @@ namespace Backoffice.UI.Views
 
             // Key names are compared as strings; Shift+Tab also triggers validation and then moves
             // forward.
-            if (e.Key.ToString() == "Tab" || e.Key.ToString() == "Enter")
+            if (e.Key.ToString() == "Tab" || e.Key == Key.Enter)
             {
                 // Handled stops the default focus move until validation has run.
                 e.Handled = true; // Stop the immediate TAB/ENTER action
