@@ -34,7 +34,7 @@ public partial class DocumentOPDetailWindow : BackofficeWindow
         if (sender == null) return;
         if (sender is not TextBox textBox) return;
 
-        if (e.Key.ToString() == "Tab" || e.Key.ToString() == "Enter")
+        if (e.Key == Key.Tab || e.Key == Key.Enter)
         {
             // e.Handled is only set after the await, so by then the key has usually already moved
             // focus; the check cannot stop the first Tab or Enter.
