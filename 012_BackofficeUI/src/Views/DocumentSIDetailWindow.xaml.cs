@@ -35,7 +35,7 @@ public partial class DocumentSIDetailWindow : BackofficeWindow
 
         // The key is swallowed at once, before any await, so focus moves only when the view model
         // accepts the reference.
-        if (e.Key.ToString() == "Tab" || e.Key.ToString() == "Enter")
+        if (e.Key == Key.Tab || e.Key == Key.Enter)
         {
             e.Handled = true; 
             HandleAsyncFocusLogic(textBox);
