@@ -9,6 +9,7 @@ namespace Backoffice.UI.Views
     public partial class TerminalDetailWindow : BackofficeWindow
     {
         private readonly TerminalDetailVM _viewModel;
+        private readonly EventHandler _tabVisibilityHandler;
 
         public TerminalDetailWindow(Guid? terminalId = null)
         {
@@ -17,7 +18,18 @@ namespace Backoffice.UI.Views
             DataContext = _viewModel;
 
             // Watch for visibility changes on tabs
+            _tabVisibilityHandler = (s, e) => OnTabVisibilityChanged();
             Loaded += Window_Loaded;
+            Closed += Window_Closed;
+        }
+
+        private void Window_Closed(object sender, EventArgs e)
+        {
+            foreach (var item in TabControl.Items)
+                if (item is TabItem tab)
+                    DependencyPropertyDescriptor
+                        .FromProperty(VisibilityProperty, typeof(TabItem))
+                        .RemoveValueChanged(tab, _tabVisibilityHandler);
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
@@ -46,7 +58,7 @@ namespace Backoffice.UI.Views
                 if (item is TabItem tab)
                     DependencyPropertyDescriptor
                         .FromProperty(VisibilityProperty, typeof(TabItem))
-                        .AddValueChanged(tab, (s, e) => OnTabVisibilityChanged());
+                        .AddValueChanged(tab, _tabVisibilityHandler);
         }
 
         private void OnTabVisibilityChanged()
