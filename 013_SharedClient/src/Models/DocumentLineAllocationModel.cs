@@ -117,14 +117,24 @@ public class DocumentLineAllocationModel : ObservableObject
     public Location DestinationLocation
     {
         get => _documentLineAllocation.DestinationLocation;
-        // Unlike OriginLocation, this setter leaves DestinationLocationId unchanged.
-        set => SetProperty(_documentLineAllocation.DestinationLocation, value, _documentLineAllocation, (u, n) => u.DestinationLocation = n);
+        // Like OriginLocation, this setter also updates DestinationLocationId.
+        set
+        {
+            SetProperty(_documentLineAllocation.DestinationLocation, value, _documentLineAllocation, (u, n) => u.DestinationLocation = n);
+            _documentLineAllocation.DestinationLocationId = value?.Id;
+        }
     }
 
     public Lot Lot
     {
         get => _documentLineAllocation.Lot;
-        set => SetProperty(_documentLineAllocation.Lot, value, _documentLineAllocation, (u, n) => u.Lot = n);
+        set
+        {
+            SetProperty(_documentLineAllocation.Lot, value, _documentLineAllocation, (u, n) => u.Lot = n);
+            _documentLineAllocation.LotId = value?.Id;
+
+            OnPropertyChanged(nameof(OriginName));
+        }
     }
 
     public HandlingUnit DestinationHandlingUnit
