@@ -52,6 +52,11 @@ public class CustomerModel : ObservableValidator
             _customer.CustomerShippingAddresses = [];
         }
 
+        if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset)
+        {
+            _customer.CustomerShippingAddresses.Clear();
+        }
+
         if (e.NewItems is not null)
         {
             foreach (CustomerShippingAddressModel newItem in e.NewItems)

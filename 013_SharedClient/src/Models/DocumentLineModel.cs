@@ -47,6 +47,10 @@ public partial class DocumentLineModel : ObservableValidator
 		{
 			_documentLine.DocumentLineAllocations = [];
 		}
+		if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset)
+		{
+			_documentLine.DocumentLineAllocations.Clear();
+		}
 		if (e.NewItems != null)
 		{
 			foreach (DocumentLineAllocationModel item in e.NewItems)

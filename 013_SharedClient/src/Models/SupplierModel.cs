@@ -36,6 +36,11 @@ public class SupplierModel : ObservableValidator
     {
         _supplier.SupplierLayingHouses ??= [];
 
+        if (e.Action == NotifyCollectionChangedAction.Reset)
+        {
+            _supplier.SupplierLayingHouses.Clear();
+        }
+
         foreach (SupplierLayingHouseModel newItem in e.NewItems ?? Array.Empty<SupplierLayingHouseModel>())
         {
             _supplier.SupplierLayingHouses.Add(newItem.GetSupplierLayingHouse());
