@@ -57,6 +57,10 @@ public class EggGraderModel : ObservableValidator
         {
             _eggGrader.LayingHouses = new List<EggGraderLayingHouse>();
         }
+        if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset)
+        {
+            _eggGrader.LayingHouses.Clear();
+        }
         if (e.NewItems != null)
         {
             foreach (EggGraderLayingHouse newItem in e.NewItems)
@@ -78,6 +82,10 @@ public class EggGraderModel : ObservableValidator
         if (_eggGrader.EggGraderProducts == null)
         {
             _eggGrader.EggGraderProducts = new List<EggGraderProduct>();
+        }
+        if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset)
+        {
+            _eggGrader.EggGraderProducts.Clear();
         }
         if (e.NewItems != null)
         {
@@ -104,6 +112,10 @@ public class EggGraderModel : ObservableValidator
         if (_eggGrader.EggGraderProductMappings == null)
         {
             _eggGrader.EggGraderProductMappings = new List<EggGraderProductMapping>();
+        }
+        if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset)
+        {
+            _eggGrader.EggGraderProductMappings.Clear();
         }
         if (e.NewItems != null)
         {
