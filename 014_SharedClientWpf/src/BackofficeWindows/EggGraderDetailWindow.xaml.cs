@@ -91,8 +91,12 @@ namespace Shared.Client.Wpf.BackofficeWindows
             PackingCenterView.GroupDescriptions.Add(new PropertyGroupDescription("Parent"));
 
             // Not awaited, so an exception thrown during loading, such as a missing egg grader,
-            // does not reach the caller of the constructor.
-            InitializeAsync(eggGraderId);
+            // does not reach the caller of the constructor. It is shown to the user instead.
+            InitializeAsync(eggGraderId).ContinueWith(
+                t => _messageDialogManager.Show("Erro: " + t.Exception!.GetBaseException().Message, "Erro", MessageDialogButton.OK, MessageDialogIcon.Error),
+                CancellationToken.None,
+                TaskContinuationOptions.OnlyOnFaulted,
+                TaskScheduler.FromCurrentSynchronizationContext());
         }
         #endregion
 
