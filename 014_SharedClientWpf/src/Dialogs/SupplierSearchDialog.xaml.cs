@@ -37,13 +37,20 @@ namespace Shared.Client.Wpf.Dialogs
 
       InitializeComponent();
 
+      // The handler holds the dialog only weakly and does nothing once the dialog is closed.
+      var weakSelf = new WeakReference<SupplierSearchDialog>(this);
+      var closed = false;
+      Closed += (_, _) => closed = true;
       _entityEventStore.RegisterHandler<EntityChangedEvent<Supplier>>(evt =>
       {
         // The change event may arrive off the UI thread, and Items is bound to the view, so the
         // reload is marshalled to the dispatcher.
         Application.Current.Dispatcher.BeginInvoke(new Action(() =>
         {
-          _ = RefreshDataAsync();
+          if (!closed && weakSelf.TryGetTarget(out var self))
+          {
+            _ = self.RefreshDataAsync();
+          }
         }));
       });
 
