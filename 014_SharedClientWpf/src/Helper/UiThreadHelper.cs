@@ -31,10 +31,10 @@ namespace Shared.Client.Wpf.Helper
         public static Task RunOnUIThreadAsync(Func<Task> asyncAction)
         {
             Dispatcher dispatcher = Application.Current.Dispatcher;
-            // The dispatcher's task finishes once the delegate returns its task, not when that
-            // inner task completes.
+            // The dispatcher's task finishes once the delegate returns its task, so it is unwrapped
+            // to follow the inner task until it completes.
             if (!dispatcher.CheckAccess())
-                return dispatcher.InvokeAsync(asyncAction).Task;
+                return dispatcher.InvokeAsync(asyncAction).Task.Unwrap();
 
             try
             {
