@@ -63,8 +63,8 @@ public class WpfUIThreadHelper : IUIThreadHelper
             }
         }
         
-        // InvokeAsync on a Func<Task> gives a Task<Task>; this returns the outer one, which
-        // completes when asyncAction returns its task, not when that task finishes.
-        return dispatcher.InvokeAsync(asyncAction).Task;
+        // InvokeAsync on a Func<Task> gives a Task<Task>; unwrapping it yields a task that
+        // completes when the task returned by asyncAction finishes.
+        return dispatcher.InvokeAsync(asyncAction).Task.Unwrap();
     }
 }
