@@ -74,17 +74,31 @@ public partial class EggGraderSettingsDialog : TerminalDialog
 
     private async Task InitializeAsync(Guid eggGraderId)
     {
-        // The lists are loaded before the grader so the type and location lookups in
-        // LoadEggGraderAsync can find their matches.
-        await RefreshDataAsync();
-
-        var eggGrader = await _eggGraderService.FindByIdAsync(eggGraderId);
-        if (eggGrader == null)
+        try
         {
-            throw new Exception("Classificadora não encontrada");
-        }
+            // The lists are loaded before the grader so the type and location lookups in
+            // LoadEggGraderAsync can find their matches.
+            await RefreshDataAsync();
 
-        await LoadEggGraderAsync(eggGraderId);
+            var eggGrader = await _eggGraderService.FindByIdAsync(eggGraderId);
+            if (eggGrader == null)
+            {
+                throw new Exception("Classificadora não encontrada");
+            }
+
+            await LoadEggGraderAsync(eggGraderId);
+        }
+        catch (Exception e)
+        {
+            _messageDialogManager.Show($"Erro: {e.Message}",
+                                       "Erro",
+                                       MessageDialogButton.OK,
+                                       MessageDialogIcon.Error);
+            if (IsLoaded)
+            {
+                Close();
+            }
+        }
     }
 
     #endregion
