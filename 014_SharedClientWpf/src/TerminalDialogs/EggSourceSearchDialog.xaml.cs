@@ -75,15 +75,25 @@ public partial class EggSourceSearchDialog : TerminalDialog
         #region "RegisterHandler"
 
             // The reload task is discarded, so the handler returns at once and reload exceptions
-            // are not observed.
+            // are not observed. The handlers hold the dialog only weakly and do nothing once the
+            // dialog is closed.
+            var weakSelf = new WeakReference<EggSourceSearchDialog>(this);
+            var closed = false;
+            Closed += (_, _) => closed = true;
             _entityEventStore.RegisterHandler<EntityChangedEvent<Location>>(evt =>
             {
-                _ = RefreshDataAsync();
+                if (!closed && weakSelf.TryGetTarget(out var self))
+                {
+                    _ = self.RefreshDataAsync();
+                }
             });
 
             _entityEventStore.RegisterHandler<EntityChangedEvent<Supplier>>(evt =>
             {
-                _ = RefreshDataAsync();
+                if (!closed && weakSelf.TryGetTarget(out var self))
+                {
+                    _ = self.RefreshDataAsync();
+                }
             });
 
             // The constructor cannot await, so the first load starts here, after

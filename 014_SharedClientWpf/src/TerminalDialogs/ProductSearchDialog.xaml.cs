@@ -31,6 +31,7 @@ public partial class ProductSearchDialog : TerminalDialog
     public Product Result;
     private ProductFilter? _productFilter;
     private string[] _includes;
+    private bool _isClosed;
     [ObservableProperty]
     private Product selectedItem;
 
@@ -44,11 +45,16 @@ public partial class ProductSearchDialog : TerminalDialog
         _productFilter = productFilter;
         _includes = includes;
         InitializeComponent();
-        // Any product change anywhere reloads the current page with the current query and filter.
+        // While the dialog is open, any product change anywhere reloads the current page with the current query and filter.
+        var weakSelf = new WeakReference<ProductSearchDialog>(this);
         _entityEventStore.RegisterHandler<EntityChangedEvent<Product>>((x) =>
         {
-            RefreshDataAsync();
+            if (weakSelf.TryGetTarget(out var self) && !self._isClosed)
+            {
+                self.RefreshDataAsync();
+            }
         });
+        Closed += (s, e) => _isClosed = true;
         RefreshDataAsync();
     }
 

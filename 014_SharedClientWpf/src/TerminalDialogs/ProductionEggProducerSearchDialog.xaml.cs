@@ -71,9 +71,16 @@ namespace Shared.Client.Wpf.TerminalDialogs
             InitializeComponent();
 
             // Any location change reloads the list, so it follows edits made elsewhere.
+            // The handler holds the dialog only weakly and does nothing once the dialog is closed.
+            var weakSelf = new WeakReference<ProductionEggProducerSearchDialog>(this);
+            var closed = false;
+            Closed += (s, e) => closed = true;
             _entityEventStore.RegisterHandler<EntityChangedEvent<Location>>((evt) =>
             {
-                RefreshDataAsync();
+                if (!closed && weakSelf.TryGetTarget(out var self))
+                {
+                    self.RefreshDataAsync();
+                }
             });
 
             InitializeAsync(eggProductionSystemId);
