@@ -242,6 +242,7 @@ public partial class ProductionProductDetailDialog : TerminalDialog
     private void LoadProductionRunProduct(ProductionRunProduct productionRunProduct)
     {
         ProductionRunProductModel = new ProductionRunProductModel(productionRunProduct);
+        ProductionRunProductModel.PropertyChanged += ProductionRunProductModel_PropertyChanged;
 
         foreach (var lane in Lanes)
         {
@@ -327,6 +328,11 @@ public partial class ProductionProductDetailDialog : TerminalDialog
     [RelayCommand]
     protected void ProductSearch()
     {
+        if (_packagedEggProductType is null)
+        {
+            return;
+        }
+
         // The search shows only packaged-egg products of this production system that have a BOM.
         var productFilter = new ProductFilter
         {
