@@ -647,6 +647,14 @@ public partial class InternalMovementViewModel : ObservableObject
             return false;
         }
 
+        if (SelectedDate == null || SelectedTime == null)
+        {
+            _messageDialogManager.Show(
+                messageBoxText: $"Data ou hora vazia ou inválida",
+                caption: "Erro validação");
+            return false;
+        }
+
         return true;
     }
 
@@ -704,8 +712,8 @@ public partial class InternalMovementViewModel : ObservableObject
 
     public bool CanSave()
     {
-        // Date, time and user are not checked here, even though changing them re-evaluates this
-        // method.
-        return SelectedOriginLocation != null && SelectedDestinationLocation != null && SelectedLines.Count > 0;
+        // The user is not checked here, even though changing it re-evaluates this method.
+        return SelectedOriginLocation != null && SelectedDestinationLocation != null && SelectedLines.Count > 0
+            && SelectedDate != null && SelectedTime != null;
     }
 }

@@ -755,6 +755,12 @@ namespace Shared.Client.Wpf.ViewModels
                 return false;
             }
 
+            if (SelectedDate == null || SelectedTime == null)
+            {
+                _messageDialogManager.Show("Data ou hora vazia ou inválida", "Erro validação", MessageDialogButton.Ok, MessageDialogIcon.Error);
+                return false;
+            }
+
             return await Task.FromResult(true);
         }
 
