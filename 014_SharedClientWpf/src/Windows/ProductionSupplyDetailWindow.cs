@@ -117,7 +117,7 @@ public partial class ProductionSupplyDetailWindow : TerminalDialog
         {
             StartDateTime = DateTime.MinValue,
             StopDateTime = null,
-            Name = Name!,
+            Name = ItemName,
             AdditionalCode = AdditionalCode,
             TraceCode1 = TraceCode1,
             TraceCode2 = TraceCode2,
