@@ -40,6 +40,10 @@ namespace Shared.Common.JsonConverters
                             string version = reader.GetString() ?? "";
                             if (SemanticVersion.TryParse(version, out var semanticVersion))
                             {
+                                while (reader.Read() && reader.TokenType != JsonTokenType.EndObject)
+                                {
+                                    reader.Skip();
+                                }
                                 return semanticVersion;
                             }
                             throw new JsonException("Invalid version format inside object.");
