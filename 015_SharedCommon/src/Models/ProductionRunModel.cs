@@ -310,8 +310,9 @@ public class ProductionRunModel : ObservableValidator
         var eggSizes = product.ProductEggSizeMappings.Select(x => x.EggSize).ToList();
         // A single size uses its own name. Several sizes use their weight range instead.
         if (eggSizes.Count == 1) return eggSizes.First().Name;
-        // Min and Max throw on an empty sequence, so a product with no size mappings raises an
-        // exception here. With sizes M (53 to 63g) and L (63 to 73g), the result reads ">= 53g e <
+        if (eggSizes.Count == 0) return string.Empty;
+        // A product with no size mappings gives an empty string. With sizes M (53 to 63g) and
+        // L (63 to 73g), the result reads ">= 53g e <
         // 73g".
         var minEggWeight = eggSizes.Min(x => x.MinWeight);
         var maxEggWeight = eggSizes.Max(x => x.MaxWeight);
