@@ -111,15 +111,15 @@ namespace Shared.ImportExport.Services
             var worksheet = workbook.Worksheets.FirstOrDefault()
                             ?? throw new InvalidOperationException("No worksheet found");
 
-            // Only non-empty header cells are used, but their position in this list becomes the
-            // column number, so a blank header cell in the middle shifts later columns.
+            // Only non-empty header cells are used; each keeps its own column number, so a blank
+            // header cell in the middle does not shift later columns.
             var headers = worksheet.Row(1).CellsUsed().ToList()
-                .Select(c => c.GetString())
+                .Select(c => (Header: c.GetString(), Column: c.Address.ColumnNumber))
                 .ToList();
 
             // Headers that repeat after trimming, ignoring case, make ToDictionary throw.
             var headerDictionary = headers
-                .Select((header, index) => new { Header = header.Trim(), Index = index + 1 })
+                .Select(h => new { Header = h.Header.Trim(), Index = h.Column })
                 .ToDictionary(h => h.Header, h => h.Index, StringComparer.OrdinalIgnoreCase);
 
             foreach (var mapping in mappingConfig.GetRequiredMappings())
@@ -190,7 +190,7 @@ namespace Shared.ImportExport.Services
                                     {
                                         // Convert.ChangeType uses the current culture and cannot
                                         // convert to nullable types directly.
-                                        convertedValue = string.IsNullOrWhiteSpace(rawValue) ? null : Convert.ChangeType(value, prop.PropertyType);
+                                        convertedValue = string.IsNullOrWhiteSpace(rawValue) ? null : Convert.ChangeType(value, Nullable.GetUnderlyingType(prop.PropertyType) ?? prop.PropertyType);
                                     }
                                     prop.SetValue(entity, convertedValue);
                                 }
