@@ -146,4 +146,22 @@ public class ImportExportTests : IDisposable
         Assert.Contains("'Active'", error.Message);
         Assert.Empty(await _host.Db.Customers.ToListAsync());
     }
+
+    [Fact]
+    public async Task BlankHeaderCellBetweenColumnsDoesNotShiftTheLaterColumns()
+    {
+        var template = await _host.Provider.GetRequiredService<ExportService>().ExportTemplateToXlsxAsync<Customer>();
+        using var sheet = Edit(template, ws =>
+        {
+            ws.Column(Column(ws, "Nome")).InsertColumnsBefore(1);
+            ws.Cell(2, Column(ws, "Codigo")).Value = "C020";
+            ws.Cell(2, Column(ws, "NIF")).Value = "500000020";
+            ws.Cell(2, Column(ws, "Nome")).Value = "Quinta do Vale";
+            ws.Cell(2, Column(ws, "Pais")).Value = "PT";
+        });
+
+        await _host.Provider.GetRequiredService<ImportService>().ImportFromXlsxAsync<Customer>(sheet);
+
+        Assert.Equal("Quinta do Vale", (await _host.Db.Customers.SingleAsync(c => c.Code == "C020")).Name);
+    }
 }
