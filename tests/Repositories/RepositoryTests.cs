@@ -150,6 +150,23 @@ public class RepositoryTests : IClassFixture<MigratedDatabase>
     }
 
     [Fact]
+    public async Task GraderLayingHousesGivenByTheirLocationsAreStoredWithTheirLocations()
+    {
+        using var db = _database.NewContext();
+        var locations = new DBLocationRepository(db);
+        var code = "H" + Guid.NewGuid().ToString("N")[..8];
+        var houses = new[] { await locations.AddAsync(new Location { Code = code + "1", Name = "Pavilhão 1", TypeId = LocationType.WarehouseId, Active = true }),
+                             await locations.AddAsync(new Location { Code = code + "2", Name = "Pavilhão 2", TypeId = LocationType.WarehouseId, Active = true }) };
+        var graders = new DBEggGraderService(db, new DBEggGraderRepository(db), new DBEggGraderLayingHouseRepository(db), new DBEggGraderProductMappingRepository(db), new EntityEventStore());
+        var graderType = (await new DBEggGraderTypeRepository(db).GetAllAsync())[0];
+
+        var grader = await graders.SaveAsync(new EggGrader { Code = code, EggGraderTypeId = graderType.Id, LocationId = Location.ProductionId, LayingHouses = houses.Select(h => new EggGraderLayingHouse { Location = h }).ToList() });
+
+        var stored = await new DBEggGraderLayingHouseRepository(db).GetByEggGraderIdAsync(grader!.Id!.Value);
+        Assert.Equal(houses.Select(h => h.Id).Order(), stored.Select(h => h.LocationId).Order());
+    }
+
+    [Fact]
     public async Task LocationFilterReadsTheTypeFlagsAndLeavesVirtualLocationsOutByDefault()
     {
         using var db = _database.NewContext();
