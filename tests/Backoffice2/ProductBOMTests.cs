@@ -40,4 +40,24 @@ public class ProductBOMTests(ApiServerFixture server) : IClassFixture<ApiServerF
         var reread = await boms.FindByIdAsync(bom.Id.Value, [nameof(BOM.Lines)]);
         Assert.Equal(6, Assert.Single(reread!.Lines!).ProductQuantity);
     }
+
+    [Fact]
+    public async Task BOM_line_given_by_its_product_and_unit_objects_keeps_them()
+    {
+        var client = await server.ConnectAsync();
+        var products = ActivatorUtilities.CreateInstance<ApiProductService>(client);
+        var product = await products.SaveAsync(new Product { Reference = "BOM-2", Name = "Ovos BOM-2", UOMId = UOM.BaseUnitId, ProductTypeId = ProductType.PackagedEggId, StockTrackingTypeId = QuantityTrackingId, ActivityStatusId = ActivityStatus.ActiveId });
+        var box = await products.SaveAsync(new Product { Reference = "BOM-CX2", Name = "Caixa", UOMId = UOM.BaseUnitId, ProductTypeId = ProductType.PackagedEggId, StockTrackingTypeId = QuantityTrackingId, ActivityStatusId = ActivityStatus.ActiveId });
+        var unit = await ActivatorUtilities.CreateInstance<ApiUOMService>(client).FindByIdAsync(UOM.BaseUnitId);
+        var boms = ActivatorUtilities.CreateInstance<ApiBOMService>(client);
+
+        var bom = await boms.SaveAsync(new BOM
+        {
+            Name = "Caixa 6", BaseQuantity = 1, ProductId = product!.Id!.Value, ActivityStatusId = ActivityStatus.ActiveId,
+            Lines = [new BOMLine { LineNumber = 1, Product = box, ProductQuantity = 1, UOM = unit }]
+        });
+
+        var line = Assert.Single((await boms.FindByIdAsync(bom!.Id!.Value, [nameof(BOM.Lines)]))!.Lines!);
+        Assert.Equal((box!.Id, UOM.BaseUnitId), (line.ProductId, line.UOMId));
+    }
 }
