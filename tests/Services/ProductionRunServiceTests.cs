@@ -25,8 +25,10 @@ public class ProductionRunServiceTests : IDisposable
         ActivityStatusId = ActivityStatus.ActiveId, EggProductionSystemId = FreeRangeId, ExpirationDays = 28,
     };
 
-    [Fact]
-    public async Task EachScanOfAPackagingGtinAddsTheProducedAndConsumedQuantities()
+    [Theory]
+    [InlineData(1.0)]
+    [InlineData(2.0)]
+    public async Task EachScanOfAPackagingGtinAddsTheProducedAndConsumedQuantities(double boxesPerPack)
     {
         var series = new Series { Code = "P", Name = "Produção", Active = true };
         var warehouse = new Location { Code = "A1", Name = "Armazém 1", TypeId = LocationType.WarehouseId, Active = true };
@@ -34,7 +36,7 @@ public class ProductionRunServiceTests : IDisposable
         var rawEgg = NewProduct("OVO-F", ProductType.RawEggId, LotTrackingId);
         var box = NewProduct("CX6", ProductType.PackingMaterialId, QuantityTrackingId);
         var packed = NewProduct("OVO-6", ProductType.PackagedEggId, QuantityTrackingId);
-        var packaging = new ProductPackaging { Product = packed, Name = "Caixa de 6", Quantity = 6, GTIN = Gtin, ProductPackagingLines = [new ProductPackagingLine { Product = box, Quantity = 1, UOMId = UOM.BaseUnitId }] };
+        var packaging = new ProductPackaging { Product = packed, Name = "Caixa de 6", Quantity = 6, GTIN = Gtin, ProductPackagingLines = [new ProductPackagingLine { Product = box, Quantity = boxesPerPack, UOMId = UOM.BaseUnitId }] };
         var bom = new BOM { Name = "Ovos 6", BaseQuantity = 1, FreshEggQuantity = 1, ActivityStatusId = ActivityStatus.ActiveId };
         var grader = new EggGrader { Code = "G1", Name = "Classificadora 1", Location = warehouse, EggGraderTypeId = Guid.Parse("FEA8F5CC-C27B-4EA9-8A86-68D7ED0812E9") };
         using (var db = _database.NewContext())
@@ -77,12 +79,12 @@ public class ProductionRunServiceTests : IDisposable
         using (var db = _database.NewContext())
         {
             var lines = await db.DocumentLines.Include(l => l.DocumentLineAllocations).Where(l => l.DocumentId == order.Id).ToListAsync();
-            // Each pack of 6 takes 6 fresh eggs (1 per egg in the BOM) from the pavillion and one box.
+            // Each pack of 6 takes 6 fresh eggs (1 per egg in the BOM) from the pavillion and its packaging line's boxes.
             var eggs = Assert.Single(lines, l => l.DocumentLineType == DocumentLineType.Produced);
             Assert.Equal((12.0, 12.0), (eggs.Quantity, eggs.DocumentLineAllocations.Sum(a => a.Quantity)));
             Assert.All(eggs.DocumentLineAllocations, a => Assert.Equal((rawEgg.Id, pavillion.Id), (a.ProductId, a.OriginLocationId)));
             var boxes = Assert.Single(lines, l => l.DocumentLineType == DocumentLineType.Issued);
-            Assert.Equal((2.0, box.Id, 2.0), (boxes.Quantity, boxes.ProductId, boxes.DocumentLineAllocations.Sum(a => a.Quantity)));
+            Assert.Equal((2 * boxesPerPack, box.Id, 2 * boxesPerPack), (boxes.Quantity, boxes.ProductId, boxes.DocumentLineAllocations.Sum(a => a.Quantity)));
 
             Assert.Equal(2, (await db.Documents.SingleAsync(d => d.Id == order.Id)).QuantityProduced);
             Assert.Equal(2, (await db.ProductionRunProducts.SingleAsync()).Quantity);
