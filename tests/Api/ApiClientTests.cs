@@ -26,6 +26,14 @@ public class ApiClientTests : IClassFixture<ApiServerFixture>
     }
 
     [Fact]
+    public void Version_written_as_an_object_reads_back()
+    {
+        var options = Shared.Common.Network.ApiJsonOptions.Configure(new System.Text.Json.JsonSerializerOptions());
+
+        Assert.Equal(SemanticVersion.Parse("1.30.2"), System.Text.Json.JsonSerializer.Deserialize<SemanticVersion>("{\"version\":\"1.30.2\"}", options));
+    }
+
+    [Fact]
     public async Task Update_package_downloads_in_chunks_and_matches_the_server_file()
     {
         var package = Path.Combine(_server.Directory, "Updates", "BarnEntry-2.1.0-full.nupkg");
