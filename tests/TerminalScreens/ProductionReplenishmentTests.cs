@@ -79,4 +79,23 @@ public class ProductionReplenishmentTests : IClassFixture<TerminalServices>
         var labels = Assert.Single(replenishments, r => r.Product.Id == label.Id);
         Assert.Equal((false, 0.0, 20.0), (labels.IsRequired, labels.Quantity, labels.Stock));
     }
+
+    [Fact]
+    public void A_lane_of_a_product_without_egg_sizes_gets_an_empty_size_description()
+    {
+        var run = new ProductionRunModel(new ProductionRun
+        {
+            PackingCenterLocation = new Location { Name = "Centro", PackingCentreCode = "PT1" },
+            ProductionRunProducts =
+            [
+                new ProductionRunProduct
+                {
+                    LanesStr = "1", BOM = new BOM { FreshEggQuantity = 1 },
+                    Product = new Product { Name = "Ovos", EggGrade = new EggGrade { Name = "A" }, ProductEggSizeMappings = [] }
+                }
+            ]
+        });
+
+        Assert.Equal("", Assert.Single(run.GetLaneOutputs()).EggSizeDescription);
+    }
 }
