@@ -1,6 +1,7 @@
 using System.Xml.Linq;
 using Telvorix.Models;
 using Telvorix.OmniaLink.DataSources;
+using Telvorix.OmniaLink.FileMonitoring;
 using Telvorix.OmniaLink.Models;
 using Telvorix.OmniaLink.Services;
 using Telvorix.Serialization.Services;
@@ -86,6 +87,29 @@ public class TelvorixLinkTests : IDisposable
         var ok = done.Wait(TimeSpan.FromSeconds(15));
         client.StateChanged -= onChanged;
         Assert.True(ok, $"{file} did not change the state");
+    }
+
+    [Fact]
+    public void Monitor_reports_every_file_of_a_scan_when_the_handler_fails_on_one()
+    {
+        var monitor = new PollingDirectoryMonitor(_dir, 1);
+        var created = new List<string>();
+        var done = new ManualResetEventSlim();
+        monitor.FileCreated += (_, file) =>
+        {
+            created.Add(Path.GetFileName(file));
+            if (created.Count == 2) done.Set();
+            // The first file read fails, as a grader file still being written does.
+            if (created.Count == 1) throw new IOException("busy");
+        };
+        monitor.Start();
+        Thread.Sleep(300);
+        File.WriteAllText(Path.Combine(_dir, "a.xml"), "");
+        File.WriteAllText(Path.Combine(_dir, "b.xml"), "");
+        var ok = done.Wait(TimeSpan.FromSeconds(5));
+        monitor.Stop();
+
+        Assert.True(ok, "only " + string.Join(",", created) + " reported");
     }
 
     [Fact]
