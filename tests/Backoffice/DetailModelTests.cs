@@ -23,4 +23,27 @@ public class DetailModelTests
 
         Assert.Equal(["0PT5678"], model.GetSupplier().SupplierLayingHouses.Select(h => h.EggProducerCode));
     }
+
+    [Fact]
+    public void Allocations_cleared_on_the_screen_leave_the_saved_line()
+    {
+        var line = new DocumentLine { DocumentLineAllocations = [new DocumentLineAllocation { Quantity = 2 }] };
+        var model = new DocumentLineModel(line);
+
+        model.DocumentLineAllocations.Clear();
+        model.DocumentLineAllocations.Add(new DocumentLineAllocationModel { Quantity = 5 });
+
+        Assert.Equal([5.0], model.GetDocumentLine().DocumentLineAllocations.Select(a => a.Quantity));
+    }
+
+    [Fact]
+    public void Allocation_destination_location_chosen_on_the_screen_sets_its_saved_id()
+    {
+        var allocation = new DocumentLineAllocationModel(new DocumentLineAllocation { DestinationLocationId = Guid.NewGuid() });
+        var warehouse = new Location { Id = Guid.NewGuid(), Name = "Armazém" };
+
+        allocation.DestinationLocation = warehouse;
+
+        Assert.Equal(warehouse.Id, allocation.GetDocumentLineAllocation().DestinationLocationId);
+    }
 }
