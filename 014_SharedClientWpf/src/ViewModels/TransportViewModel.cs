@@ -52,6 +52,7 @@ namespace Shared.Client.Wpf.ViewModels
         private TerminalModel _terminal;
         private Series _terminalSeries;
         private Location _terminalBuilding;
+        private bool _refreshingOriginLocations;
         private DocumentType _gtDocumentType;
         private User _user;
         private DocumentStatus _inTransitDocumentStatus;
@@ -410,6 +411,9 @@ namespace Shared.Client.Wpf.ViewModels
                     selectedOriginLocationId = SelectedOriginLocation.Id;
                 }
 
+                // The combo box writes null back while the list is refilled; the origin that is
+                // still listed is restored without discarding the chosen units.
+                _refreshingOriginLocations = true;
                 OriginLocations.Clear();
                 foreach (var item in updatedCollection)
                 {
@@ -420,6 +424,12 @@ namespace Shared.Client.Wpf.ViewModels
                 if (selectedOriginLocationId != null)
                 {
                     SelectedOriginLocation = OriginLocations.FirstOrDefault(p => p.Id == selectedOriginLocationId);
+                }
+                _refreshingOriginLocations = false;
+
+                if (selectedOriginLocationId != null && SelectedOriginLocation == null)
+                {
+                    OnSelectedOriginLocationChanged(null!, null!);
                 }
             });
         }
@@ -551,6 +561,11 @@ namespace Shared.Client.Wpf.ViewModels
         /// </summary>
         partial void OnSelectedOriginLocationChanged(Location oldValue, Location newValue)
         {
+            if (_refreshingOriginLocations)
+            {
+                return;
+            }
+
             SelectedHandlingUnits.Clear();
             RefreshAvailableHandlingUnits();
             RefreshDestinationLocations();
