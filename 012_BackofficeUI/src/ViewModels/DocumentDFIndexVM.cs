@@ -129,8 +129,8 @@ namespace Backoffice.UI.ViewModels
                 (evt) =>
                 {
                     // _dfDocumentType is set only after LoadDataAsync has fetched the types, so
-                    // this handler relies on that load having finished first.
-                    if (evt.Entity.DocumentTypeId == _dfDocumentType.Id)
+                    // this handler does nothing until that load has finished.
+                    if (_dfDocumentType is not null && evt.Entity.DocumentTypeId == _dfDocumentType.Id)
                     {
                         _ = RefreshDataAsync();
                     }
@@ -138,8 +138,8 @@ namespace Backoffice.UI.ViewModels
             );
 
             // The initial load is started without being awaited, because a constructor cannot
-            // await; its errors are not observed here.
-            _ = LoadDataAsync();
+            // await; its errors are shown in a message box.
+            _ = LoadInitialDataAsync();
         }
 
         private async Task LoadDataAsync()
@@ -147,6 +147,18 @@ namespace Backoffice.UI.ViewModels
             await RefreshDocumentTypesAsync();
             await RefreshSeriesOptionsAsync();
             await RefreshDataAsync();
+        }
+
+        private async Task LoadInitialDataAsync()
+        {
+            try
+            {
+                await LoadDataAsync();
+            }
+            catch (Exception ex)
+            {
+                System.Windows.MessageBox.Show(ex.Message, "Erro", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+            }
         }
 
         private async Task RefreshDocumentTypesAsync()

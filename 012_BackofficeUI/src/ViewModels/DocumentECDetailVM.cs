@@ -92,6 +92,7 @@ namespace Backoffice.UI.ViewModels
         [NotifyPropertyChangedFor(nameof(IsEditMode))]
         [NotifyPropertyChangedFor(nameof(DocumentTitle))]
         [NotifyPropertyChangedFor(nameof(DocumentTitleColor))]
+        [NotifyPropertyChangedFor(nameof(IsProductionDateEnabled))]
         private DocumentModel documentModel = new DocumentModel();
 
         /// <summary>A stored document is being edited (as CanDuplicate and CanDelete read it).</summary>
@@ -228,7 +229,7 @@ namespace Backoffice.UI.ViewModels
                     // Lines still being entered have no product, so they are skipped.
                     if (poLine.Product != null)
                     {
-                        poLine.Product = await _productService.FindByIdAsync(poLine.Product.Id.Value);
+                        poLine.Product = await _productService.FindByIdAsync(poLine.Product.Id.Value, new[] { nameof(Product.UOM), nameof(Product.ProductType), nameof(Product.ProductPackagings) });
                     }
                 }
             });
@@ -265,6 +266,7 @@ namespace Backoffice.UI.ViewModels
                 {
                     Series.Add(serie);
                 }
+                Series = new List<Series>(Series);
 
                 if (selectedSeriesId.HasValue)
                 {
@@ -319,6 +321,7 @@ namespace Backoffice.UI.ViewModels
             foreach (var line in document.DocumentLines ?? [])
             {
                 // Allocations are not carried over to the copy. Lines and the series are kept.
+                line.Id = null;
                 line.DocumentLineAllocations = new List<DocumentLineAllocation>();
             }
 

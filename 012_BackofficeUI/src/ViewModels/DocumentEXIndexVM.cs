@@ -59,16 +59,16 @@ public partial class DocumentEXIndexVM : ObservableObject, IEntityIndexVM<Docume
 
         _entityEventStore.RegisterHandler<EntityChangedEvent<Document>>(evt =>
         {
-            // _documentType is set during construction, before any later refresh; only changes to
+            // _documentType is set by the first load, and events before it are ignored; only changes to
             // documents of this type trigger a reload, marshalled onto the UI thread because
             // events may arrive from other threads.
-            if (evt.Entity.DocumentTypeId == _documentType.Id)
+            if (_documentType is not null && evt.Entity.DocumentTypeId == _documentType.Id)
                 Application.Current.Dispatcher.BeginInvoke(async () => await RefreshDataAsync());
         });
 
         // The "EX" type and first page load without blocking the constructor, as the other
         // document indexes do; the continuations return to the UI thread that owns Items.
-        _ = LoadDataAsync();
+        _ = LoadInitialDataAsync();
     }
 
     private async Task LoadDataAsync()
@@ -79,6 +79,18 @@ public partial class DocumentEXIndexVM : ObservableObject, IEntityIndexVM<Docume
         _documentType = types.First(t => t.Code == "EX");
 
         await RefreshDataAsync();
+    }
+
+    private async Task LoadInitialDataAsync()
+    {
+        try
+        {
+            await LoadDataAsync();
+        }
+        catch (Exception ex)
+        {
+            MessageBox.Show(ex.Message, "Erro", MessageBoxButton.OK, MessageBoxImage.Error);
+        }
     }
 
     private async Task RefreshDataAsync()

@@ -253,7 +253,7 @@ namespace Backoffice.UI.ViewModels
                 {
                     if (documentLine.Product != null)
                     {
-                        var product = await _productService.FindByIdAsync(documentLine.Product.Id!.Value);
+                        var product = await _productService.FindByIdAsync(documentLine.Product.Id!.Value, new[] { nameof(Product.EggProductionSystem), nameof(Product.UOM), nameof(Product.ProductType), nameof(Product.StockTrackingType) });
                         documentLine.Product = product;
                     }
                 }
@@ -443,6 +443,7 @@ namespace Backoffice.UI.ViewModels
             document.Id = null;
             foreach (DocumentLine documentLine in document.DocumentLines ?? new List<DocumentLine>())
             {
+                documentLine.Id = null;
                 documentLine.DocumentLineAllocations = new List<DocumentLineAllocation>();
             }
 
@@ -489,10 +490,9 @@ namespace Backoffice.UI.ViewModels
             }
 
             DocumentModel = new DocumentModel(document);
-            // The handler is attached before OriginLocation is reassigned below, so that
-            // assignment also recomputes _eggProductionSystem and reloads the warehouses.
+            // The handler is attached after OriginLocation is reassigned below. That assignment
+            // is followed by recomputing _eggProductionSystem and awaiting the warehouse reload.
             // Reference lookups on the loaded document depend on that production system.
-            DocumentModel.PropertyChanged += DocumentModel_PropertyChanged;
 
             // Related entities are swapped for the instances held in the bound lists so the
             // selectors match them. A value missing from its list becomes null, for example a
@@ -504,6 +504,9 @@ namespace Backoffice.UI.ViewModels
             DocumentModel.Series = Series.FirstOrDefault(s => s.Id == DocumentModel.SeriesId);
 
             DocumentModel.OriginLocation = Pavilions.FirstOrDefault(l => l.Id == DocumentModel.OriginLocationId);
+            RefreshEggProductionSystem();
+            await RefreshWarehouses();
+            DocumentModel.PropertyChanged += DocumentModel_PropertyChanged;
             DocumentModel.DestinationLocation = Warehouses.FirstOrDefault(l => l.Id == DocumentModel.DestinationLocationId);
 
             // Only pallets referenced by an allocation are fetched, and HandlingUnits is replaced
@@ -645,7 +648,7 @@ namespace Backoffice.UI.ViewModels
         [RelayCommand]
         public void LineDetails(DocumentLineModel? selectedLineModel)
         {
-            if (selectedLineModel == null) return;
+            if (selectedLineModel == null || DocumentModel.OriginLocation == null) return;
 
             // The dialog works on a deep clone, so cancelling leaves the line untouched.
             DocumentLine initialState = selectedLineModel.GetDocumentLine().GetClone();

@@ -116,13 +116,13 @@ namespace Backoffice.UI.ViewModels
             _entityEventStore.RegisterHandler<EntityChangedEvent<Document>>(evt => {
                 // Only GR documents reload this grid; change events for other document types are
                 // ignored. The handler reads _grDocumentType, which LoadDataAsync sets.
-                if (evt.Entity.DocumentTypeId == _grDocumentType.Id)
+                if (_grDocumentType is not null && evt.Entity.DocumentTypeId == _grDocumentType.Id)
                 {
                     RefreshDataAsync();
                 }
             });
 
-            LoadDataAsync();
+            _ = LoadInitialDataAsync();
         }
 
         private DocumentType _grDocumentType;
@@ -134,6 +134,18 @@ namespace Backoffice.UI.ViewModels
             await RefreshDocumentTypesAsync();
             await RefreshSeriesOptionsAsync();
             await RefreshDataAsync();
+        }
+
+        private async Task LoadInitialDataAsync()
+        {
+            try
+            {
+                await LoadDataAsync();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Erro", MessageBoxButton.OK, MessageBoxImage.Error);
+            }
         }
 
         private async Task RefreshDocumentTypesAsync()

@@ -363,7 +363,7 @@ namespace Backoffice.UI.ViewModels
                 {
                     if (documentLine.Product != null)
                     {
-                        documentLine.Product = await _productService.FindByIdAsync(documentLine.Product.Id!.Value);
+                        documentLine.Product = await _productService.FindByIdAsync(documentLine.Product.Id!.Value, new[] { "EggProductionSystem", "UOM", "ProductType", "StockTrackingType" });
                     }
                 }
             });
@@ -388,6 +388,7 @@ namespace Backoffice.UI.ViewModels
                     {
                         Series.Add(series);
                     }
+                    Series = new List<Series>(Series);
 
                     if (selectedSeriesId != null)
                     {
@@ -591,6 +592,7 @@ namespace Backoffice.UI.ViewModels
             {
                 // Allocations are dropped so pallets and lots are not carried over. Lines keep
                 // their product and quantities.
+                line.Id = null;
                 line.DocumentLineAllocations = new List<DocumentLineAllocation>();
             }
 
@@ -719,6 +721,11 @@ namespace Backoffice.UI.ViewModels
             // are merged back only after OK.
             var documentHandlingUnits = HandlingUnits.ToList();
             // An origin location must be set because its producer code is read directly.
+            if (DocumentModel.OriginLocation is null)
+            {
+                return;
+            }
+
             DocumentLineDetailDialog documentLineDetailDialog = new DocumentLineDetailDialog(
                 _gtDocumentType.OperationType,
                 IsClosed,
@@ -908,7 +915,7 @@ namespace Backoffice.UI.ViewModels
             {
                 if (DocumentModel.DocumentLines.Any(dl => dl.OrderedQuantity > 0 && dl.DocumentLineAllocations.Sum(dla => dla.Quantity) < dl.OrderedQuantity))
                 {
-                    if (_messageDialogManager.Show("Existem linha não satisfeitas\n Tem a certeza que quer fechar o documento?", "Confirmação", MessageDialogButton.YesNo, MessageDialogIcon.Warning) == MessageDialogResult.No)
+                    if (_messageDialogManager.Show("Existem linha não satisfeitas\n Tem a certeza que quer fechar o documento?", "Confirmação", MessageDialogButton.YesNo, MessageDialogIcon.Warning) != MessageDialogResult.Yes)
                     {
                         return false;
                     }

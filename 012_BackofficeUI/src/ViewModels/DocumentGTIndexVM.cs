@@ -42,6 +42,7 @@ namespace Backoffice.UI.ViewModels
         [ObservableProperty]
         [NotifyCanExecuteChangedFor(nameof(EditCommand))]
         [NotifyCanExecuteChangedFor(nameof(DeleteCommand))]
+        [NotifyCanExecuteChangedFor(nameof(PrintLabelsCommand))]
         private Document? selectedItem;
 
         [ObservableProperty]
@@ -120,17 +121,17 @@ namespace Backoffice.UI.ViewModels
             _entityEventStore.RegisterHandler<EntityChangedEvent<Document>>(evt =>
             {
                 // _gtDocumentType is still unset until RefreshDocumentStatusAsync has finished, so
-                // this handler relies on the first load having completed. It reloads only when the
+                // this handler does nothing until the first load has completed. It reloads only when the
                 // changed document is of the GT type.
-                if (evt.Entity.DocumentTypeId == _gtDocumentType.Id)
+                if (_gtDocumentType is not null && evt.Entity.DocumentTypeId == _gtDocumentType.Id)
                 {
                     _ = RefreshDataAsync();
                 }
             });
 
             // This call is not awaited, so the constructor returns before any data is loaded. Any
-            // failure in the load goes unobserved.
-            _ = LoadDataAsync();
+            // failure in the load is shown in a message box.
+            _ = LoadInitialDataAsync();
         }
 
         private async Task LoadDataAsync()
@@ -140,6 +141,18 @@ namespace Backoffice.UI.ViewModels
             await RefreshDocumentStatusAsync();
             await RefreshSeriesOptionsAsync();
             await RefreshDataAsync();
+        }
+
+        private async Task LoadInitialDataAsync()
+        {
+            try
+            {
+                await LoadDataAsync();
+            }
+            catch (Exception ex)
+            {
+                System.Windows.MessageBox.Show(ex.Message, "Erro", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+            }
         }
 
         private async Task RefreshDocumentStatusAsync()

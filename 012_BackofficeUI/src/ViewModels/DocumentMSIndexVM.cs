@@ -104,14 +104,14 @@ namespace Backoffice.UI.ViewModels
             _entityEventStore.RegisterHandler<EntityChangedEvent<Document>>(evt => {
                 // Only changes to documents of this screen's "MS" type reload the list; changes to
                 // other document types are ignored.
-                if (evt.Entity.DocumentTypeId == _msDocumentType.Id)
+                if (_msDocumentType is not null && evt.Entity.DocumentTypeId == _msDocumentType.Id)
                 {
                     RefreshDataAsync();
                 }
             });
             // The constructor starts loading without awaiting it, so the list fills after
             // construction returns.
-            LoadDataAsync();
+            _ = LoadInitialDataAsync();
         }
 
         private async Task LoadDataAsync()
@@ -121,6 +121,18 @@ namespace Backoffice.UI.ViewModels
             await RefreshDocumentTypesAsync();
             await RefreshSeriesOptionsAsync();
             await RefreshDataAsync();
+        }
+
+        private async Task LoadInitialDataAsync()
+        {
+            try
+            {
+                await LoadDataAsync();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Erro", MessageBoxButton.OK, MessageBoxImage.Error);
+            }
         }
 
         private async Task RefreshDocumentTypesAsync()

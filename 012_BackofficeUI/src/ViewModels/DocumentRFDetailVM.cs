@@ -178,7 +178,7 @@ public partial class DocumentRFDetailVM : ObservableValidator
             foreach (DocumentLineModel line in DocumentModel.DocumentLines)
             {
                 if (line.Product != null)
-                    line.Product = await _productService.FindByIdAsync(line.Product!.Id!.Value);
+                    line.Product = await _productService.FindByIdAsync(line.Product!.Id!.Value, ["UOM", "ProductType"]);
             }
         });
     }
@@ -213,6 +213,7 @@ public partial class DocumentRFDetailVM : ObservableValidator
             {
                 Series.Add(series);
             }
+            Series = new List<Series>(Series);
 
             // Restaurar o objeto correto da coleção usando o ID
             if (selectedSeriesId.HasValue)
@@ -248,6 +249,7 @@ public partial class DocumentRFDetailVM : ObservableValidator
         // A null line list is treated as empty.
         foreach (var line in document.DocumentLines ?? new List<DocumentLine>())
         {
+            line.Id = null;
             line.DocumentLineAllocations = new List<DocumentLineAllocation>();
         }
 

@@ -117,13 +117,13 @@ public partial class DocumentRFIndexVM : ObservableObject, IEntityIndexVM<Docume
         {
             // Only changes to documents of the RF type reload the grid, so edits to other document
             // types do not trigger a query.
-            if (evt.Entity.DocumentTypeId == _rfDocumentType.Id)
+            if (_rfDocumentType is not null && evt.Entity.DocumentTypeId == _rfDocumentType.Id)
             {
                 RefreshDataAsync();
             }
         });
 
-        LoadDataAsync();
+        _ = LoadInitialDataAsync();
     }
 
     private async Task LoadDataAsync()
@@ -133,6 +133,18 @@ public partial class DocumentRFIndexVM : ObservableObject, IEntityIndexVM<Docume
         await RefreshDocumentTypesAsync();
         await RefreshSeriesOptionsAsync();
         await RefreshDataAsync();
+    }
+
+    private async Task LoadInitialDataAsync()
+    {
+        try
+        {
+            await LoadDataAsync();
+        }
+        catch (Exception ex)
+        {
+            MessageBox.Show(ex.Message, "Erro", MessageBoxButton.OK, MessageBoxImage.Error);
+        }
     }
 
     private async Task RefreshDocumentTypesAsync()

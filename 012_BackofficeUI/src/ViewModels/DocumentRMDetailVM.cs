@@ -233,9 +233,9 @@ namespace Backoffice.UI.ViewModels
 				{
 					if(line.Product != null)
 					{
-						// Every line that has a product gets a freshly loaded copy of it, without
-						// includes, whenever any product is updated.
-						line.Product = await _productService.FindByIdAsync(line.Product.Id!.Value);
+						// Every line that has a product gets a freshly loaded copy of it, with the
+						// includes LoadProduct uses, whenever any product is updated.
+						line.Product = await _productService.FindByIdAsync(line.Product.Id!.Value, new[] { nameof(Product.EggProductionSystem), nameof(Product.ProductType), nameof(Product.ProductPackagings), nameof(Product.StockTrackingType), nameof(Product.UOM) });
 					}
 				}
 			});
@@ -257,6 +257,7 @@ namespace Backoffice.UI.ViewModels
 				{
 					Series.Add(item);
 				}
+				Series = new List<Series>(Series);
 
 				if (selectedSeriesId != null)
 				{
@@ -298,6 +299,7 @@ namespace Backoffice.UI.ViewModels
 				{
 					Locations.Add(location);
 				}
+				Locations = new List<Location>(Locations);
 
 				if (selectedLocationId != null)
 				{
@@ -389,6 +391,7 @@ namespace Backoffice.UI.ViewModels
 
 			foreach (var documentLine in document.DocumentLines ?? new List<DocumentLine>())
 			{
+				documentLine.Id = null;
 				documentLine.DocumentLineAllocations = new List<DocumentLineAllocation>();
 			}
 
@@ -955,8 +958,8 @@ namespace Backoffice.UI.ViewModels
 					var result = _messageDialogManager.Show(
 						"Existem linha não satisfeitas\n Tem a certeza que quer fechar o documento?",
 						"Confirmação", MessageDialogButton.YesNo, MessageDialogIcon.Question);
-					// Only an explicit No aborts. Any other dialog result continues with the save.
-					if (result == MessageDialogResult.No)
+					// Only an explicit Yes continues with the save. Any other dialog result aborts.
+					if (result != MessageDialogResult.Yes)
 					{
 						return false;
 					}

@@ -124,7 +124,7 @@ namespace Backoffice.UI.ViewModels
                     {
                         // Replaces each product with a fresh instance looked up by its id; the
                         // cast assumes every assigned product already has an id.
-                        documentLineModel.Product = await _productService.FindByIdAsync((Guid)documentLineModel.Product.Id);
+                        documentLineModel.Product = await _productService.FindByIdAsync((Guid)documentLineModel.Product.Id, new[] { nameof(Product.EggProductionSystem), nameof(Product.ProductType), nameof(Product.ProductPackagings), nameof(Product.StockTrackingType), nameof(Product.UOM) });
                     }
                 }
             });
@@ -132,16 +132,17 @@ namespace Backoffice.UI.ViewModels
 
         protected async Task RefreshUOMs()
         {
-            // Uoms is a plain List, so clearing and refilling it raises no change notification to
-            // bindings.
+            // Uoms is a plain List, so a newly filled list is assigned to raise the change
+            // notification to bindings.
             await _uiThreadHelper.RunOnUIThreadAsync(async () =>
             {
                 var uoms = await _uomService.GetAllAsync();
-                Uoms.Clear();
+                var loadedUoms = new List<UOM>();
                 foreach (UOM uom in uoms)
                 {
-                    Uoms.Add(uom);
+                    loadedUoms.Add(uom);
                 }
+                Uoms = loadedUoms;
             });
         }
 
@@ -235,8 +236,8 @@ namespace Backoffice.UI.ViewModels
                     return false;
                 }
                 // Asks for confirmation when any line has more allocated than ordered, e.g.
-                // ordered 5 with allocations 3 and 4 gives 7 > 5; answering No aborts, any other
-                // result continues.
+                // ordered 5 with allocations 3 and 4 gives 7 > 5; answering Yes continues, any other
+                // result aborts.
                 if (DocumentModel.DocumentLines.Any(dl => dl.OrderedQuantity < dl.DocumentLineAllocations.Sum(dla => dla.Quantity)))
                 {
                     var dlgResult = _messageDialogManager.Show(
@@ -244,7 +245,7 @@ namespace Backoffice.UI.ViewModels
                         "Confirmação",
                         MessageDialogButton.YesNo,
                         MessageDialogIcon.Question);
-                    if (dlgResult == MessageDialogResult.No)
+                    if (dlgResult != MessageDialogResult.Yes)
                     {
                         return false;
                     }
