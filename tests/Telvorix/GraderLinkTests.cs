@@ -7,12 +7,12 @@ namespace Tests.TelvorixLink;
 /// <summary>
 /// The grader link on a folder the test makes from the grader files in Data/Telvorix/Folder.
 /// </summary>
-public class Issue22GraderLinkTests : IDisposable
+public class GraderLinkTests : IDisposable
 {
     private static readonly string Data = Path.Combine(AppContext.BaseDirectory, "Data", "Telvorix", "Folder");
     private readonly string _dir = Directory.CreateTempSubdirectory("telvorix").FullName;
 
-    public Issue22GraderLinkTests()
+    public GraderLinkTests()
     {
         foreach (var file in Directory.GetFiles(Data))
             File.Copy(file, Path.Combine(_dir, Path.GetFileName(file)));

@@ -13,11 +13,11 @@ namespace Tests.ImportExport;
 /// <summary>
 /// The Backoffice's product import (product index, Import) through its Api services and the stand-in server.
 /// </summary>
-public class Issue22ProductImportTests : IClassFixture<ApiServerFixture>
+public class ProductImportTests : IClassFixture<ApiServerFixture>
 {
     private readonly ApiServerFixture _server;
 
-    public Issue22ProductImportTests(ApiServerFixture server) => _server = server;
+    public ProductImportTests(ApiServerFixture server) => _server = server;
 
     [Fact]
     public async Task A_two_row_product_sheet_imports_both_rows_with_their_type_unit_and_status()

@@ -20,11 +20,11 @@ namespace Tests.BarnEntry;
 /// also after the server was down, and the report layouts come down to the terminal.
 /// </summary>
 [Collection("BarnEntry")]
-public class Issue19TerminalDocumentSyncTests : IClassFixture<ApiServerFixture>
+public class TerminalDocumentSyncTests : IClassFixture<ApiServerFixture>
 {
     private readonly ApiServerFixture _server;
 
-    public Issue19TerminalDocumentSyncTests(ApiServerFixture server) => _server = server;
+    public TerminalDocumentSyncTests(ApiServerFixture server) => _server = server;
 
     private async Task<ApiDocumentService> ServerDocuments()
     {

@@ -9,13 +9,13 @@ using Xunit;
 namespace Tests.Api;
 
 /// <summary>
-/// Issue 20: the Backoffice's Api services on the stand-in server's fresh database.
+/// The Backoffice's Api services on the stand-in server's fresh database.
 /// </summary>
-public class Issue20FreshDatabaseTests : IClassFixture<ApiServerFixture>
+public class FreshDatabaseTests : IClassFixture<ApiServerFixture>
 {
     private readonly ApiServerFixture _server;
 
-    public Issue20FreshDatabaseTests(ApiServerFixture server) => _server = server;
+    public FreshDatabaseTests(ApiServerFixture server) => _server = server;
 
     private static T Service<T>(IServiceProvider client) => ActivatorUtilities.CreateInstance<T>(client);
 

@@ -4,7 +4,7 @@ using Shared.Data.Entities;
 using Tests.Api;
 using Xunit;
 
-namespace Tests.Backoffice2;
+namespace Tests.Backoffice;
 
 // The product screen's save of a BOM (ProductDetailVM → IBOMService → the server's DBBOMService).
 public class ProductBOMTests(ApiServerFixture server) : IClassFixture<ApiServerFixture>

@@ -11,10 +11,10 @@ using Xunit;
 namespace Tests.Backoffice;
 
 /// <summary>
-/// Issue 21: what the Backoffice screens hold, put in their models and saved through the Api
+/// What the Backoffice screens hold, put in their models and saved through the Api
 /// services against the stand-in server, reads back from the server as it was.
 /// </summary>
-public class Issue21BackofficeSaveTests(ApiServerFixture server) : IClassFixture<ApiServerFixture>
+public class BackofficeSaveTests(ApiServerFixture server) : IClassFixture<ApiServerFixture>
 {
     private static readonly Guid QuantityTrackingId = Guid.Parse("B850AB42-E99C-4A5B-B5A5-6B9D330D085B");
     private static readonly Guid PalletTypeId = Guid.Parse("9E11699F-333C-48BD-98B1-2FA1C3FE65E1");

@@ -1,7 +1,7 @@
 using Shared.Libs;
 using Xunit;
 
-namespace Tests.Backoffice2;
+namespace Tests.Backoffice;
 
 // GS1BarcodeWindow's reading of a scan: "^" + the scan with group separators as '^'.
 public class GS1EncoderTests

@@ -18,11 +18,11 @@ namespace Tests.TelvorixLink;
 /// net10.0-windows and WPF does not run here, so it is loaded by path, made without its constructor (which builds
 /// WPF views), and given the services and state that constructor and the link give it.
 /// </summary>
-public class Issue22ProductionTemplatesTests : IClassFixture<ApiServerFixture>
+public class ProductionTemplatesTests : IClassFixture<ApiServerFixture>
 {
     private readonly ApiServerFixture _server;
 
-    public Issue22ProductionTemplatesTests(ApiServerFixture server) => _server = server;
+    public ProductionTemplatesTests(ApiServerFixture server) => _server = server;
 
     [Fact]
     public async Task A_template_renamed_on_the_grader_leaves_one_grader_product_with_the_new_name()
