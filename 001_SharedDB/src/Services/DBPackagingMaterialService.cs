@@ -86,7 +86,7 @@ namespace Shared.DB.Services
                         // Counts separators between layers, using the level below's quantity; e.g.
                         // 33 below with 10 per layer gives floor(32/10) = 3. On level 1 the
                         // previous quantity is 0, so the result is negative and nothing is added.
-                        var uneededSeparator = (double)Math.Floor((previousLayerQuantity - 1) / material.QuantityPerLayer);
+                        var uneededSeparator = Math.Floor((previousLayerQuantity - 1) / material.QuantityPerLayer);
                         if (uneededSeparator > 0)
                         {
                             var separatorPackagingMaterialStock = new PackagingMaterialStockModel()
