@@ -86,14 +86,14 @@ namespace Shared.DB.Services
                         // Counts separators between layers, using the level below's quantity; e.g.
                         // 33 below with 10 per layer gives floor(32/10) = 3. On level 1 the
                         // previous quantity is 0, so the result is negative and nothing is added.
-                        var uneededSeparator = Math.Floor((previousLayerQuantity - 1) / material.QuantityPerLayer);
-                        if (uneededSeparator > 0)
+                        var separatorQuantity = Math.Floor((previousLayerQuantity - 1) / material.QuantityPerLayer);
+                        if (separatorQuantity > 0)
                         {
                             var separatorPackagingMaterialStock = new PackagingMaterialStockModel()
                             {
                                 Product = material.SeparatorProduct,
                                 UOM = baseUnit,
-                                RequiredQuantity = uneededSeparator,
+                                RequiredQuantity = separatorQuantity,
                                 AvailableQuantity = 0,
                             };
 
