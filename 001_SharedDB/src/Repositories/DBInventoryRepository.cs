@@ -151,7 +151,7 @@ public class DBInventoryRepository : IInventoryRepository
                 Date = dla.Document.CreatedAt,
                 
                 Direction = isOrigin ? StockMovementDirection.Out : StockMovementDirection.In,
-                Status = dla.StockMovementType == (int)StockMovementType.Virgin
+                Status = dla.StockMovementType == StockMovementType.Virgin
                     ? StockStatus.Available
                     : (dla.StockMovementType == StockMovementType.Consumed
                         ? (isOrigin ? StockStatus.Available : StockStatus.Consumed)
