@@ -295,7 +295,7 @@ public class ProductionRunModel : ObservableValidator
         }
         // Lanes are collected product by product, so the sort puts outputs in lane order. OrderBy
         // is stable, so two outputs on the same lane keep their product order.
-        return outputs.OrderBy(x => (int)x.Lane).ToList();
+        return outputs.OrderBy(x => x.Lane).ToList();
     }
 
     private string GetEggSize(Product product)
