@@ -275,10 +275,9 @@ internal static class ModelToXmlConverter
     /// </summary>
     private static DateTime NormalizeDatetime(DateTime dateTime)
     {
-        const long TICKS_PER_SECOND = TimeSpan.TicksPerSecond;
         // Subtracting the remainder truncates rather than rounds, so 59.999 seconds stays in the
         // same second and never carries into the next minute.
-        return new DateTime(dateTime.Ticks - dateTime.Ticks % TICKS_PER_SECOND, DateTimeKind.Unspecified);
+        return new DateTime(dateTime.Ticks - dateTime.Ticks % TimeSpan.TicksPerSecond, DateTimeKind.Unspecified);
     }
 
     /// <summary>
