@@ -62,8 +62,8 @@ namespace Shared.DB.Repositories
                     query = query.Include(include);
                 }
             }
-            var entities = await query.FirstOrDefaultAsync();
-            return entities;
+            var handlingUnit = await query.FirstOrDefaultAsync();
+            return handlingUnit;
         }
 
         public async Task<List<HandlingUnit>> GetAllAsync(HandlingUnitFilter? filter = default, string[]? includes = null, bool includeDeleted = false)
@@ -112,8 +112,8 @@ namespace Shared.DB.Repositories
             }
 
             // Gives the latest change time among the units that match the filter.
-            var entity = await query.MaxAsync(entity => (DateTime?)entity.UpdatedAt);
-            return entity;
+            var lastUpdatedAt = await query.MaxAsync(entity => (DateTime?)entity.UpdatedAt);
+            return lastUpdatedAt;
         }
 
         public async Task<List<HandlingUnit>?> GetUpdatedSinceAsync(DateTime dateTime, HandlingUnitFilter? filter = default, string[]? includes = null, bool includeDeleted = false)
@@ -142,8 +142,8 @@ namespace Shared.DB.Repositories
                 query = query.IgnoreQueryFilters();
             }
 
-            var entity = await query.ToListAsync();
-            return entity;
+            var handlingUnits = await query.ToListAsync();
+            return handlingUnits;
         }
 
         /// <summary>
