@@ -224,8 +224,8 @@ public class RealTimeFileMonitor : BaseOmniDataSource
 		DateTime lastWriteTimeUtc = fileInfo.LastWriteTimeUtc;
 		// The timestamp in the snapshot name is the last write time converted to this zone, while
 		// HandleFileEvent uses UTC.
-		TimeZoneInfo asiaIcelandStandardTime = TimeZoneInfo.FindSystemTimeZoneById("GMT Standard Time");
-		DateTime fileTimestamp = TimeZoneInfo.ConvertTimeFromUtc(lastWriteTimeUtc, asiaIcelandStandardTime);
+		TimeZoneInfo gmtStandardTime = TimeZoneInfo.FindSystemTimeZoneById("GMT Standard Time");
+		DateTime fileTimestamp = TimeZoneInfo.ConvertTimeFromUtc(lastWriteTimeUtc, gmtStandardTime);
 		string timestamp = fileTimestamp.ToString("yyyyMMddHHmmss");
 		string filename = $"{filenameWithoutExtension}_{timestamp}.xml";
 		string? currentDirectory = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
