@@ -120,13 +120,13 @@ namespace Shared.DB.Services
 				throw new InvalidOperationException("Cannot have duplicate LocationId values for the same EggGrader.");
 			}
 			
-			var beforeStockLayingHouses = await _eggGraderLayingHouseRepository.GetByEggGraderIdAsync(eggGrader.Id!.Value);
+			var storedLayingHouses = await _eggGraderLayingHouseRepository.GetByEggGraderIdAsync(eggGrader.Id!.Value);
 			
 			var recordsToAdd = eggGraderLayingHouses.Where(ps => !ps.Id.HasValue).ToList();
 			var recordsToUpdate = eggGraderLayingHouses.Where(ps => ps.Id.HasValue).ToList();
 			// Example: stored ids {A, B, C} with incoming updates {B} delete A and C. New rows
 			// never match a stored Id, so they do not protect anything here.
-			var recordsToDelete = beforeStockLayingHouses.ExceptBy(recordsToUpdate.Select(ps => ps.Id), cps => cps.Id).ToList();
+			var recordsToDelete = storedLayingHouses.ExceptBy(recordsToUpdate.Select(ps => ps.Id), cps => cps.Id).ToList();
 
 			foreach (var recordToDelete in recordsToDelete)
 			{
@@ -180,11 +180,11 @@ namespace Shared.DB.Services
 				throw new InvalidOperationException("Cannot have duplicate ProductId values for the same EggGrader.");
 			}
 			
-			var beforeStockProductMappings = await _eggGraderProductMappingRepository.GetByEggGraderIdAsync(eggGrader.Id!.Value);
+			var storedProductMappings = await _eggGraderProductMappingRepository.GetByEggGraderIdAsync(eggGrader.Id!.Value);
 			
 			var recordsToAdd = eggGraderProductMappings.Where(ps => !ps.Id.HasValue).ToList();
 			var recordsToUpdate = eggGraderProductMappings.Where(ps => ps.Id.HasValue).ToList();
-			var recordsToDelete = beforeStockProductMappings.ExceptBy(recordsToUpdate.Select(ps => ps.Id), cps => cps.Id).ToList();
+			var recordsToDelete = storedProductMappings.ExceptBy(recordsToUpdate.Select(ps => ps.Id), cps => cps.Id).ToList();
 
 			foreach (var recordToDelete in recordsToDelete)
 			{
