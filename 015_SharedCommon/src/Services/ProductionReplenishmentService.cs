@@ -91,13 +91,13 @@ public class ProductionReplenishmentService(
             }
         }
 
-        var productRunProduct = productionRunModel.ProductionRunProducts.ToList();
+        var productionRunProducts = productionRunModel.ProductionRunProducts.ToList();
         if (productionRunProductId.HasValue)
         {
-            productRunProduct = productRunProduct.Where(prp => prp.Id == productionRunProductId).ToList();
+            productionRunProducts = productionRunProducts.Where(prp => prp.Id == productionRunProductId).ToList();
         }
 
-        foreach (var productionRunProduct in productRunProduct)
+        foreach (var productionRunProduct in productionRunProducts)
         {
             if (productionRunProduct.Product != null &&
                 productionRunProduct.BOM != null &&
