@@ -543,10 +543,10 @@ public class DBProductionRunService : DBBaseEntityService<ProductionRun>, IProdu
                     if (product.ProductType.Code == "packingmaterial")
                         continue;
 
-                    var cps = productionOrderLines.FirstOrDefault(cl => cl.Product?.Id == product.Id);
-                    if (cps == null)
+                    var issuedLine = productionOrderLines.FirstOrDefault(cl => cl.Product?.Id == product.Id);
+                    if (issuedLine == null)
                     {
-                        cps = new DocumentLine()
+                        issuedLine = new DocumentLine()
                         {
                             Product = product,
                             ProductId = product.Id,
@@ -557,11 +557,11 @@ public class DBProductionRunService : DBBaseEntityService<ProductionRun>, IProdu
                             Quantity = 0,
                             DocumentId = productionOrder.Id.Value
                         };
-                        productionOrder.DocumentLines.Add(cps);
+                        productionOrder.DocumentLines.Add(issuedLine);
                     }
 
-                    if (cps.DocumentLineAllocations == null)
-                        cps.DocumentLineAllocations = new List<DocumentLineAllocation>();
+                    if (issuedLine.DocumentLineAllocations == null)
+                        issuedLine.DocumentLineAllocations = new List<DocumentLineAllocation>();
 
                     // Stock comes from the first replenishment line for this product. When there
                     // is none, the allocation is keyed on a null handling unit and a null lot, and
@@ -574,7 +574,7 @@ public class DBProductionRunService : DBBaseEntityService<ProductionRun>, IProdu
                     // Allocations are matched on handling unit, lot and product, so a change in
                     // the stock the replenishment suggests starts a new allocation rather than
                     // moving quantity between them.
-                    var supplyAllocation = cps.DocumentLineAllocations.FirstOrDefault(dla =>
+                    var supplyAllocation = issuedLine.DocumentLineAllocations.FirstOrDefault(dla =>
                         dla.OriginHandlingUnitId == originHandlingUnit?.Id &&
                         dla.LotId == lot?.Id &&
                         dla.ProductId == product.Id);
@@ -583,7 +583,7 @@ public class DBProductionRunService : DBBaseEntityService<ProductionRun>, IProdu
                         supplyAllocation = new DocumentLineAllocation()
                         {
                             DocumentId = productionOrder.Id.Value,
-                            DocumentLineId = cps.Id,
+                            DocumentLineId = issuedLine.Id,
                             Product = product,
                             ProductId = product.Id,
                             UOM = product.UOM,
@@ -595,12 +595,12 @@ public class DBProductionRunService : DBBaseEntityService<ProductionRun>, IProdu
                             OriginLocation = productionOrder.OriginLocation,
                             DestinationLocation = fromLocation,
                         };
-                        cps.DocumentLineAllocations.Add(supplyAllocation);
+                        issuedLine.DocumentLineAllocations.Add(supplyAllocation);
                     }
 
                     supplyAllocation.Quantity += bom.ProductQuantity * packQuantity;
 
-                    cps.Quantity = cps.DocumentLineAllocations.Sum(dla => dla.Quantity);
+                    issuedLine.Quantity = issuedLine.DocumentLineAllocations.Sum(dla => dla.Quantity);
                 }
             }
 
@@ -618,10 +618,10 @@ public class DBProductionRunService : DBBaseEntityService<ProductionRun>, IProdu
                     if (product.ProductType.Code != "packingmaterial")
                         continue;
 
-                    var cps = productionOrderLines.FirstOrDefault(cl => cl.Product?.Id == product.Id);
-                    if (cps == null)
+                    var issuedLine = productionOrderLines.FirstOrDefault(cl => cl.Product?.Id == product.Id);
+                    if (issuedLine == null)
                     {
-                        cps = new DocumentLine()
+                        issuedLine = new DocumentLine()
                         {
                             Product = product,
                             ProductId = product.Id,
@@ -632,22 +632,22 @@ public class DBProductionRunService : DBBaseEntityService<ProductionRun>, IProdu
                             Quantity = 0,
                             DocumentId = productionOrder.Id.Value
                         };
-                        productionOrder.DocumentLines.Add(cps);
+                        productionOrder.DocumentLines.Add(issuedLine);
                     }
 
                     // Packing material line quantity grows by bom.Quantity per scan. The BOM loop,
                     // by contrast, recomputes its line quantity from its allocations.
-                    cps.Quantity += bom.Quantity;
+                    issuedLine.Quantity += bom.Quantity;
 
-                    if (cps.DocumentLineAllocations == null)
-                        cps.DocumentLineAllocations = new List<DocumentLineAllocation>();
+                    if (issuedLine.DocumentLineAllocations == null)
+                        issuedLine.DocumentLineAllocations = new List<DocumentLineAllocation>();
 
                     var replenishment = replenishments.FirstOrDefault(r => r.Product.Id == product.Id);
                     var stockLevel = replenishment?.Lines.FirstOrDefault()?.StockLevel;
 
                     var originHandlingUnit = stockLevel?.HandlingUnit;
                     var lot = stockLevel?.Lot;
-                    var supplyAllocation = cps.DocumentLineAllocations.FirstOrDefault(dla =>
+                    var supplyAllocation = issuedLine.DocumentLineAllocations.FirstOrDefault(dla =>
                         dla.OriginHandlingUnitId == originHandlingUnit?.Id &&
                         dla.LotId == lot?.Id &&
                         dla.ProductId == product.Id);
@@ -656,7 +656,7 @@ public class DBProductionRunService : DBBaseEntityService<ProductionRun>, IProdu
                         supplyAllocation = new DocumentLineAllocation()
                         {
                             DocumentId = productionOrder.Id.Value,
-                            DocumentLineId = cps.Id,
+                            DocumentLineId = issuedLine.Id,
                             Product = product,
                             ProductId = product.Id,
                             UOM = product.UOM,
@@ -668,7 +668,7 @@ public class DBProductionRunService : DBBaseEntityService<ProductionRun>, IProdu
                             OriginLocation = productionOrder.OriginLocation,
                             DestinationLocation = fromLocation,
                         };
-                        cps.DocumentLineAllocations.Add(supplyAllocation);
+                        issuedLine.DocumentLineAllocations.Add(supplyAllocation);
                     }
 
                     // The allocation also grows by bom.Quantity per scan, so it stays in step with
