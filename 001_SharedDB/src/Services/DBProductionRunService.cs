@@ -607,9 +607,9 @@ public class DBProductionRunService : DBBaseEntityService<ProductionRun>, IProdu
             // Handle PackingMaterialLines
             if (productionRunProduct.ProductPackaging?.ProductPackagingLines != null && productionRunProduct.ProductPackaging.ProductPackagingLines.Count > 0)
             {
-                foreach (var bom in productionRunProduct.ProductPackaging.ProductPackagingLines)
+                foreach (var packagingLine in productionRunProduct.ProductPackaging.ProductPackagingLines)
                 {
-                    var product = bom.Product;
+                    var product = packagingLine.Product;
 
                     // This is the mirror of the BOM filter above: only packing-material lines are
                     // handled here. Because a material is looked up by product in the same issued
@@ -628,16 +628,16 @@ public class DBProductionRunService : DBBaseEntityService<ProductionRun>, IProdu
                             UOM = product.UOM,
                             UOMId = product.UOMId,
                             DocumentLineType = DocumentLineType.Issued,
-                            OrderedQuantity = bom.Quantity * productionOrder.QuantityPlanned,
+                            OrderedQuantity = packagingLine.Quantity * productionOrder.QuantityPlanned,
                             Quantity = 0,
                             DocumentId = productionOrder.Id.Value
                         };
                         productionOrder.DocumentLines.Add(issuedLine);
                     }
 
-                    // Packing material line quantity grows by bom.Quantity per scan. The BOM loop,
-                    // by contrast, recomputes its line quantity from its allocations.
-                    issuedLine.Quantity += bom.Quantity;
+                    // Packing material line quantity grows by packagingLine.Quantity per scan. The BOM
+                    // loop, by contrast, recomputes its line quantity from its allocations.
+                    issuedLine.Quantity += packagingLine.Quantity;
 
                     if (issuedLine.DocumentLineAllocations == null)
                         issuedLine.DocumentLineAllocations = new List<DocumentLineAllocation>();
@@ -671,9 +671,9 @@ public class DBProductionRunService : DBBaseEntityService<ProductionRun>, IProdu
                         issuedLine.DocumentLineAllocations.Add(supplyAllocation);
                     }
 
-                    // The allocation also grows by bom.Quantity per scan, so it stays in step with
-                    // the line's own increment above.
-                    supplyAllocation.Quantity += bom.Quantity;
+                    // The allocation also grows by packagingLine.Quantity per scan, so it stays in step
+                    // with the line's own increment above.
+                    supplyAllocation.Quantity += packagingLine.Quantity;
                 }
             }
 
