@@ -16,9 +16,9 @@ public class InventoryService : Shared.Interfaces.IInventoryService
     /// </summary>
     private readonly IApiClient _apiClient;
 
-    public InventoryService(IApiClient apiCLient)
+    public InventoryService(IApiClient apiClient)
     {
-        _apiClient = apiCLient;
+        _apiClient = apiClient;
     }
 
     /// <summary>
