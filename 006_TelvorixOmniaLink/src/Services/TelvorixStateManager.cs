@@ -295,9 +295,9 @@ public class TelvorixStateManager
     /// Merges supplies without removing any. Every other active supply that shares at least one
     /// zone with an incoming supply is marked stopping.
     /// </summary>
-    private void ProcessSupplyShiftActual(SupplyShiftActual supplyActual, DateTime eventDateTime)
+    private void ProcessSupplyShiftActual(SupplyShiftActual supplyShiftActual, DateTime eventDateTime)
     {
-        foreach (var supplyLine in supplyActual.Supplies)
+        foreach (var supplyLine in supplyShiftActual.Supplies)
         {
             var existing = TelvorixState.SupplyLines.FirstOrDefault(l => l.Id == supplyLine.Id);
             if (existing == null)
