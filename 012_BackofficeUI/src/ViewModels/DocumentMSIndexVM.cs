@@ -153,10 +153,10 @@ namespace Backoffice.UI.ViewModels
                 var series = await _seriesService.GetAllAsync();
                 // The null key is the "Todas" entry; selecting it passes a null series id, so the
                 // list is not filtered by series.
-                var productTypes =
+                var options =
                     new List<KeyValuePair<Guid?, string>> { new KeyValuePair<Guid?, string>(null, "Todas") };
-                productTypes.AddRange(series.Select(pt => new KeyValuePair<Guid?, string>(pt.Id, pt.Name)));
-                SeriesOptions = productTypes;
+                options.AddRange(series.Select(s => new KeyValuePair<Guid?, string>(s.Id, s.Name)));
+                SeriesOptions = options;
             });
         }
 
