@@ -189,7 +189,7 @@ namespace Backoffice.UI.ViewModels
                     // filter; the list is built whole and then assigned so the change notification
                     // fires once.
                     List<KeyValuePair<Guid?, string>> newSeriesOptions = [new KeyValuePair<Guid?, string>(null, "Todas")];
-                    newSeriesOptions.AddRange(items.Select(pt => new KeyValuePair<Guid?, string>(pt.Id, pt.Name)));
+                    newSeriesOptions.AddRange(items.Select(s => new KeyValuePair<Guid?, string>(s.Id, s.Name)));
                     SeriesOptions = newSeriesOptions;
                 }
             );

@@ -129,7 +129,7 @@ public partial class DocumentECIndexVM : ObservableObject, IEntityIndexVM<Docume
                 [
                     new KeyValuePair<Guid?, string>(null, "Todas")
                 ];
-            auxSeriesOptions.AddRange(series.Select(pt => new KeyValuePair<Guid?, string>(pt.Id, pt.Name)));
+            auxSeriesOptions.AddRange(series.Select(s => new KeyValuePair<Guid?, string>(s.Id, s.Name)));
             // A new list is assigned instead of mutating the old one, so the property raises a
             // change notification.
             SeriesOptions = auxSeriesOptions;

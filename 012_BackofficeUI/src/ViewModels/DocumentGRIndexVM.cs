@@ -173,7 +173,7 @@ namespace Backoffice.UI.ViewModels
                     new(null, "Todas")
                 };
 
-                options.AddRange(allSeries.Select(pt => new KeyValuePair<Guid?, string>(pt.Id, pt.Name)));
+                options.AddRange(allSeries.Select(s => new KeyValuePair<Guid?, string>(s.Id, s.Name)));
                 // A new list is assigned rather than the old one filled, because List raises no
                 // change events and only the property setter notifies the view.
                 SeriesOptions = options;

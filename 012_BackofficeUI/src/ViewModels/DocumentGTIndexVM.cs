@@ -174,7 +174,7 @@ namespace Backoffice.UI.ViewModels
                 // The null key is always first. Selecting it passes a null SelectedSeriesId to the
                 // paged query.
                 var options = new List<KeyValuePair<Guid?, string>> { new(null, "Todas") };
-                options.AddRange(series.Select(pt => new KeyValuePair<Guid?, string>(pt.Id, pt.Name)));
+                options.AddRange(series.Select(s => new KeyValuePair<Guid?, string>(s.Id, s.Name)));
                 // Assigning a new list rather than adding to the old one changes the reference,
                 // which is what raises the property change for the bound selector.
                 SeriesOptions = options;

@@ -168,7 +168,7 @@ public partial class DocumentRFIndexVM : ObservableObject, IEntityIndexVM<Docume
             // The null key stands for "Todas". Choosing it sets SelectedSeriesId to null, which is
             // then passed to the service as the series argument.
             var options = new List<KeyValuePair<Guid?, string>>(1) { new(null, "Todas") };
-            options.AddRange(series.Select(pt => new KeyValuePair<Guid?, string>(pt.Id, pt.Name)));
+            options.AddRange(series.Select(s => new KeyValuePair<Guid?, string>(s.Id, s.Name)));
 
             // The whole list is reassigned so the property raises a change notification. Adding to
             // the existing list would not update the bound filter.

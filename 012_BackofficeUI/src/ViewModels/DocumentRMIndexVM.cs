@@ -189,7 +189,7 @@ public partial class DocumentRMIndexVM : ObservableObject, IEntityIndexVM<Docume
             var seriesOptions = new List<KeyValuePair<Guid?, string>> {
                 new(null, "Todas")
             };
-            seriesOptions.AddRange(series.Select(pt => new KeyValuePair<Guid?, string>(pt.Id, pt.Name)));
+            seriesOptions.AddRange(series.Select(s => new KeyValuePair<Guid?, string>(s.Id, s.Name)));
             // A new list is assigned instead of mutating the old one, so the generated setter
             // raises PropertyChanged and bound comboboxes rebind.
             SeriesOptions = seriesOptions;

@@ -191,7 +191,7 @@ namespace Backoffice.UI.ViewModels
                 // The null key is the "Todas" entry, and passing a null SelectedSeriesId to the
                 // paginated query is how the list asks for every series.
                 var seriesOptions = new List<KeyValuePair<Guid?, string>> { new(null, "Todas") };
-                seriesOptions.AddRange(series.Select(pt => new KeyValuePair<Guid?, string>(pt.Id, pt.Name)));
+                seriesOptions.AddRange(series.Select(s => new KeyValuePair<Guid?, string>(s.Id, s.Name)));
 
                 // A new list is assigned instead of filling the old one, so the generated setter
                 // raises PropertyChanged and the bound selector picks up the change.
