@@ -113,7 +113,7 @@ namespace Backoffice.UI.ViewModels
             {
                 _activityStatus = await _activityStatusService.GetAllAsync();
                 var res = new List<KeyValuePair<Guid?, string>>() { new(null, "Todos") };
-                res.AddRange(_activityStatus.Select(pt => new KeyValuePair<Guid?, string>(pt.Id, pt.Description)));
+                res.AddRange(_activityStatus.Select(status => new KeyValuePair<Guid?, string>(status.Id, status.Description)));
                 ActivityStatusOptions = res;
             });
         }
