@@ -173,12 +173,12 @@ namespace Shared.Client.Wpf.TerminalDialogs
                 return;
             }
 
-            var rawEggPodType = _productTypes.First(pt => pt.Code == "rawegg");
+            var rawEggProductType = _productTypes.First(pt => pt.Code == "rawegg");
 
             var filter = new ProductFilter()
             {
                 EggProductionSystemId = SelectedEggProductionSystem?.Id,
-                ProductTypeIds = new() { rawEggPodType.Id.Value }
+                ProductTypeIds = new() { rawEggProductType.Id.Value }
             };
 
 
