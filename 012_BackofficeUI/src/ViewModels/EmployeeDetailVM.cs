@@ -89,15 +89,15 @@ namespace Backoffice.UI.ViewModels
         }
         private void DuplicateEmployee()
         {
-            Employee _model = EmployeeModel.GetEmployee();
+            Employee employee = EmployeeModel.GetEmployee();
 
             // Clearing Id makes the copy save as a new record, and clearing Code forces a fresh
             // code, since Validate rejects an empty one and ValidateDatabase would reject the
             // original's.
-            _model.Id = null;
-            _model.Code = string.Empty;
-            _model.Name += " (copia)";
-            EmployeeModel = new EmployeeModel(_model);
+            employee.Id = null;
+            employee.Code = string.Empty;
+            employee.Name += " (copia)";
+            EmployeeModel = new EmployeeModel(employee);
         }
         private async Task LoadEmployeeAsync(Guid employeeId)
         {
@@ -105,8 +105,8 @@ namespace Backoffice.UI.ViewModels
 
             // A missing Id throws here; from Save and the navigation commands this surfaces as an
             // exception of the command, and inside Save it is caught and shown.
-            Employee _model = await _employeeService.FindByIdAsync(employeeId, includes) ?? throw new Exception("Funcionário não encontrado");
-            this.EmployeeModel = new EmployeeModel(_model);
+            Employee employee = await _employeeService.FindByIdAsync(employeeId, includes) ?? throw new Exception("Funcionário não encontrado");
+            this.EmployeeModel = new EmployeeModel(employee);
         }
 
         #endregion Prepare
@@ -131,10 +131,10 @@ namespace Backoffice.UI.ViewModels
 
         protected async Task<bool> ValidateDatabase()
         {
-            var _EmployeeDb = await this._employeeService.FindByCodeAsync(EmployeeModel.Code);
+            var existingEmployee = await this._employeeService.FindByCodeAsync(EmployeeModel.Code);
             // A match on the record's own Id is not a conflict, so saving an existing employee
             // with its unchanged code passes; for a new record Id is null and any match fails.
-            if (_EmployeeDb != null && _EmployeeDb.Id != this.EmployeeModel.Id)
+            if (existingEmployee != null && existingEmployee.Id != this.EmployeeModel.Id)
             {
                 _messageDialogManager.Show("Código já existe", "Erro Validação", MessageDialogButton.Ok, MessageDialogIcon.Error);
                 return false;
@@ -152,21 +152,21 @@ namespace Backoffice.UI.ViewModels
             if (!await this.ValidateDatabase())
                 return;
 
-            Employee _Employee = this.EmployeeModel.GetEmployee();
+            Employee employee = this.EmployeeModel.GetEmployee();
             // The navigation property is cleared before saving so only the employee row is sent;
             // the reload afterwards brings User back through the "User" include.
-            _Employee.User = null;
+            employee.User = null;
 
-            string _message = (_Employee.Id == null) ? "Registo Criado!" : "Registo Atualizado!";
+            string message = (employee.Id == null) ? "Registo Criado!" : "Registo Atualizado!";
             try
             {
-                _Employee = await _employeeService.SaveAsync(_Employee);
+                employee = await _employeeService.SaveAsync(employee);
 
                 // Reloading from the service replaces the model with what was stored, including
                 // the Id assigned to a new record, so later saves update instead of inserting
                 // again.
-                await this.LoadEmployeeAsync(_Employee.Id.Value);
-                _messageDialogManager.Show(_message, "Successo", MessageDialogButton.Ok, MessageDialogIcon.Info);
+                await this.LoadEmployeeAsync(employee.Id.Value);
+                _messageDialogManager.Show(message, "Successo", MessageDialogButton.Ok, MessageDialogIcon.Info);
             }
             catch (Exception ex)
             {
@@ -207,8 +207,8 @@ namespace Backoffice.UI.ViewModels
         [RelayCommand(CanExecute = nameof(CanDelete))]
         async Task Delete()
         {
-            MessageDialogResult _result = _messageDialogManager.Show("Tem a certeza que quer apagar este funcionário?", "Confirmação", MessageDialogButton.YesNo, MessageDialogIcon.Question);
-            if (_result != MessageDialogResult.Yes)
+            MessageDialogResult result = _messageDialogManager.Show("Tem a certeza que quer apagar este funcionário?", "Confirmação", MessageDialogButton.YesNo, MessageDialogIcon.Question);
+            if (result != MessageDialogResult.Yes)
                 return;
             try
             {
@@ -229,11 +229,11 @@ namespace Backoffice.UI.ViewModels
         [RelayCommand]
         async Task First()
         {
-            var _model = await this._employeeService.GetFirstAsync();
+            var employee = await this._employeeService.GetFirstAsync();
             // Skips the reload when the target is already shown, so unsaved edits on it are kept.
-            if (_model == null || _model.Id == EmployeeModel.Id) return;
+            if (employee == null || employee.Id == EmployeeModel.Id) return;
 
-            await this.LoadEmployeeAsync(_model.Id.Value);
+            await this.LoadEmployeeAsync(employee.Id.Value);
         }
         [RelayCommand]
         async Task Next()
@@ -241,26 +241,26 @@ namespace Backoffice.UI.ViewModels
             // Next and Previous need a stored record to step from; on an unsaved employee they do
             // nothing.
             if (!EmployeeModel.Id.HasValue) return;
-            var _model = await this._employeeService.GetNextAsync(EmployeeModel.Id.Value);
-            if (_model == null || _model.Id == EmployeeModel.Id) return;
+            var employee = await this._employeeService.GetNextAsync(EmployeeModel.Id.Value);
+            if (employee == null || employee.Id == EmployeeModel.Id) return;
 
-            await this.LoadEmployeeAsync(_model.Id.Value);
+            await this.LoadEmployeeAsync(employee.Id.Value);
         }
         [RelayCommand]
         async Task Previous()
         {
             if (!EmployeeModel.Id.HasValue) return;
-            var _model = await this._employeeService.GetPreviousAsync(EmployeeModel.Id.Value);
-            if (_model == null || _model.Id == EmployeeModel.Id) return;
-            await this.LoadEmployeeAsync(_model.Id.Value);
+            var employee = await this._employeeService.GetPreviousAsync(EmployeeModel.Id.Value);
+            if (employee == null || employee.Id == EmployeeModel.Id) return;
+            await this.LoadEmployeeAsync(employee.Id.Value);
         }
         [RelayCommand]
         async Task Last()
         {
-            var _model = await this._employeeService.GetLastAsync();
-            if (_model == null || _model.Id == EmployeeModel.Id) return;
+            var employee = await this._employeeService.GetLastAsync();
+            if (employee == null || employee.Id == EmployeeModel.Id) return;
 
-            await this.LoadEmployeeAsync(_model.Id.Value);
+            await this.LoadEmployeeAsync(employee.Id.Value);
         }
 
     #endregion
