@@ -169,10 +169,10 @@ namespace Backoffice.UI.ViewModels
 
 		protected async Task RefreshData()
 		{
-			var _documentTypes = await _documentTypeService.GetAllAsync();
+			var documentTypes = await _documentTypeService.GetAllAsync();
 			// First throws when no document type has code "RM". InitializeAsync catches that,
 			// shows the error and closes the window.
-			_rmDocumentType = _documentTypes.First(t => t.Code == "RM");
+			_rmDocumentType = documentTypes.First(t => t.Code == "RM");
 
 			_documentTypeDocumentStatusMappings = await _documentTypeDocumentStatusMappingService.GetAllAsync();
 
