@@ -1707,7 +1707,7 @@ namespace Shared.Client.Wpf.ViewModels
 
             var apiClient = Shared.DI.Infrastructure.ServiceLocator.GetRequiredService<IApiClient>();
 
-            var _httpClient = new HttpClient();
+            var httpClient = new HttpClient();
             var domain = $"http://{apiClient.Domain}:{apiClient.Port}";
 
             var apiUrl = $"api/EggGraders/5ffa1109-5aae-4e6e-babf-0ae497e5ba27/ProductionRuns/current/BoxTest";
@@ -1717,7 +1717,7 @@ namespace Shared.Client.Wpf.ViewModels
             {
                 {"gtin" , "john"},
             });
-            var response = await _httpClient.PostAsync(url, body);
+            var response = await httpClient.PostAsync(url, body);
 
                 int statusCodeInt = (int)response.StatusCode;
                 string statusCodeName = response.StatusCode.ToString();
