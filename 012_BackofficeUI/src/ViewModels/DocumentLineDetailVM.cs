@@ -103,10 +103,10 @@ public partial class DocumentLineDetailVM : ObservableObject
     {
         try
         {
-            var hut = await _handlingUnitTypeService.GetAllAsync();
+            var handlingUnitTypes = await _handlingUnitTypeService.GetAllAsync();
             // First throws when no pallet type exists. The catch below turns that into an
             // internal-error message and closes the dialog.
-            _palletHandlingUnitType = hut.First(hut => hut.Code == HandlingUnitType.Pallet);
+            _palletHandlingUnitType = handlingUnitTypes.First(hut => hut.Code == HandlingUnitType.Pallet);
             _lotTypes = await _lotTypeService.GetAllAsync();
             var eggProductionSystemsDB = await _eggProductionSystemService.GetAllAsync();
             EggProductionSystems.Clear();
