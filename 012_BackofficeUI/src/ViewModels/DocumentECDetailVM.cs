@@ -445,15 +445,15 @@ namespace Backoffice.UI.ViewModels
                 return true;
             }
 
-            var result2 = await _productService.FindByReferenceAsync(SelectedLine.ProductReference);
+            var product = await _productService.FindByReferenceAsync(SelectedLine.ProductReference);
             // For an unknown reference, the line keeps its previous product and the caller gets
             // false.
-            if (result2 == null)
+            if (product == null)
             {
                 return false;
             }
 
-            await LoadProduct(SelectedLine, result2.Id.Value);
+            await LoadProduct(SelectedLine, product.Id.Value);
 
             return true;
         }
