@@ -367,8 +367,8 @@ namespace Shared.Client.Wpf.ViewModels
                 // An order line is skipped if any shipment line already points to it. Picking the
                 // same sales order twice therefore only adds lines that are not yet on the
                 // shipment.
-                var boLine1 = Lines.FirstOrDefault(l => l.OriginDocumentLineId == documentLine.Id);
-                if (boLine1 == null)
+                var existingLine = Lines.FirstOrDefault(l => l.OriginDocumentLineId == documentLine.Id);
+                if (existingLine == null)
                 {
                     // Each sales order line is turned into a shipment line. The ordered amount
                     // moves to OrderedQuantity and Quantity starts at 0, so staff enter what
