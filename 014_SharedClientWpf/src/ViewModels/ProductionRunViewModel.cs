@@ -776,8 +776,8 @@ namespace Shared.Client.Wpf.ViewModels
         {
             await _uiThreadHelper.RunOnUIThreadAsync(async () => {
 
-                var filter1 = new LocationFilter() { HasStock = true, ParentId = _terminalBuilding.Id!.Value };
-                var locations = await _locationService.GetAllAsync(filter1);
+                var filter = new LocationFilter() { HasStock = true, ParentId = _terminalBuilding.Id!.Value };
+                var locations = await _locationService.GetAllAsync(filter);
 
                 var selectedOriginLocationId = ProductionRunModel.OriginLocation?.Id;
 
@@ -813,8 +813,8 @@ namespace Shared.Client.Wpf.ViewModels
                 // parent uses itself as the parent.
                 var originLocationParentId = ProductionRunModel.OriginLocation.ParentId ?? ProductionRunModel.OriginLocation.Id!.Value;
 
-                var filter1 = new LocationFilter() { HasStock = true, ParentId = originLocationParentId! };
-                var locations = await _locationService.GetAllAsync(filter1);
+                var filter = new LocationFilter() { HasStock = true, ParentId = originLocationParentId! };
+                var locations = await _locationService.GetAllAsync(filter);
                 var siblingLocations = locations.Where(l => l.Id != ProductionRunModel.OriginLocation.Id).ToList();
 
                 var selectedDestinationLocationId = ProductionRunModel.DestinationLocation?.Id;
