@@ -14,19 +14,19 @@ namespace Shared.Wpf.Components
         {
             Loaded += (sender, args) =>
             {
-            // Searches the visual tree depth-first; once loaded, the templates have been applied.
-            var datePickerTextBox = GetChildOfType<DatePickerTextBox>(this);
+                // Searches the visual tree depth-first; once loaded, the templates have been applied.
+                var datePickerTextBox = GetChildOfType<DatePickerTextBox>(this);
 
-            if (datePickerTextBox != null)
-            {
-                var watermarkControl =
-                    datePickerTextBox.Template.FindName("PART_Watermark", datePickerTextBox) as ContentControl;
-                // If the template has no part named PART_Watermark, the default watermark stays.
-                if (watermarkControl != null)
+                if (datePickerTextBox != null)
                 {
-                    watermarkControl.Content = string.Empty;
+                    var watermarkControl =
+                        datePickerTextBox.Template.FindName("PART_Watermark", datePickerTextBox) as ContentControl;
+                    // If the template has no part named PART_Watermark, the default watermark stays.
+                    if (watermarkControl != null)
+                    {
+                        watermarkControl.Content = string.Empty;
+                    }
                 }
-            }
             };
         }
 
