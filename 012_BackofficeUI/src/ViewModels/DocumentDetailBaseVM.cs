@@ -217,37 +217,39 @@ namespace Backoffice.UI.ViewModels
             IsClosed = _documentTypeDocumentStatusMappings.First(m => m.DocumentTypeId == _documentType?.Id && m.DocumentStatusId == DocumentModel.DocumentStatusId).IsFinal;
         }
 
+        public Task<bool> OnReferenceLostFocus() => OnReferenceLostFocus(SelectedLine);
+
         /// <summary>
         /// An empty reference opens the product search; otherwise the product is looked up by its
-        /// reference. False when the reference names no product.
+        /// reference. False when there is no line or the reference names no product.
         /// </summary>
-        public async Task<bool> OnReferenceLostFocus()
+        protected async Task<bool> OnReferenceLostFocus(DocumentLineModel? documentLine)
         {
-            if (SelectedLine == null) return false;
+            if (documentLine == null) return false;
 
-            if (string.IsNullOrWhiteSpace(SelectedLine.ProductReference))
+            if (string.IsNullOrWhiteSpace(documentLine.ProductReference))
             {
                 var productSearchWindow = new ProductSearchWindow();
                 if (productSearchWindow.ShowDialog() != true || productSearchWindow.Result == null)
                 {
                     return true;
                 }
-                await LoadProductAsync(SelectedLine, productSearchWindow.Result.Id!.Value);
+                await LoadProductAsync(documentLine, productSearchWindow.Result.Id!.Value);
                 return true;
             }
 
-            if (SelectedLine.ProductReference == (SelectedLine.Product?.Reference ?? ""))
+            if (documentLine.ProductReference == (documentLine.Product?.Reference ?? ""))
             {
                 return true;
             }
 
-            Product? product = await _productService.FindByReferenceAsync(SelectedLine.ProductReference, [nameof(Product.UOM)]);
+            Product? product = await _productService.FindByReferenceAsync(documentLine.ProductReference, [nameof(Product.UOM)]);
             if (product == null)
             {
                 return false;
             }
 
-            await LoadProductAsync(SelectedLine, product.Id!.Value);
+            await LoadProductAsync(documentLine, product.Id!.Value);
             return true;
         }
 

@@ -95,24 +95,6 @@ namespace Backoffice.UI.ViewModels
         }
 
         /// <summary>The selected byproduct line's product, as OnReferenceLostFocus does for the component lines.</summary>
-        public async Task<bool> OnByproductReferenceLostFocus()
-        {
-            if (SelectedByproduct == null) return false;
-            if (string.IsNullOrWhiteSpace(SelectedByproduct.ProductReference))
-            {
-                var window = new ProductSearchWindow();
-                if (window.ShowDialog() == true && window.Result != null)
-                {
-                    await LoadProductAsync(SelectedByproduct, window.Result.Id!.Value);
-                }
-                return true;
-            }
-            if (SelectedByproduct.ProductReference == (SelectedByproduct.Product?.Reference ?? "")) return true;
-
-            var product = await _productService.FindByReferenceAsync(SelectedByproduct.ProductReference, [nameof(Product.UOM)]);
-            if (product == null) return false;
-            await LoadProductAsync(SelectedByproduct, product.Id!.Value);
-            return true;
-        }
+        public Task<bool> OnByproductReferenceLostFocus() => OnReferenceLostFocus(SelectedByproduct);
     }
 }
