@@ -6,7 +6,6 @@ using BarnEntry.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Serilog;
-using Serilog.Events;
 using Shared.Client.Enums;
 using Shared.Client.Interfaces;
 using Shared.Client.Managers;
