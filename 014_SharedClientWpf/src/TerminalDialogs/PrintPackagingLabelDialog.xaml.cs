@@ -40,7 +40,7 @@ namespace Shared.Client.Wpf.TerminalDialogs
         /// Holds the printer, layout and copy count in that order. It is null unless the operator
         /// confirmed with valid choices.
         /// </summary>
-        public (string, ReportFile, int)? Result { get; private set; }
+        public (string SelectedPrinterName, ReportFile SelectedReportFile, int SelectedCopies)? Result { get; private set; }
 
         public PrintPackagingLabelDialog(ProductionRunProductModel productionRunProductModel)
         {

@@ -1193,7 +1193,7 @@ namespace Shared.Client.Wpf.ViewModels
             if (printPackagingLabelDialog.DialogResult != true || !printPackagingLabelDialog.Result.HasValue)
                 return;
 
-            (string SelectedPrinterName, ReportFile SelectedReportFile, int SelectedCopies) output = printPackagingLabelDialog.Result.Value;
+            var output = printPackagingLabelDialog.Result.Value;
 
             // Preparar dados informação
             var laneOutput = ProductionRunModel.GetLaneOutputs().First(lo => lo.Lane == firstLane);
