@@ -69,18 +69,8 @@ public class DBSyncManager
     /// <summary>
     /// The company service has no change list: the one company record is re-read whole.
     /// </summary>
-    public Task SyncCompany()
-    {
-        return Locked(async () =>
-        {
-            var company = await _apiClient.Hub.Service_CallAsync<Company?>(nameof(Company), nameof(ICompanyService.GetAsync));
-            if (company == null) return;
-
-            using var scope = _serviceProvider.CreateScope();
-            var dbContext = scope.ServiceProvider.GetRequiredService<AppDbContext>();
-            await new DBBaseEntityService<Company>(dbContext, new DBBaseEntityRepository<Company>(dbContext), _entityEventStore).SyncManyAsync([company]);
-        });
-    }
+    public Task SyncCompany() => Sync<Company>(async _ =>
+        await new ApiCompanyService(_apiClient).GetAsync() is { } company ? [company] : []);
 
     public Task SyncDrivers() => Sync<Driver>();
     public Task SyncEmployees() => Sync<Employee>();
