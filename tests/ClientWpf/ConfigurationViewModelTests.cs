@@ -1,6 +1,6 @@
-using Shared.Client.Enums;
 using Shared.Client.Interfaces;
 using Shared.Client.ViewModels;
+using Tests.TerminalScreens;
 using Xunit;
 
 namespace Tests.ClientWpf;
@@ -16,17 +16,6 @@ public class ConfigurationViewModelTests
         public string ApiHost { get; set; } = string.Empty;
         public int ApiPort { get; set; }
         public string TerminalId { get; set; } = string.Empty;
-    }
-
-    private sealed class Messages : IMessageDialogManager
-    {
-        public List<string> Shown { get; } = [];
-
-        public MessageDialogResult Show(string messageBoxText, string caption = "", MessageDialogButton button = MessageDialogButton.Ok, MessageDialogIcon icon = MessageDialogIcon.None)
-        {
-            Shown.Add(messageBoxText);
-            return MessageDialogResult.Ok;
-        }
     }
 
     [Fact]
