@@ -1,3 +1,4 @@
+using BarnEntry.Configuration;
 using Shared.Client.Interfaces;
 using Shared.Client.ViewModels;
 using Tests.TerminalScreens;
@@ -11,17 +12,10 @@ namespace Tests.ClientWpf;
 /// </summary>
 public class ConfigurationViewModelTests
 {
-    private sealed class Settings : IClientSettings
-    {
-        public string ApiHost { get; set; } = string.Empty;
-        public int ApiPort { get; set; }
-        public string TerminalId { get; set; } = string.Empty;
-    }
-
     [Fact]
     public void Save_hands_back_the_settings_with_the_entered_values()
     {
-        var settings = new Settings();
+        var settings = new AppSettings();
         var vm = new ConfigurationViewModel(settings, new Messages());
         (bool ok, IClientSettings? result)? closed = null;
         vm.RequestClose = (ok, result) => closed = (ok, result);
@@ -43,7 +37,7 @@ public class ConfigurationViewModelTests
     [InlineData("127.0.0.1", 5000, false)]
     public void Save_refuses_an_unusable_value_and_keeps_the_dialog_open(string host, int port, bool validTerminal)
     {
-        var settings = new Settings { ApiHost = "old", ApiPort = 1, TerminalId = "old" };
+        var settings = new AppSettings { ApiHost = "old", ApiPort = 1, TerminalId = "old" };
         var messages = new Messages();
         var vm = new ConfigurationViewModel(settings, messages);
         var closed = false;
