@@ -28,9 +28,9 @@ public class ApiEntityServicesTests : IClassFixture<ApiServerFixture>
 
     public ApiEntityServicesTests(ApiServerFixture server) => _server = server;
 
-    /// <summary>An Api service of a connected program, built as its ServiceConfiguration builds it.</summary>
+    /// <summary>An Api service of a connected program (a new one when none is given).</summary>
     private async Task<T> ServiceAsync<T>(IServiceProvider? client = null) =>
-        ActivatorUtilities.CreateInstance<T>(client ?? await _server.ConnectAsync());
+        ApiServerFixture.Service<T>(client ?? await _server.ConnectAsync());
 
     private static Product NewProduct(string reference) => new()
     {

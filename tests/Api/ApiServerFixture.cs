@@ -75,6 +75,9 @@ public sealed class ApiServerFixture : IAsyncLifetime
         return provider;
     }
 
+    /// <summary>An Api service of a connected program, built as its ServiceConfiguration builds it.</summary>
+    public static T Service<T>(IServiceProvider client) => ActivatorUtilities.CreateInstance<T>(client);
+
     /// <summary>Saves an entity on the server as the Backoffice does, through the Api services.</summary>
     public async Task<T> OnServer<T>(T entity) where T : BaseDBEntity
     {

@@ -5,6 +5,7 @@ using Shared.Client.Services;
 using Shared.Data.Entities;
 using Shared.Interfaces;
 using Xunit;
+using static Tests.Api.ApiServerFixture;
 
 namespace Tests.Api;
 
@@ -16,8 +17,6 @@ public class FreshDatabaseTests : IClassFixture<ApiServerFixture>
     private readonly ApiServerFixture _server;
 
     public FreshDatabaseTests(ApiServerFixture server) => _server = server;
-
-    private static T Service<T>(IServiceProvider client) => ActivatorUtilities.CreateInstance<T>(client);
 
     [Fact]
     public async Task Terminal_of_a_seeded_type_with_a_printer_is_saved_and_read_back()

@@ -1,12 +1,12 @@
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using Microsoft.Extensions.DependencyInjection;
 using Shared.Client.Models;
 using Shared.Client.Services;
 using Shared.Data.Entities;
 using Tests.Api;
 using Tests.TerminalScreens;
 using Xunit;
+using static Tests.Api.ApiServerFixture;
 
 namespace Tests.Backoffice;
 
@@ -18,8 +18,6 @@ public class BackofficeSaveTests(ApiServerFixture server) : IClassFixture<ApiSer
 {
     private static readonly Guid QuantityTrackingId = Guid.Parse("B850AB42-E99C-4A5B-B5A5-6B9D330D085B");
     private static readonly Guid PalletTypeId = Guid.Parse("9E11699F-333C-48BD-98B1-2FA1C3FE65E1");
-
-    private static T Service<T>(IServiceProvider client) => ActivatorUtilities.CreateInstance<T>(client);
 
     private static Task<Product?> NewProductAsync(IServiceProvider client, string reference, Guid typeId) => Service<ApiProductService>(client).SaveAsync(new Product
     {
