@@ -1,32 +1,24 @@
-using Microsoft.Data.Sqlite;
-using Microsoft.EntityFrameworkCore;
-using Microsoft.Extensions.DependencyInjection;
 using Reporting.Interfaces;
 using Reporting.Services;
 using Shared.Data.DbContexts;
 using Shared.Data.Entities;
 using Shared.Events.Interfaces;
-using Shared.Events.Services;
+using Tests.Services;
 using Xunit;
 
 namespace Tests.Reporting;
 
-public class LocalReportFileServiceTests
+public class LocalReportFileServiceTests : IDisposable
 {
+    private readonly ServiceDatabase _database = new();
+
+    public void Dispose() => _database.Dispose();
+
     [Fact]
     public async Task ReturnsTheLayoutsOfOneReportType()
     {
-        // Registered as BarnEntry's ServiceConfiguration does, over a kept-open in-memory database.
-        using var connection = new SqliteConnection("Data Source=:memory:");
-        connection.Open();
-        var services = new ServiceCollection();
-        services.AddDbContext<AppDbContext>(o => o.UseSqlite(connection, b => b.MigrationsAssembly("Migrations.Sqlite")));
-        services.AddSingleton<IEntityEventStore, EntityEventStore>();
-        services.AddTransient<IReportFileService, LocalReportFileService>();
-        using var provider = services.BuildServiceProvider();
-        provider.GetRequiredService<AppDbContext>().Database.Migrate();
-
-        var reportFiles = provider.GetRequiredService<IReportFileService>();
+        // Built on the context and events store as BarnEntry's ServiceConfiguration registers it.
+        IReportFileService reportFiles = new LocalReportFileService(_database.Get<AppDbContext>(), _database.Get<IEntityEventStore>());
         await reportFiles.AddAsync(new ReportFile { Name = "Guia A4", ReportTypeId = "documents", Content = [1, 2] });
         await reportFiles.AddAsync(new ReportFile { Name = "Etiqueta 100x150", ReportTypeId = "palletLabels", Content = [3] });
         var removed = await reportFiles.AddAsync(new ReportFile { Name = "Guia antiga", ReportTypeId = "documents", Content = [4] });
