@@ -25,11 +25,11 @@ public class ProductionRunServiceTests : IDisposable
         ActivityStatusId = ActivityStatus.ActiveId, EggProductionSystemId = FreeRangeId, ExpirationDays = 28,
     };
 
-    [Theory]
-    [InlineData(1.0)]
-    [InlineData(2.0)]
-    public async Task EachScanOfAPackagingGtinAddsTheProducedAndConsumedQuantities(double boxesPerPack)
+    [Fact]
+    public async Task EachScanOfAPackagingGtinAddsTheProducedAndConsumedQuantities()
     {
+        // Two boxes per pack, so a line quantity left out of the issue would show.
+        const double boxesPerPack = 2.0;
         var series = new Series { Code = "P", Name = "Produção", Active = true };
         var warehouse = new Location { Code = "A1", Name = "Armazém 1", TypeId = LocationType.WarehouseId, Active = true };
         var pavillion = new Location { Code = "PV1", Name = "Pavilhão 1", EggProducerCode = "2PT0001", TypeId = Guid.Parse("0f550165-5cef-4445-9e76-2eeafe281b15"), Active = true };
