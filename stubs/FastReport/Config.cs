@@ -1,14 +1,12 @@
 // Stand-in for FastReport.Utils (Config, DesignerSettings, Res) (the FastReport package is not
-// served here): the designer events the callers hook, the locale they choose, and the compiler
-// warmup, which has no script compiler to warm.
+// served here): the designer events the callers hook, the locale they choose, which has no designer
+// text to translate, and the compiler warmup, which has no script compiler to warm.
 using System.Globalization;
 
 namespace FastReport.Utils
 {
     public class OpenSaveDialogEventArgs : EventArgs
     {
-        public string FileName { get; set; } = string.Empty;
-        public bool Cancel { get; set; }
     }
 
     public class OpenSaveReportEventArgs : EventArgs
@@ -45,11 +43,8 @@ namespace FastReport.Utils
 
     public static class Res
     {
-        public static CultureInfo Locale { get; private set; } = CultureInfo.InvariantCulture;
-
         public static void LoadLocale(CultureInfo culture)
         {
-            Locale = culture;
         }
     }
 }

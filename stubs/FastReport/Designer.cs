@@ -22,7 +22,6 @@ namespace FastReport.Design
 {
     public class DesignerControl
     {
-        public Report? Report { get; set; }
         public StandardDesigner.DesignerMenu MainMenu { get; } = new();
     }
 }

@@ -77,7 +77,7 @@ namespace FastReport
         /// </summary>
         public bool Design()
         {
-            var designer = new DesignerControl { Report = this };
+            var designer = new DesignerControl();
             Config.DesignerSettings.OnDesignerLoaded(designer);
             Config.DesignerSettings.OnDesignerClosed(designer);
             return false;
