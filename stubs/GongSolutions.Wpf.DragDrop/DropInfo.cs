@@ -15,28 +15,22 @@ public interface IDropTarget
 }
 
 /// <summary>Where the drop lands relative to the item under the mouse.</summary>
-[Flags]
 public enum RelativeInsertPosition
 {
-    None = 0,
     BeforeTargetItem = 1,
-    AfterTargetItem = 2,
-    TargetItemCenter = 4
+    AfterTargetItem = 2
 }
 
-/// <summary>The adorner kinds a drop handler picks; here only the choice is kept.</summary>
+/// <summary>The adorner kind a drop handler picks; here only the choice is kept.</summary>
 public static class DropTargetAdorners
 {
     public static Type Highlight { get; } = typeof(DropTargetHighlightAdorner);
-    public static Type Insert { get; } = typeof(DropTargetInsertionAdorner);
 }
 
 public sealed class DropTargetHighlightAdorner { }
-public sealed class DropTargetInsertionAdorner { }
 
 public interface IDragInfo
 {
-    object? Data { get; }
     UIElement VisualSource { get; }
     IEnumerable? SourceCollection { get; }
 }
