@@ -506,9 +506,13 @@ public partial class InternalMovementViewModel : ObservableObject
             {
                 var selectedAvailableLineId = SelectedAvailableLine?.Id;
 
+                // A stock line keeps the id it was shown with, so the picked and highlighted lines
+                // are found again by Id.
+                var shownIds = AvailableLines.Concat(SelectedLines).GroupBy(l => l.Description).ToDictionary(g => g.Key, g => g.First().Id);
                 AvailableLines.Clear();
                 foreach (var documentLine in documentLines)
                 {
+                    documentLine.Id = shownIds.GetValueOrDefault(documentLine.Description) ?? documentLine.Id;
                     AvailableLines.Add(documentLine);
                 }
 
