@@ -90,4 +90,54 @@ public class ProductionRunServiceTests : IDisposable
             Assert.Equal(2, (await db.ProductionRunProducts.SingleAsync()).Quantity);
         }
     }
+
+    [Fact]
+    public async Task AScanSharesItsEggsAmongTheAccumulatorSupplies()
+    {
+        var series = new Series { Code = "P", Name = "Produção", Active = true };
+        var warehouse = new Location { Code = "A1", Name = "Armazém 1", TypeId = LocationType.WarehouseId, Active = true };
+        var pavillions = new[] { "PV1", "PV2" }.Select(code => new Location { Code = code, Name = code, EggProducerCode = "2PT0001", TypeId = Guid.Parse("0f550165-5cef-4445-9e76-2eeafe281b15"), Active = true }).ToList();
+        var rawEgg = NewProduct("OVO-F", ProductType.RawEggId, LotTrackingId);
+        var packed = NewProduct("OVO-6", ProductType.PackagedEggId, QuantityTrackingId);
+        var packaging = new ProductPackaging { Product = packed, Name = "Caixa de 6", Quantity = 6, GTIN = Gtin, ProductPackagingLines = [] };
+        var bom = new BOM { Name = "Ovos 6", BaseQuantity = 1, FreshEggQuantity = 1, ActivityStatusId = ActivityStatus.ActiveId };
+        var grader = new EggGrader { Code = "G1", Name = "Classificadora 1", Location = warehouse, EggGraderTypeId = Guid.Parse("FEA8F5CC-C27B-4EA9-8A86-68D7ED0812E9") };
+        using (var db = _database.NewContext())
+        {
+            db.AddRange(series, warehouse, rawEgg, packed, packaging, grader);
+            db.AddRange(pavillions);
+            db.SaveChanges();
+            bom.ProductId = packed.Id!.Value;
+            db.Add(bom);
+            db.SaveChanges();
+        }
+
+        var order = await _database.Get<IDocumentService>().SaveDocumentAsync(new Document
+        {
+            DocumentType = (await _database.Get<IDocumentTypeService>().FindByIdAsync(ProductionOrderTypeId))!,
+            Series = series,
+            DocumentStatus = (await _database.Get<IDocumentStatusService>().FindByCodeAsync(DocumentStatus.InProgress))!,
+            Date = DateTime.Today, Product = packed, ProductPackaging = packaging, OriginLocation = warehouse, DestinationLocation = warehouse, QuantityPlanned = 10,
+        });
+        using (var db = _database.NewContext())
+        {
+            db.Add(new ProductionRun
+            {
+                Date = DateTime.Today, EggGraderId = grader.Id, ProductionRunStatusId = InProgressRunId, OriginLocationId = warehouse.Id, DestinationLocationId = warehouse.Id, EggProductionSystemId = FreeRangeId,
+                ProductionRunProducts = [new ProductionRunProduct { ProductId = packed.Id, ProductPackagingId = packaging.Id, BOMId = bom.Id, ProductionOrderDocumentId = order.Id, PlannedQuantity = 10, ProductionStateId = Guid.Parse("8C5F1415-FD8C-41BF-AFB4-01AB19CD724B") }],
+                ProductionRunSupplies = pavillions.Select(p => new ProductionRunSupply { InfeedTypeCode = InfeedTypeCode.Accumulator, PavillionId = p.Id, EggProductionSystemId = FreeRangeId, ProductionRunSupplyStatusId = Guid.Parse("43695911-35EC-497D-9BFE-2089BF768AE6") }).ToList(),
+            });
+            db.SaveChanges();
+        }
+
+        await _database.Get<IProductionRunService>().IncrementProductionRunProductQuantityByEggGraderIdAsync(grader.Id!.Value, Gtin);
+
+        using (var db = _database.NewContext())
+        {
+            // One pack of 6 takes 6 fresh eggs in all, half from each pavillion.
+            var eggs = await db.DocumentLines.Include(l => l.DocumentLineAllocations).SingleAsync(l => l.DocumentId == order.Id && l.DocumentLineType == DocumentLineType.Produced);
+            Assert.Equal(6.0, eggs.Quantity);
+            Assert.Equal(new[] { 3.0, 3.0 }, eggs.DocumentLineAllocations.Select(a => a.Quantity));
+        }
+    }
 }

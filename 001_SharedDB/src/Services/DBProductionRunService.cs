@@ -455,6 +455,7 @@ public class DBProductionRunService : DBBaseEntityService<ProductionRun>, IProdu
                 freshProductLine.DocumentLineAllocations = new List<DocumentLineAllocation>();
 
             var productionRunSupplies = productionRun.ProductionRunSupplies ?? [];
+            var accumulatorSupplyCount = productionRunSupplies.Count(prs => prs.InfeedTypeCode == InfeedTypeCode.Accumulator);
             var fromLocation = await _locationService.FindByIdAsync(Location.ProductionId);
             foreach (var productionRunSupply in productionRunSupplies)
             {
@@ -517,10 +518,11 @@ public class DBProductionRunService : DBBaseEntityService<ProductionRun>, IProdu
                         freshProductLine.DocumentLineAllocations.Add(supplyAllocation);
                     }
 
-                    // One scan consumes freshQuantity * packQuantity eggs. For example, a BOM with
-                    // FreshEggQuantity 1 and a packaging of 12 adds 12 to this allocation for each
-                    // scan.
-                    supplyAllocation.Quantity += freshQuantity * packQuantity;
+                    // One scan consumes freshQuantity * packQuantity eggs, shared evenly by the
+                    // run's accumulator supplies. For example, a BOM with FreshEggQuantity 1 and a
+                    // packaging of 12 adds 12 to this allocation for each scan, or 6 when two
+                    // accumulator supplies feed the run.
+                    supplyAllocation.Quantity += freshQuantity * packQuantity / accumulatorSupplyCount;
 
                     // Recomputed from every allocation instead of being incremented, so the
                     // produced line's Quantity always equals the sum of its egg allocations,
