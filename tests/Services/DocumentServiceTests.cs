@@ -1,7 +1,11 @@
+using System.Data.Common;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Diagnostics;
 using Data.Entities.Enums;
+using Shared.Data.DbContexts;
 using Shared.Data.Entities;
 using Shared.Data.Filters;
+using Shared.DB.Repositories;
 using Shared.Interfaces;
 using Xunit;
 
@@ -144,6 +148,28 @@ public class DocumentServiceTests : IDisposable
 
         Assert.Equal(new[] { (2.0, 5.0), (3.0, 3.0) }, history.Select(m => (m.Quantity, m.Balance)));
         Assert.Empty(fromLater);
+    }
+
+    /// <summary>Answers each query a moment later, as a database server across a network does.</summary>
+    private sealed class NetworkLikeReads : DbCommandInterceptor
+    {
+        public override async ValueTask<InterceptionResult<DbDataReader>> ReaderExecutingAsync(DbCommand command, CommandEventData eventData, InterceptionResult<DbDataReader> result, CancellationToken cancellationToken = default)
+        {
+            await Task.Delay(50, cancellationToken);
+            return result;
+        }
+    }
+
+    [Fact]
+    public async Task StockHistoryReadsItsLookupsOneAfterAnotherOnItsContext()
+    {
+        await SetStatusAsync(await SaveStockEntryAsync(_seriesA, Today, 3), DocumentStatus.Finished);
+        using var shared = _database.NewContext();
+        using var db = new AppDbContext(new DbContextOptionsBuilder<AppDbContext>().UseSqlite(shared.Database.GetDbConnection()).AddInterceptors(new NetworkLikeReads()).Options);
+        var inventory = new DBInventoryRepository(db, new DBProductRepository(db), new DBProductTypeRepository(db), new DBStockTrackingTypeRepository(db));
+
+        var movement = Assert.Single(await inventory.GetStockHistoryAsync(ProductId));
+        Assert.Equal((3.0, 3.0), (movement.Quantity, movement.Balance));
     }
 
     [Fact]

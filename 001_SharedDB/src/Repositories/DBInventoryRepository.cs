@@ -327,25 +327,15 @@ public class DBInventoryRepository : IInventoryRepository
         var handlingUnitIds = dbMovements.Select(m => m.Keys.HandlingUnitId).Where(hid => hid.HasValue).Distinct().ToList();
         var locationIds = dbMovements.Select(m => m.Keys.LocationId).Distinct().ToList();
 
-        var uomsTask = _dbContext.UOMs.Where(u => uomIds.Contains(u.Id.Value)).ToDictionaryAsync(u => u.Id.Value);
-        var productPackagingsTask = _dbContext.ProductPackagings.Where(ci => productPackagingIds.Contains(ci.Id.Value)).ToDictionaryAsync(ci => ci.Id.Value);
-        var lotsTask = _dbContext.Lots.Where(l => lotIds.Contains(l.Id.Value)).ToDictionaryAsync(l => l.Id.Value);
-        var handlingUnitsTask = _dbContext.HandlingUnits.Where(hu => handlingUnitIds.Contains(hu.Id.Value)).ToDictionaryAsync(hu => hu.Id.Value);
+        // One context runs one query at a time, so each lookup is awaited before the next starts.
+        var uoms = await _dbContext.UOMs.Where(u => uomIds.Contains(u.Id.Value)).ToDictionaryAsync(u => u.Id.Value);
+        var productPackagings = await _dbContext.ProductPackagings.Where(ci => productPackagingIds.Contains(ci.Id.Value)).ToDictionaryAsync(ci => ci.Id.Value);
+        var lots = await _dbContext.Lots.Where(l => lotIds.Contains(l.Id.Value)).ToDictionaryAsync(l => l.Id.Value);
+        var handlingUnits = await _dbContext.HandlingUnits.Where(hu => handlingUnitIds.Contains(hu.Id.Value)).ToDictionaryAsync(hu => hu.Id.Value);
         // FirstAsync throws when productId does not exist, failing the whole history call, unlike
         // the dictionary lookups that tolerate missing rows.
-        var productTask = _dbContext.Products.Include(p => p.UOM).FirstAsync(p => p.Id == productId);
-        var locationsTask = _dbContext.Locations.Where(l => locationIds.Contains(l.Id.Value)).ToDictionaryAsync(l => l.Id.Value);
-
-        // These queries are started together and awaited as a group; each awaited task below has
-        // already completed, so the second await only unwraps the result.
-        await Task.WhenAll(uomsTask, productPackagingsTask, lotsTask, handlingUnitsTask, productTask, locationsTask);
-
-        var uoms = await uomsTask;
-        var productPackagings = await productPackagingsTask;
-        var lots = await lotsTask;
-        var handlingUnits = await handlingUnitsTask;
-        var product = await productTask;
-        var locations = await locationsTask;
+        var product = await _dbContext.Products.Include(p => p.UOM).FirstAsync(p => p.Id == productId);
+        var locations = await _dbContext.Locations.Where(l => locationIds.Contains(l.Id.Value)).ToDictionaryAsync(l => l.Id.Value);
 
         var movements = dbMovements
             .Where(m => uoms.ContainsKey(m.Keys.UOMId))
