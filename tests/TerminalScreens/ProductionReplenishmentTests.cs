@@ -98,4 +98,24 @@ public class ProductionReplenishmentTests : IClassFixture<TerminalServices>
 
         Assert.Equal("", Assert.Single(run.GetLaneOutputs()).EggSizeDescription);
     }
+
+    [Fact]
+    public void A_lane_output_carries_the_best_before_date_of_its_run_product()
+    {
+        var bestBefore = DateTime.Today.AddDays(28);
+        var run = new ProductionRunModel(new ProductionRun
+        {
+            PackingCenterLocation = new Location { Name = "Centro", PackingCentreCode = "PT1" },
+            ProductionRunProducts =
+            [
+                new ProductionRunProduct
+                {
+                    LanesStr = "1", BOM = new BOM { FreshEggQuantity = 1 }, BestBeforeDate = bestBefore,
+                    Product = new Product { Name = "Ovos", EggGrade = new EggGrade { Name = "A" }, ProductEggSizeMappings = [] }
+                }
+            ]
+        });
+
+        Assert.Equal(bestBefore, Assert.Single(run.GetLaneOutputs()).BestBeforeDate);
+    }
 }

@@ -287,7 +287,7 @@ public class ProductionRunModel : ObservableValidator
                         EggSizeDescription = GetEggSizeDescription(prod.Product),
                         LotCode = this.LotCode,
                         PackingDate = DateTime.Today,
-                        BestBeforeDate = DateTime.Today,
+                        BestBeforeDate = prod.BestBeforeDate ?? DateTime.Today.AddDays(prod.Product.ExpirationDays),
                         GTIN = prod.ProductPackaging == null ? prod.Product.GTIN : prod.ProductPackaging.GTIN
                     });
                 }
