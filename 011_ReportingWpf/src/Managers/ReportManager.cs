@@ -75,7 +75,7 @@ public class ReportManager : IReportManager
     }
 
     
-    public async Task Export(ReportFile reportFile, string printer, Dictionary<string, IEnumerable>? data )
+    public async Task<byte[]> Export(ReportFile reportFile, string printer, Dictionary<string, IEnumerable>? data )
     {
         var report = new Report();
         
@@ -94,10 +94,11 @@ public class ReportManager : IReportManager
         
         report.PrintSettings.Printer = printer;
         report.PrintSettings.ShowDialog = false;
-        // The PDF is written to a new MemoryStream that is never read, so the call returns nothing
-        // to its caller.
-        report.Export(new PDFExport(),new MemoryStream());
+        // The PDF is written to a MemoryStream whose bytes go back to the caller.
+        var pdf = new MemoryStream();
+        report.Export(new PDFExport(),pdf);
         await Task.CompletedTask;
+        return pdf.ToArray();
     }
 
     public async Task Print(ReportFile reportFile, string printer, int numCopies, Dictionary<string, IEnumerable>? data)

@@ -9,7 +9,7 @@ namespace Reporting.Interfaces;
 public interface IReportManager
 {
     void Init();
-    Task Export(ReportFile reportFile, string printer, Dictionary<string, IEnumerable>? data);
+    Task<byte[]> Export(ReportFile reportFile, string printer, Dictionary<string, IEnumerable>? data);
     Task Print(ReportFile reportFile, string printer, int numCopies, Dictionary<string, IEnumerable>? data);
     Task<bool> Design(ReportFile reportFile, Dictionary<string, IEnumerable>? data, Func<ReportFile, Task>? callback);
 }
