@@ -89,6 +89,7 @@ namespace Backoffice.UI.ViewModels
             try
             {
                 await RefreshData();
+                DocumentModel = new DocumentModel(document);
             }
             catch (Exception ex)
             {
