@@ -305,18 +305,18 @@ namespace Backoffice.UI.ViewModels
             if (!ValidateInputs())
                 return;
 
-            if (!await ValidateDatabase())
-                return;
-
-            Customer customer = CustomerModel.GetCustomer();
-            // The navigation property is cleared before saving and only the country Id is sent.
-            customer.Country = null;
-
-            // The message is chosen before saving, because once saved a new record has an Id.
-            string message = customer.Id == null ? "Registo Criado!" : "Registo Atualizado!";
-
             try
             {
+                if (!await ValidateDatabase())
+                    return;
+
+                Customer customer = CustomerModel.GetCustomer();
+                // The navigation property is cleared before saving and only the country Id is sent.
+                customer.Country = null;
+
+                // The message is chosen before saving, because once saved a new record has an Id.
+                string message = customer.Id == null ? "Registo Criado!" : "Registo Atualizado!";
+
                 customer = await _customerService.SaveAsync(customer);
                 // Reloads from the store using the returned Id, so the screen shows the persisted
                 // state including generated Ids.

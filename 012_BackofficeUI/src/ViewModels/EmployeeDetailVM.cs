@@ -149,17 +149,17 @@ namespace Backoffice.UI.ViewModels
             // Local checks run before the database lookup so an empty code never triggers a query.
             if (!this.Validate())
                 return;
-            if (!await this.ValidateDatabase())
-                return;
-
-            Employee employee = this.EmployeeModel.GetEmployee();
-            // The navigation property is cleared before saving so only the employee row is sent;
-            // the reload afterwards brings User back through the "User" include.
-            employee.User = null;
-
-            string message = (employee.Id == null) ? "Registo Criado!" : "Registo Atualizado!";
             try
             {
+                if (!await this.ValidateDatabase())
+                    return;
+
+                Employee employee = this.EmployeeModel.GetEmployee();
+                // The navigation property is cleared before saving so only the employee row is sent;
+                // the reload afterwards brings User back through the "User" include.
+                employee.User = null;
+
+                string message = (employee.Id == null) ? "Registo Criado!" : "Registo Atualizado!";
                 employee = await _employeeService.SaveAsync(employee);
 
                 // Reloading from the service replaces the model with what was stored, including

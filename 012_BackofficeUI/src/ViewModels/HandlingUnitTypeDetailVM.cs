@@ -142,15 +142,15 @@ namespace Backoffice.UI.ViewModels
             {
                 return;
             }
-            if (!await ValidateDatabase())
-            {
-                return;
-            }
-            HandlingUnitType handlingUnitType = HandlingUnitTypeModel.GetHandlingUnitType();
-            // The message is chosen before saving because SaveAsync gives a new record an Id.
-            string msg = handlingUnitType.Id == null ? "Registo Criado!" : "Registo Atualizado!";
             try
             {
+                if (!await ValidateDatabase())
+                {
+                    return;
+                }
+                HandlingUnitType handlingUnitType = HandlingUnitTypeModel.GetHandlingUnitType();
+                // The message is chosen before saving because SaveAsync gives a new record an Id.
+                string msg = handlingUnitType.Id == null ? "Registo Criado!" : "Registo Atualizado!";
                 // The instance SaveAsync returns is used, not the one that was sent, because only
                 // the returned one is read for an Id.
                 handlingUnitType = await _handlingUnitTypeService.SaveAsync(handlingUnitType);

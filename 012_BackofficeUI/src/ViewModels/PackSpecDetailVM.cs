@@ -425,27 +425,27 @@ namespace Backoffice.UI.ViewModels
             // The local checks run first, so the database lookup only happens for input that is
             // otherwise complete.
             if (!Validate()) return;
-            if (!await ValidateDatabase()) return;
-
-
-            var packSpec = PackSpecModel.GetPackSpec();
-            // Operation type links are rebuilt from the checkboxes every time. For a new record,
-            // PackSpecId is still null at this point.
-            packSpec.PackSpecOperationTypes = SelectableOperationTypes
-                .Where(x => x.IsSelected)
-                .Select(x => new PackSpecOperationType
-                {
-                    PackSpecId = packSpec.Id,
-                    OperationTypeCode = x.Item.Code
-                })
-                .ToList();
-
-            // The message is chosen before saving, because SaveAsync returns the record with its
-            // Id assigned.
-            var message = packSpec.Id == null ? "Registo Criado!" : "Registo Atualizado!";
-
             try
             {
+                if (!await ValidateDatabase()) return;
+
+
+                var packSpec = PackSpecModel.GetPackSpec();
+                // Operation type links are rebuilt from the checkboxes every time. For a new record,
+                // PackSpecId is still null at this point.
+                packSpec.PackSpecOperationTypes = SelectableOperationTypes
+                    .Where(x => x.IsSelected)
+                    .Select(x => new PackSpecOperationType
+                    {
+                        PackSpecId = packSpec.Id,
+                        OperationTypeCode = x.Item.Code
+                    })
+                    .ToList();
+
+                // The message is chosen before saving, because SaveAsync returns the record with its
+                // Id assigned.
+                var message = packSpec.Id == null ? "Registo Criado!" : "Registo Atualizado!";
+
                 packSpec = await _packSpecService.SaveAsync(packSpec);
                 // The record is reloaded with all its includes, so the screen shows the stored
                 // state, including generated ids.

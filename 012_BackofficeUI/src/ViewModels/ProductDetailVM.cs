@@ -168,26 +168,26 @@ public partial class ProductDetailVM : ObservableObject
     [RelayCommand]
     private async Task Save()
     {
-        if (!ValidateInputs() || !await ValidateDatabase()) return;
-
-        var product = ProductModel.GetProduct();
-        // Only the foreign keys travel with the save, not the lookup objects.
-        product.ProductTypeId = product.ProductType?.Id;
-        product.UOMId = product.UOM?.Id;
-        product.ActivityStatusId = product.ActivityStatus?.Id;
-        product.StockTrackingTypeId = product.StockTrackingType?.Id;
-        product.EggProductionSystemId = product.EggProductionSystem?.Id;
-        product.ProductType = null!;
-        product.UOM = null!;
-        product.ActivityStatus = null!;
-        product.StockTrackingType = null!;
-        product.EggProductionSystem = null!;
-        product.ProductPackagings = [.. ProductPackagings];
-        product.BOMs = null!;
-        product.ProductHandlingUnitTypeMappings = null!;
-        var message = product.Id == null ? "Registo Criado!" : "Registo Atualizado!";
         try
         {
+            if (!ValidateInputs() || !await ValidateDatabase()) return;
+
+            var product = ProductModel.GetProduct();
+            // Only the foreign keys travel with the save, not the lookup objects.
+            product.ProductTypeId = product.ProductType?.Id;
+            product.UOMId = product.UOM?.Id;
+            product.ActivityStatusId = product.ActivityStatus?.Id;
+            product.StockTrackingTypeId = product.StockTrackingType?.Id;
+            product.EggProductionSystemId = product.EggProductionSystem?.Id;
+            product.ProductType = null!;
+            product.UOM = null!;
+            product.ActivityStatus = null!;
+            product.StockTrackingType = null!;
+            product.EggProductionSystem = null!;
+            product.ProductPackagings = [.. ProductPackagings];
+            product.BOMs = null!;
+            product.ProductHandlingUnitTypeMappings = null!;
+            var message = product.Id == null ? "Registo Criado!" : "Registo Atualizado!";
             var saved = await _productService.SaveAsync(product) ?? throw new Exception("O produto não foi gravado");
             var productId = saved.Id!.Value;
 

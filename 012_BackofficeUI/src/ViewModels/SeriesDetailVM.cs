@@ -116,16 +116,16 @@ namespace Backoffice.UI.ViewModels
 			if (!Validate())
 				return;
 
-			if (!await ValidateDatabase())
-				return;
-
-			var me = SeriesModel.GetSeries();
-			// The message is picked before saving because SaveAsync returns the record with an Id,
-			// which would always read as an update.
-			string message = me.Id == null ? "Registo Criado!" : "Registo Atualizado!";
-
 			try
 			{
+				if (!await ValidateDatabase())
+					return;
+
+				var me = SeriesModel.GetSeries();
+				// The message is picked before saving because SaveAsync returns the record with an Id,
+				// which would always read as an update.
+				string message = me.Id == null ? "Registo Criado!" : "Registo Atualizado!";
+
 				me = await _seriesService.SaveAsync(me);
 
 				// Reloading from the store replaces the model so the form shows the saved Id and

@@ -340,36 +340,36 @@ namespace Backoffice.UI.ViewModels
         {
             if (!Validate()) return;
             // Local checks run first, so the database is queried only for a non-empty code.
-            if (!await ValidateDatabase()) return;
-
-            var supplier = SupplierModel.GetSupplier();
-
-            // Laying-house rows with a blank producer code are dropped. Rows from
-            // AddSupplierLayingHouse start empty, so untouched rows are never saved.
-            supplier.SupplierLayingHouses = supplier.SupplierLayingHouses?
-                .Where(slh => !string.IsNullOrWhiteSpace(slh.EggProducerCode))
-                .ToList();
-
-            // Product-type links are rebuilt from the checkboxes on every save. For a new
-            // supplier, SupplierId is still null at this point.
-            supplier.SupplierProductTypes = SelectableProductTypes
-                .Where(x => x.IsSelected)
-                .Select(x => new SupplierProductType
-                {
-                    ProductTypeId = x.Item.Id,
-                    SupplierId = supplier.Id
-                })
-                .ToList();
-
-            // The Country navigation object is not sent with the entity. LoadSupplierAsync matches
-            // the country again from Countries after saving.
-            supplier.Country = null;
-
-            // Worked out before saving, because SaveAsync returns the supplier with its Id set.
-            var message = supplier.Id is null ? "Registo Criado!" : "Registo Atualizado!";
-
             try
             {
+                if (!await ValidateDatabase()) return;
+
+                var supplier = SupplierModel.GetSupplier();
+
+                // Laying-house rows with a blank producer code are dropped. Rows from
+                // AddSupplierLayingHouse start empty, so untouched rows are never saved.
+                supplier.SupplierLayingHouses = supplier.SupplierLayingHouses?
+                    .Where(slh => !string.IsNullOrWhiteSpace(slh.EggProducerCode))
+                    .ToList();
+
+                // Product-type links are rebuilt from the checkboxes on every save. For a new
+                // supplier, SupplierId is still null at this point.
+                supplier.SupplierProductTypes = SelectableProductTypes
+                    .Where(x => x.IsSelected)
+                    .Select(x => new SupplierProductType
+                    {
+                        ProductTypeId = x.Item.Id,
+                        SupplierId = supplier.Id
+                    })
+                    .ToList();
+
+                // The Country navigation object is not sent with the entity. LoadSupplierAsync matches
+                // the country again from Countries after saving.
+                supplier.Country = null;
+
+                // Worked out before saving, because SaveAsync returns the supplier with its Id set.
+                var message = supplier.Id is null ? "Registo Criado!" : "Registo Atualizado!";
+
                 supplier = await _supplierService.SaveAsync(supplier);
 
                 // Reloads from the database so the model and checkboxes show the stored state,

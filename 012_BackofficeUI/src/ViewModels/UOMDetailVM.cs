@@ -221,19 +221,19 @@ namespace Backoffice.UI.ViewModels
             {
                 return;
             }
-            if (!await ValidateDatabase())
-            {
-                return;
-            }
-
-            var uom = UomModel.GetUom();
-            // Only CategoryId should travel with the save, not the category object.
-            uom.Category = null; // Making sure it's not being saved
-            // The message is chosen before saving, because SaveAsync returns the unit with an Id
-            // even when it was just created.
-            var message = uom.Id == null ? "Registo Criado!" : "Registo Atualizado!";
             try
             {
+                if (!await ValidateDatabase())
+                {
+                    return;
+                }
+
+                var uom = UomModel.GetUom();
+                // Only CategoryId should travel with the save, not the category object.
+                uom.Category = null; // Making sure it's not being saved
+                // The message is chosen before saving, because SaveAsync returns the unit with an Id
+                // even when it was just created.
+                var message = uom.Id == null ? "Registo Criado!" : "Registo Atualizado!";
                 uom = await _uomService.SaveAsync(uom);
                 // Reloading after the save shows the stored state, including the Id assigned to a
                 // newly created unit.

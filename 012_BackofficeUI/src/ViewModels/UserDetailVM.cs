@@ -161,23 +161,23 @@ namespace Backoffice.UI.ViewModels
                 return;
             // The server checks run only after the local checks pass, so invalid input never
             // causes a round trip.
-            if (!await ValidateDatabase())
-                return;
-
-            // Save
-            var user = UserModel.GetUser();
-
-            // Only a typed password is hashed. If the box is empty, the password value already
-            // carried by the model is kept.
-            if (!string.IsNullOrWhiteSpace(Password))
-                user.Password = BCrypt.Net.BCrypt.HashPassword(Password);
-
-            // The message is chosen before saving because SaveAsync returns the user with an Id
-            // assigned, which would always read as an update.
-            string message = user.Id == null ? "Registo Criado!" : "Registo Atualizado!";
-
             try
             {
+                if (!await ValidateDatabase())
+                    return;
+
+                // Save
+                var user = UserModel.GetUser();
+
+                // Only a typed password is hashed. If the box is empty, the password value already
+                // carried by the model is kept.
+                if (!string.IsNullOrWhiteSpace(Password))
+                    user.Password = BCrypt.Net.BCrypt.HashPassword(Password);
+
+                // The message is chosen before saving because SaveAsync returns the user with an Id
+                // assigned, which would always read as an update.
+                string message = user.Id == null ? "Registo Criado!" : "Registo Atualizado!";
+
                 user = await _userService.SaveAsync(user);
                 // Reloading shows the stored state and, through LoadUserAsync, clears the typed
                 // password.

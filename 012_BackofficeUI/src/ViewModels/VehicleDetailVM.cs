@@ -126,15 +126,15 @@ namespace Backoffice.UI.ViewModels
             // Field checks run before the database lookup so an empty plate is never sent to
             // FindByLicensePlateAsync.
             if (!await Validate()) return;
-            if (!await ValidateDatabase()) return;
-
-            Vehicle value = VehicleModel.GetVehicle();
-
-            // The message is chosen before saving because SaveAsync returns the stored vehicle,
-            // whose Id is then set even for a new record.
-            string successMessage = value.Id == null ? "Registo Criado!" : "Registo Atualizado!";
             try
             {
+                if (!await ValidateDatabase()) return;
+
+                Vehicle value = VehicleModel.GetVehicle();
+
+                // The message is chosen before saving because SaveAsync returns the stored vehicle,
+                // whose Id is then set even for a new record.
+                string successMessage = value.Id == null ? "Registo Criado!" : "Registo Atualizado!";
                 value = await _vehicleService.SaveAsync(value);
 
                 // Reloading by the returned Id replaces the model with the stored state, so a new

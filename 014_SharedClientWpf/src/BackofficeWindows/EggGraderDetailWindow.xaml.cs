@@ -466,30 +466,30 @@ namespace Shared.Client.Wpf.BackofficeWindows
             }
 
             // Runs after the local checks so that an empty code never reaches the database lookup.
-            if (!await ValidateDatabase())
-            {
-                return;
-            }
-
-            // The lane grid is the source of truth for the track group mappings, so it is copied
-            // into the model right before the entity is built.
-            EggGraderModel.TrackGroupLaneMappings = GetSelectedTrackGroupLaneMappings();
-
-            var eggGrader = EggGraderModel.GetEggGrader();
-
-            // Only rows with an egg grader product are sent, so clearing a row removes that
-            // mapping on save.
-            eggGrader.EggGraderProductMappings = EggGraderProductMappings
-                .Where(egpm => egpm.EggGraderProduct is not null)
-                .Select(egpm => egpm.GetEggGraderProductMapping())
-                .ToList();
-
-            // Chosen before saving because SaveAsync returns an entity that has an id in either
-            // case.
-            string message = eggGrader.Id is null ? "Registo Criado!" : "Registo Atualizado!";
-
             try
             {
+                if (!await ValidateDatabase())
+                {
+                    return;
+                }
+
+                // The lane grid is the source of truth for the track group mappings, so it is copied
+                // into the model right before the entity is built.
+                EggGraderModel.TrackGroupLaneMappings = GetSelectedTrackGroupLaneMappings();
+
+                var eggGrader = EggGraderModel.GetEggGrader();
+
+                // Only rows with an egg grader product are sent, so clearing a row removes that
+                // mapping on save.
+                eggGrader.EggGraderProductMappings = EggGraderProductMappings
+                    .Where(egpm => egpm.EggGraderProduct is not null)
+                    .Select(egpm => egpm.GetEggGraderProductMapping())
+                    .ToList();
+
+                // Chosen before saving because SaveAsync returns an entity that has an id in either
+                // case.
+                string message = eggGrader.Id is null ? "Registo Criado!" : "Registo Atualizado!";
+
                 // Save Egg Grader
                 eggGrader = await _eggGraderService.SaveAsync(eggGrader);
 

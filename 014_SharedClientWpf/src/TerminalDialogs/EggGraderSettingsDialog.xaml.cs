@@ -465,26 +465,26 @@ public partial class EggGraderSettingsDialog : TerminalDialog
             return;
         }
 
-        if (!await ValidateDatabase())
-        {
-            return;
-        }
-
-        var eggGrader = EggGraderModel.GetEggGrader();
-        // Only rows with a chosen grader product are sent. Clearing a row's product leaves that
-        // mapping out of the save.
-        eggGrader.EggGraderProductMappings = EggGraderProductMappings
-                                             .Where(egpm => egpm.EggGraderProduct != null)
-                                             .Select(egpm => egpm.GetEggGraderProductMapping())
-                                             .ToList();
-
-        // A null Id means the grader has not been stored yet. This must be read before SaveAsync,
-        // because the returned entity carries the new Id.
-        var isNew = eggGrader.Id == null;
-        var message = isNew ? "Registo Criado!" : "Registo Atualizado!";
-
         try
         {
+            if (!await ValidateDatabase())
+            {
+                return;
+            }
+
+            var eggGrader = EggGraderModel.GetEggGrader();
+            // Only rows with a chosen grader product are sent. Clearing a row's product leaves that
+            // mapping out of the save.
+            eggGrader.EggGraderProductMappings = EggGraderProductMappings
+                                                 .Where(egpm => egpm.EggGraderProduct != null)
+                                                 .Select(egpm => egpm.GetEggGraderProductMapping())
+                                                 .ToList();
+
+            // A null Id means the grader has not been stored yet. This must be read before SaveAsync,
+            // because the returned entity carries the new Id.
+            var isNew = eggGrader.Id == null;
+            var message = isNew ? "Registo Criado!" : "Registo Atualizado!";
+
             eggGrader = await _eggGraderService.SaveAsync(eggGrader);
             // The grader is reloaded from the service after saving, so the model and mapping lists
             // reflect what was stored, including new Ids.
