@@ -36,11 +36,12 @@ public partial class DocumentOPDetailWindow : BackofficeWindow
 
         if (e.Key == Key.Tab || e.Key == Key.Enter)
         {
-            // e.Handled is only set after the await, so by then the key has usually already moved
-            // focus; the check cannot stop the first Tab or Enter.
-            if (!await _viewModel.OnReferenceLostFocus())
+            // The key is swallowed before the await, while the event is still routing, so focus
+            // moves only when the view model accepts the reference.
+            e.Handled = true;
+            if (await _viewModel.OnReferenceLostFocus())
             {
-                e.Handled = true;
+                textBox.MoveFocus(new TraversalRequest(FocusNavigationDirection.Next));
             }
         }
     }
