@@ -47,17 +47,23 @@ public partial class DocumentOPDetailWindow : BackofficeWindow
     }
     
     /// <summary>
-    /// Setting Handled here after an await has the same limit: focus loss is already decided when
-    /// the view model answers.
+    /// Focus loss is decided while the event routes, so Handled is set before the await unless the
+    /// view model has already accepted the reference; an answer that comes later and accepts it
+    /// sends focus on to where it was going.
     /// </summary>
     private async void ByproductReference_PreviewLostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
     {
         if (sender == null) return;
         if (sender is not TextBox textBox) return;
         
-        if (!await _viewModel.OnByproductReferenceLostFocus())
+        var accepted = _viewModel.OnByproductReferenceLostFocus();
+        if (!accepted.IsCompletedSuccessfully || !accepted.Result)
         {
             e.Handled = true;
+        }
+        if (!accepted.IsCompletedSuccessfully && await accepted)
+        {
+            e.NewFocus?.Focus();
         }
     }
     
