@@ -495,6 +495,7 @@ namespace Shared.Client.Wpf.ViewModels
                 EggGrader = _eggGrader,
                 PackingCenterLocation = _eggGrader.Location,
                 ProductionRunStatus = _productionRunStatuses.First(ps => ps.Code == "draft"),
+                EggProductionSystem = EggProductionSystems.FirstOrDefault(l => l.Id == ProductionRunModel.EggProductionSystemId),
                 OriginLocation = _terminal.ComponentLocation,
                 DestinationLocation = _terminal.FinishedProductLocation,
             };
@@ -633,11 +634,13 @@ namespace Shared.Client.Wpf.ViewModels
                     if (ProductionRunModel.ProductionRunStatus != null)
                     {
                         // Caso altermos o modo de produção no momento do primeiro arranque não queremos voltar a terminar a execução
-                        if (ProductionRunModel.ProductionRunStatus.Code == "draft")
+                        if (ProductionRunModel.ProductionRunStatus.Code is "draft" or "finished")
                             break;
 
                         // Changing the production system of a non-draft run finishes it and opens
-                        // a new draft run. A draft run keeps its products and supplies.
+                        // a new draft run. A draft run keeps its products and supplies. The model
+                        // raises this notice twice (the system, then its Id); by the second the run
+                        // is finished, and it is not finished again.
                         await FinishingAndStartNewAsync();
                     }
                     break;
