@@ -530,6 +530,7 @@ namespace Shared.Client.Wpf.ViewModels
                     Quantity = line.Quantity,
                     OrderedQuantity = line.OrderedQuantity,
                     OriginDocumentId = line.OriginDocumentId,
+                    OriginDocumentLineNumber = line.OriginDocumentLineNumber,
                     OriginDocumentLineId = line.OriginDocumentLineId
                 };
                 document.DocumentLines.Add(docLine);
