@@ -79,10 +79,17 @@ namespace Backoffice.UI.ViewModels
 
             // Any Customer change reloads the current page. The reload is queued on the UI
             // dispatcher because Items is bound to the view. BeginInvoke does not block whoever
-            // raised the event.
+            // raised the event. The handler holds the view model only weakly and does nothing once
+            // it has asked to close.
+            var weakSelf = new WeakReference<CustomerSearchVM>(this);
+            var closed = false;
+            RequestClose += (_, _) => closed = true;
             _entityEventStore.RegisterHandler<EntityChangedEvent<Customer>>(evt =>
             {
-                Application.Current.Dispatcher.BeginInvoke(async () => await LoadDataAsync());
+                if (!closed && weakSelf.TryGetTarget(out var self))
+                {
+                    Application.Current.Dispatcher.BeginInvoke(async () => await self.LoadDataAsync());
+                }
             });
 
             // Blocks the constructor until the first page has loaded, so Items is already filled

@@ -41,13 +41,21 @@ public partial class ProductSearchVM : ObservableObject
         _filter = filter;
         _includes = includes ?? [];
 
+        // The handler holds the view model only weakly and does nothing once it has asked to close.
+        var weakSelf = new WeakReference<ProductSearchVM>(this);
+        var closed = false;
+        RequestClose += (_, _) => closed = true;
         _entityEventStore.RegisterHandler<EntityChangedEvent<Product>>(_ =>
         {
+            if (closed || !weakSelf.TryGetTarget(out var self))
+            {
+                return;
+            }
             // Product change events may arrive on any thread, so the reload is queued on the UI
             // dispatcher, where the bound Items collection is changed.
             Application.Current.Dispatcher.BeginInvoke(async () =>
             {
-                await LoadDataAsync();
+                await self.LoadDataAsync();
             });
         });
 

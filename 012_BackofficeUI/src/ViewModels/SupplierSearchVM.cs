@@ -47,14 +47,23 @@ namespace Backoffice.UI.ViewModels
             _filter = filter;
             _includes = includes ?? Array.Empty<string>();
 
+            // The handler holds the view model only weakly and does nothing once it has asked to
+            // close.
+            var weakSelf = new WeakReference<SupplierSearchVM>(this);
+            var closed = false;
+            RequestClose += (_, _) => closed = true;
             _entityEventStore.RegisterHandler<EntityChangedEvent<Supplier>>((entityEvent) =>
             {
+                if (closed || !weakSelf.TryGetTarget(out var self))
+                {
+                    return;
+                }
                 // Entity events may arrive off the UI thread, and Items is bound to the view, so
                 // the reload is marshalled onto the dispatcher. Any supplier change reloads the
                 // current page with the current search.
                 System.Windows.Application.Current.Dispatcher.BeginInvoke(async () =>
                 {
-                    await LoadDataAsync();
+                    await self.LoadDataAsync();
                 });
             });
 

@@ -43,10 +43,17 @@ namespace Backoffice.UI.ViewModels
             _entityEventStore = entityEventStore;
 
             // Any user change elsewhere reloads the current page with the current search. The call
-            // is fire-and-forget, so a failure there is not observed.
+            // is fire-and-forget, so a failure there is not observed. The handler holds the view
+            // model only weakly and does nothing once it has asked to close.
+            var weakSelf = new WeakReference<UserSearchVM>(this);
+            var closed = false;
+            RequestClose += (_, _) => closed = true;
             _entityEventStore.RegisterHandler<Shared.Events.EntityChangedEvent<User>>(evt =>
             {
-                _ = LoadDataAsync();
+                if (!closed && weakSelf.TryGetTarget(out var self))
+                {
+                    _ = self.LoadDataAsync();
+                }
             });
 
             _ = LoadDataAsync();

@@ -33,10 +33,17 @@ namespace Backoffice.UI.ViewModels
             _uiThreadHelper = uiThreadHelper;
 
             // Any change to vehicle data elsewhere reloads the current page with the current
-            // search, so the grid stays in step with outside edits.
+            // search, so the grid stays in step with outside edits. The handler holds the view model
+            // only weakly and does nothing once it has asked to close.
+            var weakSelf = new WeakReference<VehicleSearchVM>(this);
+            var closed = false;
+            RequestClose += (_, _) => closed = true;
             _entityEventStore.RegisterHandler<EntitiesChangedEvent<Vehicle>>(evt =>
             {
-                _ = LoadDataAsync();
+                if (!closed && weakSelf.TryGetTarget(out var self))
+                {
+                    _ = self.LoadDataAsync();
+                }
             });
 
             _ = LoadDataAsync();
