@@ -43,8 +43,18 @@ public partial class EmployeeSearchVM : ObservableObject
         _uiThreadHelper = uiThreadHelper;
 
         // Any employee change reloads with the current page and query. The returned task is
-        // discarded.
-        _entityEventStore.RegisterHandler<EntityChangedEvent<Employee>>(evt => LoadDataAsync());
+        // discarded. The handler holds the view model only weakly and does nothing once it has
+        // asked to close.
+        var weakSelf = new WeakReference<EmployeeSearchVM>(this);
+        var closed = false;
+        RequestClose += (_, _) => closed = true;
+        _entityEventStore.RegisterHandler<EntityChangedEvent<Employee>>(evt =>
+        {
+            if (!closed && weakSelf.TryGetTarget(out var self))
+            {
+                self.LoadDataAsync();
+            }
+        });
 
         // The first load is not awaited, so Items is still empty when the constructor returns.
         LoadDataAsync();
