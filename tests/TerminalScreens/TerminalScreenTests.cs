@@ -5,7 +5,9 @@ using Shared.Client.Services;
 using Shared.Client.ViewModels;
 using Shared.Data.Entities;
 using Shared.Data.Filters;
+using Shared.DI.Infrastructure;
 using Shared.Interfaces;
+using System.Runtime.CompilerServices;
 using Xunit;
 
 namespace Tests.TerminalScreens;
@@ -174,5 +176,41 @@ public class TerminalScreenTests : IClassFixture<TerminalServices>
         await documents.SaveDocumentAsync(await helper.CreateMSDocumentAsync(barn.Series, stock, barn.Reception));
         Assert.Equal(0, (await StockAtAsync(scope, barn.Warehouse)).Sum(s => s.Quantity));
         Assert.Equal(360, (await StockAtAsync(scope, barn.Reception)).Sum(s => s.Quantity));
+    }
+
+    /// <summary>
+    /// The production screen's stock map, opened over the scope's services (it takes them from the
+    /// locator) and closed, as its dialog's close button does.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private static WeakReference OpenAndCloseStockMap(IServiceProvider scope)
+    {
+        var locator = ServiceLocator.ServiceProvider;
+        ServiceLocator.ServiceProvider = scope;
+        try
+        {
+            var stockMap = new ProductionStockMapViewModel();
+            stockMap.Close();
+            return new WeakReference(stockMap);
+        }
+        finally
+        {
+            ServiceLocator.ServiceProvider = locator;
+        }
+    }
+
+    [Fact]
+    public async Task A_closed_stock_map_is_not_kept_alive_by_the_event_store()
+    {
+        var stockMap = OpenAndCloseStockMap(_services.NewScope());
+
+        for (int i = 0; i < 100 && stockMap.IsAlive; i++)
+        {
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            await Task.Delay(50);
+        }
+
+        Assert.False(stockMap.IsAlive);
     }
 }

@@ -44,7 +44,18 @@ namespace Shared.Client.ViewModels
             _uiThreadHelper = ServiceLocator.GetRequiredService<IUIThreadHelper>();
             _includes = includes;
 
-            ServiceLocator.GetRequiredService<IEntityEventStore>().RegisterHandler<EntityChangedEvent<EggGraderProduct>>(_ => RefreshDataAsync());
+            // The handler holds the view model only weakly and does nothing once it has asked to
+            // close.
+            var weakSelf = new WeakReference<EggGraderProductSearchViewModel>(this);
+            var closed = false;
+            RequestClose += (_, _) => closed = true;
+            ServiceLocator.GetRequiredService<IEntityEventStore>().RegisterHandler<EntityChangedEvent<EggGraderProduct>>(_ =>
+            {
+                if (!closed && weakSelf.TryGetTarget(out var self))
+                {
+                    self.RefreshDataAsync();
+                }
+            });
             _ = RefreshDataAsync();
         }
 

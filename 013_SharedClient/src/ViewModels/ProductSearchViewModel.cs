@@ -47,7 +47,18 @@ namespace Shared.Client.Wpf.ViewModels
             _filter = filter;
             _includes = includes;
 
-            ServiceLocator.GetRequiredService<IEntityEventStore>().RegisterHandler<EntityChangedEvent<Product>>(_ => RefreshDataAsync());
+            // The handler holds the view model only weakly and does nothing once it has asked to
+            // close.
+            var weakSelf = new WeakReference<ProductSearchViewModel>(this);
+            var closed = false;
+            RequestClose += (_, _) => closed = true;
+            ServiceLocator.GetRequiredService<IEntityEventStore>().RegisterHandler<EntityChangedEvent<Product>>(_ =>
+            {
+                if (!closed && weakSelf.TryGetTarget(out var self))
+                {
+                    self.RefreshDataAsync();
+                }
+            });
             _ = RefreshDataAsync();
         }
 

@@ -54,8 +54,15 @@ public partial class ProductionEggLotSelectionViewModel : ObservableObject
     _productTypeService             = ServiceLocator.GetRequiredService<IProductTypeService>();
     _uomService                     = ServiceLocator.GetRequiredService<IUOMService>();
 
-    // Any document change can alter a lot's supplier or origin, so the item list is rebuilt.
-    _entityEventStore.RegisterHandler<EntityChangedEvent<Document>>(evt => { RefreshDocumentsAsync(); });
+    // Any document change can alter a lot's supplier or origin, so the item list is rebuilt. The
+    // handler holds the view model only weakly and does nothing once it has asked to close.
+    var weakSelf                    = new WeakReference<ProductionEggLotSelectionViewModel>(this);
+    var closed                      = false;
+    RequestClose                   += (_, _) => closed = true;
+    _entityEventStore.RegisterHandler<EntityChangedEvent<Document>>(evt =>
+    {
+      if (!closed && weakSelf.TryGetTarget(out var self)) { self.RefreshDocumentsAsync(); }
+    });
 
     SelectedEggProductionSystem = defaultEggProductionSystem;
 

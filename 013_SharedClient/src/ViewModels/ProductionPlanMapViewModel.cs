@@ -58,12 +58,17 @@ namespace Shared.Client.ViewModels
             _entityEventStore = ServiceLocator.GetRequiredService<IEntityEventStore>();
             _inventoryService = ServiceLocator.GetRequiredService<IInventoryService>();
 
+            // The handler holds the view model only weakly and does nothing once it has asked to
+            // close.
+            var weakSelf = new WeakReference<ProductionPlanMapViewModel>(this);
+            var closed = false;
+            RequestClose += (_, _) => closed = true;
             _entityEventStore.RegisterHandler<EntityChangedEvent<Document>>(evt =>
             {
                 // Only changes to documents of the "EC" type cause a reload.
-                if (evt.Entity.DocumentTypeId == _ecDocumentType.Id)
+                if (!closed && weakSelf.TryGetTarget(out var self) && evt.Entity.DocumentTypeId == self._ecDocumentType.Id)
                 {
-                    RefreshDocumentsAsync();
+                    self.RefreshDocumentsAsync();
                 }
             });
 

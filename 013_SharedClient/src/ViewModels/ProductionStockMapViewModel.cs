@@ -46,11 +46,19 @@ namespace Shared.Client.ViewModels
 
             // Register event handlers
 
+            // The handler holds the view model only weakly and does nothing once it has asked to
+            // close.
+            var weakSelf = new WeakReference<ProductionStockMapViewModel>(this);
+            var closed = false;
+            RequestClose += (_, _) => closed = true;
             _entityEventStore.RegisterHandler<EntityChangedEvent<Document>>(evt =>
             {
                 // Any change to any Document reloads the whole stock map; the task is discarded,
                 // so an exception inside it goes unobserved.
-                _ = RefreshDocumentsAsync();
+                if (!closed && weakSelf.TryGetTarget(out var self))
+                {
+                    _ = self.RefreshDocumentsAsync();
+                }
             });
 
             SelectedEggProductionSystem = defaultEggProductionSystem;

@@ -53,10 +53,17 @@ namespace Shared.Client.Wpf.ViewModels
             PropertyChanged += LocationMultiselectVM_PropertyChanged;
 
             // Any location change reloads the whole list; the current selection carries over by
-            // Id.
+            // Id. The handler holds the view model only weakly and does nothing once it has asked
+            // to close.
+            var weakSelf = new WeakReference<LocationMultiselectVM>(this);
+            var closed = false;
+            RequestClose += (_, _) => closed = true;
             _entityEventStore.RegisterHandler<EntityChangedEvent<Location>>(evt =>
             {
-                _ = LoadDataAsync();
+                if (!closed && weakSelf.TryGetTarget(out var self))
+                {
+                    _ = self.LoadDataAsync();
+                }
             });
 
             _ = LoadDataAsync();
