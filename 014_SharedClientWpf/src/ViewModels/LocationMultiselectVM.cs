@@ -138,10 +138,15 @@ namespace Shared.Client.Wpf.ViewModels
 
                 var items = await this._locationService.GetAllAsync(this._filter, this._includes, false);
 
+                // With a search text, only the locations whose code, name or producer code hold it
+                // are listed, besides the ticked ones, so a search keeps the selection.
+                var search = SearchQuery?.Trim();
+
                 // Clearing happens only after the fetch completes, so the old list stays visible
                 // while loading.
                 Items.Clear();
-                foreach (var item in items)
+                foreach (var item in items.Where(l => string.IsNullOrEmpty(search) || selectedIds.Contains(l.Id)
+                    || new[] { l.Code, l.Name, l.EggProducerCode }.Any(t => t != null && t.Contains(search, StringComparison.OrdinalIgnoreCase))))
                 {
                     var selectableItem = new SelectableItem<Location>(item, selectedIds.Contains(item.Id));
                     Items.Add(selectableItem);
@@ -184,7 +189,7 @@ namespace Shared.Client.Wpf.ViewModels
         [RelayCommand]
         public async Task Search()
         {
-            // Reloads with the same filter and includes as Refresh.
+            // Reloads with the same filter, includes and search text as Refresh.
             await LoadDataAsync();
         }
 
