@@ -99,8 +99,16 @@ namespace Backoffice.UI.ViewModels
             ];
 
             // Any change to customers elsewhere reloads the current page. The page, search text
-            // and sort are kept.
-            _entityEventStore.RegisterHandler<EntitiesChangedEvent<Customer>>(OnCustomersChanged);
+            // and sort are kept. The handler holds the view model only weakly, so a closed one can
+            // be freed.
+            var weakSelf = new WeakReference<CustomerIndexVM>(this);
+            _entityEventStore.RegisterHandler<EntitiesChangedEvent<Customer>>(evt =>
+            {
+                if (weakSelf.TryGetTarget(out var self))
+                {
+                    self.OnCustomersChanged(evt);
+                }
+            });
 
             // Discarded on purpose: a constructor cannot await. LoadDataAsync catches its own
             // exceptions, so nothing is lost by not awaiting it.

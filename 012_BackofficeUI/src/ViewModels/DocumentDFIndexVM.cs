@@ -115,13 +115,18 @@ namespace Backoffice.UI.ViewModels
                 }
             ];
 
+            // The handlers hold the view model only weakly, so a closed one can be freed.
+            var weakSelf = new WeakReference<DocumentDFIndexVM>(this);
             _entityEventStore.RegisterHandler<EntityChangedEvent<Series>>
             (
                 (evt) =>
                 {
                     // The series list is rebuilt on any series change, since new or renamed series
                     // must appear in the filter.
-                    _ = RefreshSeriesOptionsAsync();
+                    if (weakSelf.TryGetTarget(out var self))
+                    {
+                        _ = self.RefreshSeriesOptionsAsync();
+                    }
                 }
             );
             _entityEventStore.RegisterHandler<EntityChangedEvent<Document>>
@@ -130,9 +135,9 @@ namespace Backoffice.UI.ViewModels
                 {
                     // _dfDocumentType is set only after LoadDataAsync has fetched the types, so
                     // this handler does nothing until that load has finished.
-                    if (_dfDocumentType is not null && evt.Entity.DocumentTypeId == _dfDocumentType.Id)
+                    if (weakSelf.TryGetTarget(out var self) && self._dfDocumentType is not null && evt.Entity.DocumentTypeId == self._dfDocumentType.Id)
                     {
-                        _ = RefreshDataAsync();
+                        _ = self.RefreshDataAsync();
                     }
                 }
             );

@@ -125,11 +125,19 @@ namespace Backoffice.UI.ViewModels
             _terminalService = ServiceLocator.GetRequiredService<ITerminalService>();
             _uiThreadHelper = ServiceLocator.GetRequiredService<IUIThreadHelper>();
 
+            // The handler holds the view model only weakly and does nothing once it has asked to
+            // close.
+            var weakSelf = new WeakReference<DocumentECDetailVM>(this);
+            var closed = false;
+            RequestClose += () => closed = true;
             _entityEventStore.RegisterHandler<EntityUpdatedEvent<Product>>((evt) =>
             {
                 // Any product update reloads the products on every line. The returned task is not
                 // awaited.
-                RefreshLines();
+                if (!closed && weakSelf.TryGetTarget(out var self))
+                {
+                    self.RefreshLines();
+                }
             });
 
             // The constructor does not await this, so it returns before any data is loaded. A load

@@ -79,13 +79,21 @@ public partial class DocumentECIndexVM : ObservableObject, IEntityIndexVM<Docume
                 Foreground = "White",
             },
         ];
-        _entityEventStore.RegisterHandler<EntityChangedEvent<Series>>(evt => RefreshSeriesOptionsAsync());
+        // The handlers hold the view model only weakly, so a closed one can be freed.
+        var weakSelf = new WeakReference<DocumentECIndexVM>(this);
+        _entityEventStore.RegisterHandler<EntityChangedEvent<Series>>(evt =>
+        {
+            if (weakSelf.TryGetTarget(out var self))
+            {
+                self.RefreshSeriesOptionsAsync();
+            }
+        });
         _entityEventStore.RegisterHandler<EntityChangedEvent<Document>>(evt => {
             // Only changes to documents of the EC type reload the list; other document types are
             // ignored.
-            if (_ecDocumentType is not null && evt.Entity.DocumentTypeId == _ecDocumentType.Id)
+            if (weakSelf.TryGetTarget(out var self) && self._ecDocumentType is not null && evt.Entity.DocumentTypeId == self._ecDocumentType.Id)
             {
-                RefreshDataAsync();
+                self.RefreshDataAsync();
             }
         });
         // Fire-and-forget is acceptable here because LoadDataAsync catches its own exceptions and

@@ -57,13 +57,15 @@ public partial class DocumentEXIndexVM : ObservableObject, IEntityIndexVM<Docume
             new TextDataGridColumnModel { Header = "Estado", Width = "110", Binding = "DocumentStatus.Description" },
         };
 
+        // The handler holds the view model only weakly, so a closed one can be freed.
+        var weakSelf = new WeakReference<DocumentEXIndexVM>(this);
         _entityEventStore.RegisterHandler<EntityChangedEvent<Document>>(evt =>
         {
             // _documentType is set by the first load, and events before it are ignored; only changes to
             // documents of this type trigger a reload, marshalled onto the UI thread because
             // events may arrive from other threads.
-            if (_documentType is not null && evt.Entity.DocumentTypeId == _documentType.Id)
-                Application.Current.Dispatcher.BeginInvoke(async () => await RefreshDataAsync());
+            if (weakSelf.TryGetTarget(out var self) && self._documentType is not null && evt.Entity.DocumentTypeId == self._documentType.Id)
+                Application.Current.Dispatcher.BeginInvoke(async () => await self.RefreshDataAsync());
         });
 
         // The "EX" type and first page load without blocking the constructor, as the other

@@ -121,10 +121,17 @@ namespace Backoffice.UI.ViewModels
             _locationService = ServiceLocator.GetRequiredService<ILocationService>();
             _uiThreadHelper = ServiceLocator.GetRequiredService<IUIThreadHelper>();
 
-            // When a product is updated elsewhere, the products on the lines are fetched again.
+            // When a product is updated elsewhere, the products on the lines are fetched again. The
+            // handler holds the view model only weakly and does nothing once it has asked to close.
+            var weakSelf = new WeakReference<DocumentGRDetailVM>(this);
+            var closed = false;
+            RequestClose += () => closed = true;
             _entityEventStore.RegisterHandler<EntityUpdatedEvent<Product>>((evt) =>
             {
-               RefreshLines();
+                if (!closed && weakSelf.TryGetTarget(out var self))
+                {
+                    self.RefreshLines();
+                }
             });
 
             // The constructor returns before any data is loaded. All failures are handled inside

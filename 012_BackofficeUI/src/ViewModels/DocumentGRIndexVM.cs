@@ -111,14 +111,22 @@ namespace Backoffice.UI.ViewModels
 
             ];
 
-            // A series change refreshes only the filter options, not the grid rows.
-            _entityEventStore.RegisterHandler<EntityChangedEvent<Series>>(evt => RefreshSeriesOptionsAsync());
+            // A series change refreshes only the filter options, not the grid rows. The handlers
+            // hold the view model only weakly, so a closed one can be freed.
+            var weakSelf = new WeakReference<DocumentGRIndexVM>(this);
+            _entityEventStore.RegisterHandler<EntityChangedEvent<Series>>(evt =>
+            {
+                if (weakSelf.TryGetTarget(out var self))
+                {
+                    self.RefreshSeriesOptionsAsync();
+                }
+            });
             _entityEventStore.RegisterHandler<EntityChangedEvent<Document>>(evt => {
                 // Only GR documents reload this grid; change events for other document types are
                 // ignored. The handler reads _grDocumentType, which LoadDataAsync sets.
-                if (_grDocumentType is not null && evt.Entity.DocumentTypeId == _grDocumentType.Id)
+                if (weakSelf.TryGetTarget(out var self) && self._grDocumentType is not null && evt.Entity.DocumentTypeId == self._grDocumentType.Id)
                 {
-                    RefreshDataAsync();
+                    self.RefreshDataAsync();
                 }
             });
 

@@ -137,8 +137,18 @@ namespace Backoffice.UI.ViewModels
             _vehicleService = ServiceLocator.GetRequiredService<IVehicleService>();
 
             // When a product is updated elsewhere, the products on the lines are fetched again so
-            // their data stays current.
-            _entityEventStore.RegisterHandler<EntityUpdatedEvent<Product>>(_ => RefreshLines());
+            // their data stays current. The handler holds the view model only weakly and does
+            // nothing once it has asked to close.
+            var weakSelf = new WeakReference<DocumentGTDetailVM>(this);
+            var closed = false;
+            RequestClose += () => closed = true;
+            _entityEventStore.RegisterHandler<EntityUpdatedEvent<Product>>(_ =>
+            {
+                if (!closed && weakSelf.TryGetTarget(out var self))
+                {
+                    self.RefreshLines();
+                }
+            });
 
             // This call is not awaited, so the constructor returns before the lookups are loaded.
             // Any failure is reported inside InitializeAsync, which then raises RequestClose.

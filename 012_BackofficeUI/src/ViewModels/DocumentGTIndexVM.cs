@@ -113,9 +113,14 @@ namespace Backoffice.UI.ViewModels
                 },
             ];
 
+            // The handlers hold the view model only weakly, so a closed one can be freed.
+            var weakSelf = new WeakReference<DocumentGTIndexVM>(this);
             _entityEventStore.RegisterHandler<EntityChangedEvent<Series>>(evt =>
             {
-                _ = RefreshSeriesOptionsAsync();
+                if (weakSelf.TryGetTarget(out var self))
+                {
+                    _ = self.RefreshSeriesOptionsAsync();
+                }
             });
 
             _entityEventStore.RegisterHandler<EntityChangedEvent<Document>>(evt =>
@@ -123,9 +128,9 @@ namespace Backoffice.UI.ViewModels
                 // _gtDocumentType is still unset until RefreshDocumentStatusAsync has finished, so
                 // this handler does nothing until the first load has completed. It reloads only when the
                 // changed document is of the GT type.
-                if (_gtDocumentType is not null && evt.Entity.DocumentTypeId == _gtDocumentType.Id)
+                if (weakSelf.TryGetTarget(out var self) && self._gtDocumentType is not null && evt.Entity.DocumentTypeId == self._gtDocumentType.Id)
                 {
-                    _ = RefreshDataAsync();
+                    _ = self.RefreshDataAsync();
                 }
             });
 

@@ -100,13 +100,21 @@ namespace Backoffice.UI.ViewModels
                 },
             };
 
-            _entityEventStore.RegisterHandler<EntityChangedEvent<Series>>(evt => RefreshSeriesOptionsAsync());
+            // The handlers hold the view model only weakly, so a closed one can be freed.
+            var weakSelf = new WeakReference<DocumentMSIndexVM>(this);
+            _entityEventStore.RegisterHandler<EntityChangedEvent<Series>>(evt =>
+            {
+                if (weakSelf.TryGetTarget(out var self))
+                {
+                    self.RefreshSeriesOptionsAsync();
+                }
+            });
             _entityEventStore.RegisterHandler<EntityChangedEvent<Document>>(evt => {
                 // Only changes to documents of this screen's "MS" type reload the list; changes to
                 // other document types are ignored.
-                if (_msDocumentType is not null && evt.Entity.DocumentTypeId == _msDocumentType.Id)
+                if (weakSelf.TryGetTarget(out var self) && self._msDocumentType is not null && evt.Entity.DocumentTypeId == self._msDocumentType.Id)
                 {
-                    RefreshDataAsync();
+                    self.RefreshDataAsync();
                 }
             });
             // The constructor starts loading without awaiting it, so the list fills after

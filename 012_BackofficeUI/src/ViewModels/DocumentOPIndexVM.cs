@@ -69,12 +69,20 @@ namespace Backoffice.UI.ViewModels
                 new BadgeDataGridColumnModel { Header = "Estado", Width = "140", Binding = "DocumentStatus.Description", Background = "DocumentStatus.Color", Foreground = "White" },
             };
 
-            entityEventStore.RegisterHandler<EntityChangedEvent<Series>>(evt => RefreshSeriesOptionsAsync());
+            // The handlers hold the view model only weakly, so a closed one can be freed.
+            var weakSelf = new WeakReference<DocumentOPIndexVM>(this);
+            entityEventStore.RegisterHandler<EntityChangedEvent<Series>>(evt =>
+            {
+                if (weakSelf.TryGetTarget(out var self))
+                {
+                    self.RefreshSeriesOptionsAsync();
+                }
+            });
             entityEventStore.RegisterHandler<EntityChangedEvent<Document>>(evt =>
             {
-                if (_opDocumentType != null && evt.Entity.DocumentTypeId == _opDocumentType.Id)
+                if (weakSelf.TryGetTarget(out var self) && self._opDocumentType != null && evt.Entity.DocumentTypeId == self._opDocumentType.Id)
                 {
-                    RefreshDataAsync();
+                    self.RefreshDataAsync();
                 }
             });
 

@@ -67,8 +67,18 @@ public partial class DocumentRFDetailVM : ObservableValidator
         _uiThreadHelper = ServiceLocator.GetRequiredService<IUIThreadHelper>();
 
         // When a product is updated elsewhere, each line reloads its product. Lines without a
-        // product are skipped.
-        _entityEventStore.RegisterHandler<EntityUpdatedEvent<Product>>((evt) => { RefreshLines(); });
+        // product are skipped. The handler holds the view model only weakly and does nothing once
+        // it has asked to close.
+        var weakSelf = new WeakReference<DocumentRFDetailVM>(this);
+        var closed = false;
+        RequestClose += () => closed = true;
+        _entityEventStore.RegisterHandler<EntityUpdatedEvent<Product>>((evt) =>
+        {
+            if (!closed && weakSelf.TryGetTarget(out var self))
+            {
+                self.RefreshLines();
+            }
+        });
 
         // This is not awaited. Any failure is shown by InitializeAsync, which then raises
         // RequestClose.

@@ -111,15 +111,23 @@ public partial class DocumentRFIndexVM : ObservableObject, IEntityIndexVM<Docume
             }
         ];
 
-        // A change to any series rebuilds the filter options so new or renamed series appear.
-        _entityEventStore.RegisterHandler<EntityChangedEvent<Series>>(_ => RefreshSeriesOptionsAsync());
+        // A change to any series rebuilds the filter options so new or renamed series appear. The
+        // handlers hold the view model only weakly, so a closed one can be freed.
+        var weakSelf = new WeakReference<DocumentRFIndexVM>(this);
+        _entityEventStore.RegisterHandler<EntityChangedEvent<Series>>(_ =>
+        {
+            if (weakSelf.TryGetTarget(out var self))
+            {
+                self.RefreshSeriesOptionsAsync();
+            }
+        });
         _entityEventStore.RegisterHandler<EntityChangedEvent<Document>>(evt =>
         {
             // Only changes to documents of the RF type reload the grid, so edits to other document
             // types do not trigger a query.
-            if (_rfDocumentType is not null && evt.Entity.DocumentTypeId == _rfDocumentType.Id)
+            if (weakSelf.TryGetTarget(out var self) && self._rfDocumentType is not null && evt.Entity.DocumentTypeId == self._rfDocumentType.Id)
             {
-                RefreshDataAsync();
+                self.RefreshDataAsync();
             }
         });
 

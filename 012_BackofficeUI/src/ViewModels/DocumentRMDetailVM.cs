@@ -132,8 +132,18 @@ namespace Backoffice.UI.ViewModels
 
 			SourceDocuments.CollectionChanged += SourceDocuments_CollectionChanged;
 			
-			// Any product update triggers a refresh of this document's line products.
-			_entityEventStore.RegisterHandler<EntityUpdatedEvent<Product>>(_ => RefreshLines());
+			// Any product update triggers a refresh of this document's line products. The handler
+			// holds the view model only weakly and does nothing once it has asked to close.
+			var weakSelf = new WeakReference<DocumentRMDetailVM>(this);
+			var closed = false;
+			RequestClose += () => closed = true;
+			_entityEventStore.RegisterHandler<EntityUpdatedEvent<Product>>(_ =>
+			{
+				if (!closed && weakSelf.TryGetTarget(out var self))
+				{
+					self.RefreshLines();
+				}
+			});
 
 			// Not awaited. InitializeAsync reports its own failures and closes the window.
 			_ = InitializeAsync(documentId);

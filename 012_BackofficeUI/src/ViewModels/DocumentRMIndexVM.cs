@@ -117,11 +117,16 @@ public partial class DocumentRMIndexVM : ObservableObject, IEntityIndexVM<Docume
             }
         ];
 
-        // Registar handlers de eventos
+        // Registar handlers de eventos. The handlers hold the view model only weakly, so a closed
+        // one can be freed.
+        var weakSelf = new WeakReference<DocumentRMIndexVM>(this);
         _entityEventStore.RegisterHandler<EntityChangedEvent<Series>>((evt) =>
         {
             // Atualizar SeriesOptions quando uma série é alterada
-            RefreshSeriesOptionsAsync();
+            if (weakSelf.TryGetTarget(out var self))
+            {
+                self.RefreshSeriesOptionsAsync();
+            }
         });
 
         _entityEventStore.RegisterHandler<EntityChangedEvent<Document>>((evt) =>
@@ -129,10 +134,10 @@ public partial class DocumentRMIndexVM : ObservableObject, IEntityIndexVM<Docume
             // _rmDocumentType is only assigned once LoadDataAsync has fetched the document types.
             // This filter does nothing until then, and limits refreshes to documents of the
             // RM type.
-            if (_rmDocumentType is not null && evt.Entity.DocumentTypeId == _rmDocumentType.Id)
+            if (weakSelf.TryGetTarget(out var self) && self._rmDocumentType is not null && evt.Entity.DocumentTypeId == self._rmDocumentType.Id)
             {
                 // Atualizar lista quando um documento é alterado
-                RefreshDataAsync();
+                self.RefreshDataAsync();
             }
         });
 

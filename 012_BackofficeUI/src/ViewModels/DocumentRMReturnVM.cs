@@ -71,10 +71,17 @@ namespace Backoffice.UI.ViewModels
             _uomService = ServiceLocator.GetRequiredService<IUOMService>();
 
             // Any product update, for any product, triggers a refresh of every line that has a
-            // product; the handler does not await RefreshLines.
+            // product; the handler does not await RefreshLines. The handler holds the view model
+            // only weakly and does nothing once it has asked to close.
+            var weakSelf = new WeakReference<DocumentRMReturnVM>(this);
+            var closed = false;
+            RequestClose += () => closed = true;
             _entityEventStore.RegisterHandler<EntityUpdatedEvent<Product>>(evt =>
             {
-                RefreshLines();
+                if (!closed && weakSelf.TryGetTarget(out var self))
+                {
+                    self.RefreshLines();
+                }
             });
 
             // Fire-and-forget so the constructor returns immediately; failures are caught inside

@@ -126,18 +126,23 @@ namespace Backoffice.UI.ViewModels
                 }
             };
 
+            // The handlers hold the view model only weakly, so a closed one can be freed.
+            var weakSelf = new WeakReference<DocumentSIIndexVM>(this);
             _entityEventStore.RegisterHandler<EntityChangedEvent<Series>>((evt) =>
             {
-                _ = RefreshSeriesOptionsAsync();
+                if (weakSelf.TryGetTarget(out var self))
+                {
+                    _ = self.RefreshSeriesOptionsAsync();
+                }
             });
 
             _entityEventStore.RegisterHandler<EntityChangedEvent<Document>>((evt) =>
             {
                 // A document event that arrives before RefreshDocumentTypesAsync has completed is
                 // ignored. Only documents of the SI type trigger a reload of the list.
-                if (_siDocumentType is not null && evt.Entity.DocumentTypeId == _siDocumentType.Id)
+                if (weakSelf.TryGetTarget(out var self) && self._siDocumentType is not null && evt.Entity.DocumentTypeId == self._siDocumentType.Id)
                 {
-                    _ = RefreshDataAsync();
+                    _ = self.RefreshDataAsync();
                 }
             });
 

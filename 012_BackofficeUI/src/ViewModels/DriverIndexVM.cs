@@ -68,11 +68,16 @@ namespace Backoffice.UI.ViewModels
             ColumnDefinitions = columns;
 
             // Any driver change, including saves made in the detail window, triggers a full reload
-            // of the current page with the current search.
+            // of the current page with the current search. The handler holds the view model only
+            // weakly, so a closed one can be freed.
+            var weakSelf = new WeakReference<DriverIndexVM>(this);
             _entityEventStore.RegisterHandler<EntitiesChangedEvent<Driver>>(evt =>
             {
                 // The task is discarded because the handler cannot await it.
-                _ = LoadDataAsync();
+                if (weakSelf.TryGetTarget(out var self))
+                {
+                    _ = self.LoadDataAsync();
+                }
             });
 
             // Loads the initial page, which is 1 with the default page size and an empty search.

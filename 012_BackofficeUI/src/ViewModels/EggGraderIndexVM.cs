@@ -76,8 +76,16 @@ public partial class EggGraderIndexVM : ObservableObject, IEntityIndexVM<EggGrad
         };
 
         // Change events can arrive off the UI thread, and Items is bound to the grid, so the
-        // reload is marshalled to the UI thread before it touches the collection.
-        _entityEventStore.RegisterHandler<EntityChangedEvent<EggGrader>>(evt => _uiThreadHelper.RunOnUIThreadAsync(() => LoadDataAsync()));
+        // reload is marshalled to the UI thread before it touches the collection. The handler
+        // holds the view model only weakly, so a closed one can be freed.
+        var weakSelf = new WeakReference<EggGraderIndexVM>(this);
+        _entityEventStore.RegisterHandler<EntityChangedEvent<EggGrader>>(evt =>
+        {
+            if (weakSelf.TryGetTarget(out var self))
+            {
+                self._uiThreadHelper.RunOnUIThreadAsync(() => self.LoadDataAsync());
+            }
+        });
 
         // The first load is started without awaiting, so the constructor returns before any rows
         // arrive.

@@ -52,11 +52,16 @@ namespace Backoffice.UI.ViewModels
                 new TextDataGridColumnModel { Header = "Peso Máximo", Width = "*", Binding = "MaxWeight" }
             };
 
+            // The handler holds the view model only weakly, so a closed one can be freed.
+            var weakSelf = new WeakReference<EggSizeIndexVM>(this);
             _entityEventStore.RegisterHandler<EntityChangedEvent<EggSize>>(evt =>
             {
                 // The event may be raised off the UI thread, and Items is bound to the grid, so
                 // the reload is marshalled onto the UI thread. The returned task is not awaited.
-                _uiThreadHelper.RunOnUIThreadAsync(() => LoadDataAsync());
+                if (weakSelf.TryGetTarget(out var self))
+                {
+                    self._uiThreadHelper.RunOnUIThreadAsync(() => self.LoadDataAsync());
+                }
             });
 
             // A constructor cannot await, so the first load is started and discarded. The screen

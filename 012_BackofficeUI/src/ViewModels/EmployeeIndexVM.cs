@@ -89,10 +89,15 @@ public partial class EmployeeIndexVM : BaseEntityIndexVM<Employee>, IEntityIndex
         };
 
         // Any change to employee records triggers a full reload of the current page with the
-        // current search text.
+        // current search text. The handler holds the view model only weakly, so a closed one can
+        // be freed.
+        var weakSelf = new WeakReference<EmployeeIndexVM>(this);
         _entityEventStore.RegisterHandler<EntitiesChangedEvent<Employee>>(evt =>
         {
-            _ = LoadDataAsync();
+            if (weakSelf.TryGetTarget(out var self))
+            {
+                _ = self.LoadDataAsync();
+            }
         });
 
         _ = LoadDataAsync();

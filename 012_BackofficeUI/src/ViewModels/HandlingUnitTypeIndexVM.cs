@@ -66,8 +66,16 @@ namespace Backoffice.UI.ViewModels
 
             ];
 
-            // Register event handler for entity changes
-            _entityEventStore.RegisterHandler<EntityChangedEvent<HandlingUnitType>>(evt => LoadDataAsync());
+            // Register event handler for entity changes. The handler holds the view model only
+            // weakly, so a closed one can be freed.
+            var weakSelf = new WeakReference<HandlingUnitTypeIndexVM>(this);
+            _entityEventStore.RegisterHandler<EntityChangedEvent<HandlingUnitType>>(evt =>
+            {
+                if (weakSelf.TryGetTarget(out var self))
+                {
+                    self.LoadDataAsync();
+                }
+            });
 
             // The first load is started without awaiting, because a constructor cannot await. The
             // view model is returned before the items arrive.

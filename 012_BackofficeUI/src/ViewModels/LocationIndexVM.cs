@@ -52,10 +52,15 @@ namespace Backoffice.UI.ViewModels
             _uiThreadHelper = uiThreadHelper;
 
             // Any change event for a Location reloads the whole tree, so edits made in the detail
-            // window show up without a manual refresh.
+            // window show up without a manual refresh. The handler holds the view model only
+            // weakly, so a closed one can be freed.
+            var weakSelf = new WeakReference<LocationIndexVM>(this);
             _entityEventStore.RegisterHandler<EntityChangedEvent<Location>>(evt =>
             {
-                RefreshLocations();
+                if (weakSelf.TryGetTarget(out var self))
+                {
+                    self.RefreshLocations();
+                }
             });
 
             // Not awaited: the constructor returns before the first load completes, and exceptions

@@ -89,10 +89,15 @@ namespace Backoffice.UI.ViewModels
 
             // Every EntityChangedEvent<Product> reloads the current page with the current filters
             // and search. That includes saves made from ProductDetailWindow, which is why Add and
-            // Edit do not refresh after the dialog closes.
+            // Edit do not refresh after the dialog closes. The handler holds the view model only
+            // weakly, so a closed one can be freed.
+            var weakSelf = new WeakReference<ProductIndexVM>(this);
             _entityEventStore.RegisterHandler<EntityChangedEvent<Product>>(evt =>
             {
-                RefreshProducts();
+                if (weakSelf.TryGetTarget(out var self))
+                {
+                    self.RefreshProducts();
+                }
             });
 
             // Called without await, so the constructor returns before any data arrives. An

@@ -45,8 +45,18 @@ namespace Backoffice.UI.ViewModels
             _windowFactory = ServiceLocator.GetRequiredService<IWindowFactory>();
 
             // Any add, update or delete of a ReportFile raised through the event store reloads the
-            // file list, which is why Add does not refresh it itself.
-            _entityEventStore.RegisterHandler<EntityChangedEvent<ReportFile>>(evt => { RefreshReportFiles(); });
+            // file list, which is why Add does not refresh it itself. The handler holds the view
+            // model only weakly and does nothing once it has asked to close.
+            var weakSelf = new WeakReference<ReportIndexVM>(this);
+            var closed = false;
+            RequestClose += () => closed = true;
+            _entityEventStore.RegisterHandler<EntityChangedEvent<ReportFile>>(evt =>
+            {
+                if (!closed && weakSelf.TryGetTarget(out var self))
+                {
+                    self.RefreshReportFiles();
+                }
+            });
 
             // The constructor cannot await, so loading starts fire-and-forget and its exceptions
             // are not observed here.

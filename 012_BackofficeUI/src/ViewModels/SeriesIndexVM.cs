@@ -73,8 +73,16 @@ public partial class SeriesIndexVM : ObservableObject, IEntityIndexVM<Series>
         };
 
         // Any Series change event reloads the current page, so the grid follows edits made in the
-        // detail window without reloading after ShowDialog.
-        _entityEventStore.RegisterHandler<EntityChangedEvent<Series>>(SeriesChanged);
+        // detail window without reloading after ShowDialog. The handler holds the view model only
+        // weakly, so a closed one can be freed.
+        var weakSelf = new WeakReference<SeriesIndexVM>(this);
+        _entityEventStore.RegisterHandler<EntityChangedEvent<Series>>(evt =>
+        {
+            if (weakSelf.TryGetTarget(out var self))
+            {
+                self.SeriesChanged(evt);
+            }
+        });
 
         // Not awaited: the constructor returns before the first page arrives, and Items starts
         // empty.

@@ -107,8 +107,16 @@ namespace Backoffice.UI.ViewModels
 			};
 
 			// Any supplier change reloads the current page with the current search. The returned
-			// task is discarded, so load errors are not observed here.
-			_entityEventStore.RegisterHandler<EntitiesChangedEvent<Supplier>>(evt => LoadDataAsync());
+			// task is discarded, so load errors are not observed here. The handler holds the view
+			// model only weakly, so a closed one can be freed.
+			var weakSelf = new WeakReference<SupplierIndexVM>(this);
+			_entityEventStore.RegisterHandler<EntitiesChangedEvent<Supplier>>(evt =>
+			{
+				if (weakSelf.TryGetTarget(out var self))
+				{
+					self.LoadDataAsync();
+				}
+			});
 			// Constructors cannot await, so the first load starts without waiting.
 			LoadDataAsync();
 		}

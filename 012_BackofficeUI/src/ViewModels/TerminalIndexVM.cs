@@ -61,13 +61,21 @@ public partial class TerminalIndexVM : ObservableObject, IEntityIndexVM<Terminal
       new BoolSymbolDataGridColumnModel { Header = "Ativo", Width = "50", Binding = "Active" },
       new StatusIndicatorDataGridColumnModel { Header = "", Width = "25", Binding = "IsConnected" },
     ];
-    // Any change to terminals reloads the current page with the current search text.
-    _entityEventStore.RegisterHandler<EntitiesChangedEvent<Terminal>>(
-      evt => LoadDataAsync());
+    // Any change to terminals reloads the current page with the current search text. The handlers
+    // hold the view model only weakly, so a closed one can be freed.
+    var weakSelf = new WeakReference<TerminalIndexVM>(this);
+    _entityEventStore.RegisterHandler<EntitiesChangedEvent<Terminal>>(evt => {
+      if (weakSelf.TryGetTarget(out var self)) {
+        self.LoadDataAsync();
+      }
+    });
     _entityEventStore.RegisterHandler<TerminalConnectedEvent>(evt => {
+      if (!weakSelf.TryGetTarget(out var self)) {
+        return;
+      }
       // Terminals not on the current page are ignored here. Their status is picked up from the hub
       // list on the next load.
-      TerminalModel? terminal = Items.FirstOrDefault(
+      TerminalModel? terminal = self.Items.FirstOrDefault(
         x => x.Id == evt.Terminal.Id
       );
       if (terminal is not null) {
@@ -75,7 +83,10 @@ public partial class TerminalIndexVM : ObservableObject, IEntityIndexVM<Terminal
       }
     });
     _entityEventStore.RegisterHandler<TerminalDisconnectedEvent>(evt => {
-      TerminalModel? terminal = Items.FirstOrDefault(
+      if (!weakSelf.TryGetTarget(out var self)) {
+        return;
+      }
+      TerminalModel? terminal = self.Items.FirstOrDefault(
         x => x.Id == evt.Terminal.Id
       );
       if (terminal is not null) {

@@ -49,10 +49,15 @@ public partial class TerminalTemplateIndexVM : ObservableObject, IEntityIndexVM<
         ];
 
         // Any add, edit or delete of a template reloads the grid; the returned task is not
-        // awaited, so errors from that reload are not observed here.
+        // awaited, so errors from that reload are not observed here. The handler holds the view
+        // model only weakly, so a closed one can be freed.
+        var weakSelf = new WeakReference<TerminalTemplateIndexVM>(this);
         _entityEventStore.RegisterHandler<EntityChangedEvent<TerminalTemplate>>(evt =>
         {
-            LoadDataAsync();
+            if (weakSelf.TryGetTarget(out var self))
+            {
+                self.LoadDataAsync();
+            }
         });
 
         // Starts the first load without awaiting, since a constructor cannot await; the grid fills

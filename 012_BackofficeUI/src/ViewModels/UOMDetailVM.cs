@@ -46,10 +46,15 @@ namespace Backoffice.UI.ViewModels
             _uomCategoryService = ServiceLocator.GetRequiredService<ApiUOMCategoryService>();
 
             // Category changes made elsewhere rebuild the list while keeping the current
-            // selection.
+            // selection. The handler holds the view model only weakly, so a closed one can be
+            // freed.
+            var weakSelf = new WeakReference<UOMDetailVM>(this);
             _entityEventStore.RegisterHandler<EntitiesChangedEvent<UOMCategory>>(evt =>
             {
-                _ = RefreshUomCategories();
+                if (weakSelf.TryGetTarget(out var self))
+                {
+                    _ = self.RefreshUomCategories();
+                }
             });
 
             _ = InitializeAsync(uom?.Id);

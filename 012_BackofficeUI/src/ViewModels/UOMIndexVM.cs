@@ -99,8 +99,16 @@ namespace Backoffice.UI.ViewModels
 
             // Any add, edit or delete of a UOM, here or elsewhere, reloads the current page;
             // Delete relies on this and never touches Items itself. The reload task is discarded,
-            // so its errors are not observed here.
-            _entityEventStore.RegisterHandler<EntitiesChangedEvent<UOM>>(evt => _ = RefreshUoms());
+            // so its errors are not observed here. The handler holds the view model only weakly, so
+            // a closed one can be freed.
+            var weakSelf = new WeakReference<UOMIndexVM>(this);
+            _entityEventStore.RegisterHandler<EntitiesChangedEvent<UOM>>(evt =>
+            {
+                if (weakSelf.TryGetTarget(out var self))
+                {
+                    _ = self.RefreshUoms();
+                }
+            });
 
             // Started without awaiting because a constructor cannot await; the first page loads in
             // the background after construction.

@@ -52,8 +52,16 @@ public partial class UserIndexVM : ObservableObject, IEntityIndexVM<User>
         };
 
         // Any change to a User reloads the current page with the current search, including changes
-        // saved from the detail window opened by Add or Edit.
-        _entityEventStore.RegisterHandler<EntityChangedEvent<User>>(evt => { _ = LoadDataAsync(); });
+        // saved from the detail window opened by Add or Edit. The handler holds the view model
+        // only weakly, so a closed one can be freed.
+        var weakSelf = new WeakReference<UserIndexVM>(this);
+        _entityEventStore.RegisterHandler<EntityChangedEvent<User>>(evt =>
+        {
+            if (weakSelf.TryGetTarget(out var self))
+            {
+                _ = self.LoadDataAsync();
+            }
+        });
 
         // The first load is started without awaiting, because constructors cannot await; Items
         // starts empty until it completes.

@@ -62,8 +62,15 @@ public partial class VehicleIndexVM : BaseEntityIndexVM<Vehicle>, IEntityIndexVM
         ];
 
         // Any change to vehicles made elsewhere reloads the current page with the current search
-        // text.
-        _entityEventStore.RegisterHandler<EntitiesChangedEvent<Vehicle>>(evt => LoadDataAsync());
+        // text. The handler holds the view model only weakly, so a closed one can be freed.
+        var weakSelf = new WeakReference<VehicleIndexVM>(this);
+        _entityEventStore.RegisterHandler<EntitiesChangedEvent<Vehicle>>(evt =>
+        {
+            if (weakSelf.TryGetTarget(out var self))
+            {
+                self.LoadDataAsync();
+            }
+        });
 
         LoadDataAsync();
     }

@@ -40,8 +40,18 @@ namespace Shared.Client.Wpf.ViewModels
             _uomService = ServiceLocator.GetRequiredService<IUOMService>();
 
             // Any change to a unit anywhere reloads the list, so the dialog never offers a stale
-            // set.
-            _entityEventStore.RegisterHandler<EntityChangedEvent<UOM>>(async evt => await RefreshUOMs());
+            // set. The handler holds the view model only weakly and does nothing once it has asked
+            // to close.
+            var weakSelf = new WeakReference<SupplierReceiptDetailViewModel>(this);
+            var closed = false;
+            RequestClose += (_, _) => closed = true;
+            _entityEventStore.RegisterHandler<EntityChangedEvent<UOM>>(async evt =>
+            {
+                if (!closed && weakSelf.TryGetTarget(out var self))
+                {
+                    await self.RefreshUOMs();
+                }
+            });
 
             InitializeAsync(documentLine);
         }

@@ -96,15 +96,19 @@ public partial class TerminalViewModel : ObservableObject
         }
 
         // Rebuilds the screen list only when the changed template is the one this terminal uses;
-        // changes to other templates are ignored.
+        // changes to other templates are ignored. The handler holds the view model only weakly and
+        // does nothing once it has asked to close.
+        var weakSelf = new WeakReference<TerminalViewModel>(this);
+        var closed = false;
+        RequestClose += (_, _) => closed = true;
         _entityEventStore.RegisterHandler<EntityChangedEvent<TerminalTemplate>>(async (evt) =>
         {
-            if (_terminal?.TerminalTemplateId == null || _terminal.TerminalTemplateId != evt.Entity.Id)
+            if (closed || !weakSelf.TryGetTarget(out var self) || self._terminal?.TerminalTemplateId == null || self._terminal.TerminalTemplateId != evt.Entity.Id)
             {
                 return;
             }
 
-            await RefreshTerminalScreens();
+            await self.RefreshTerminalScreens();
         });
 
         // Not awaited; failures are caught inside and close the view instead of escaping the
