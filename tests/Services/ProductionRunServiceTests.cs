@@ -25,31 +25,28 @@ public class ProductionRunServiceTests : IDisposable
         ActivityStatusId = ActivityStatus.ActiveId, EggProductionSystemId = FreeRangeId, ExpirationDays = 28,
     };
 
-    [Fact]
-    public async Task EachScanOfAPackagingGtinAddsTheProducedAndConsumedQuantities()
+    /// <summary>
+    /// A production order for the packaging's product and an in-progress run on a grader, fed by one
+    /// accumulator supply from each pavillion; it returns the order and the grader's id.
+    /// </summary>
+    private async Task<(Document Order, Guid GraderId)> NewRunAsync(Product rawEgg, ProductPackaging packaging, params Location[] pavillions)
     {
-        // Two boxes per pack, so a line quantity left out of the issue would show.
-        const double boxesPerPack = 2.0;
+        var packed = packaging.Product;
         var series = new Series { Code = "P", Name = "Produção", Active = true };
         var warehouse = new Location { Code = "A1", Name = "Armazém 1", TypeId = LocationType.WarehouseId, Active = true };
-        var pavillion = new Location { Code = "PV1", Name = "Pavilhão 1", EggProducerCode = "2PT0001", TypeId = Guid.Parse("0f550165-5cef-4445-9e76-2eeafe281b15"), Active = true };
-        var rawEgg = NewProduct("OVO-F", ProductType.RawEggId, LotTrackingId);
-        var box = NewProduct("CX6", ProductType.PackingMaterialId, QuantityTrackingId);
-        var packed = NewProduct("OVO-6", ProductType.PackagedEggId, QuantityTrackingId);
-        var packaging = new ProductPackaging { Product = packed, Name = "Caixa de 6", Quantity = 6, GTIN = Gtin, ProductPackagingLines = [new ProductPackagingLine { Product = box, Quantity = boxesPerPack, UOMId = UOM.BaseUnitId }] };
         var bom = new BOM { Name = "Ovos 6", BaseQuantity = 1, FreshEggQuantity = 1, ActivityStatusId = ActivityStatus.ActiveId };
         var grader = new EggGrader { Code = "G1", Name = "Classificadora 1", Location = warehouse, EggGraderTypeId = Guid.Parse("FEA8F5CC-C27B-4EA9-8A86-68D7ED0812E9") };
         using (var db = _database.NewContext())
         {
-            db.AddRange(series, warehouse, pavillion, rawEgg, box, packed, packaging, grader);
+            db.AddRange(series, warehouse, rawEgg, packaging, grader);
+            db.AddRange(pavillions);
             db.SaveChanges();
             bom.ProductId = packed.Id!.Value;
             db.Add(bom);
             db.SaveChanges();
         }
 
-        var documents = _database.Get<IDocumentService>();
-        var order = await documents.SaveDocumentAsync(new Document
+        var order = await _database.Get<IDocumentService>().SaveDocumentAsync(new Document
         {
             DocumentType = (await _database.Get<IDocumentTypeService>().FindByIdAsync(ProductionOrderTypeId))!,
             Series = series,
@@ -67,14 +64,30 @@ public class ProductionRunServiceTests : IDisposable
             {
                 Date = DateTime.Today, EggGraderId = grader.Id, ProductionRunStatusId = InProgressRunId, OriginLocationId = warehouse.Id, DestinationLocationId = warehouse.Id, EggProductionSystemId = FreeRangeId,
                 ProductionRunProducts = [new ProductionRunProduct { ProductId = packed.Id, ProductPackagingId = packaging.Id, BOMId = bom.Id, ProductionOrderDocumentId = order.Id, PlannedQuantity = 10, ProductionStateId = Guid.Parse("8C5F1415-FD8C-41BF-AFB4-01AB19CD724B") }],
-                ProductionRunSupplies = [new ProductionRunSupply { InfeedTypeCode = InfeedTypeCode.Accumulator, PavillionId = pavillion.Id, EggProductionSystemId = FreeRangeId, ProductionRunSupplyStatusId = Guid.Parse("43695911-35EC-497D-9BFE-2089BF768AE6") }],
+                ProductionRunSupplies = pavillions.Select(p => new ProductionRunSupply { InfeedTypeCode = InfeedTypeCode.Accumulator, PavillionId = p.Id, EggProductionSystemId = FreeRangeId, ProductionRunSupplyStatusId = Guid.Parse("43695911-35EC-497D-9BFE-2089BF768AE6") }).ToList(),
             });
             db.SaveChanges();
         }
+        return (order, grader.Id!.Value);
+    }
+
+    private static Location NewPavillion(string code) => new() { Code = code, Name = code, EggProducerCode = "2PT0001", TypeId = Guid.Parse("0f550165-5cef-4445-9e76-2eeafe281b15"), Active = true };
+
+    [Fact]
+    public async Task EachScanOfAPackagingGtinAddsTheProducedAndConsumedQuantities()
+    {
+        // Two boxes per pack, so a line quantity left out of the issue would show.
+        const double boxesPerPack = 2.0;
+        var pavillion = NewPavillion("PV1");
+        var rawEgg = NewProduct("OVO-F", ProductType.RawEggId, LotTrackingId);
+        var box = NewProduct("CX6", ProductType.PackingMaterialId, QuantityTrackingId);
+        var packed = NewProduct("OVO-6", ProductType.PackagedEggId, QuantityTrackingId);
+        var packaging = new ProductPackaging { Product = packed, Name = "Caixa de 6", Quantity = 6, GTIN = Gtin, ProductPackagingLines = [new ProductPackagingLine { Product = box, Quantity = boxesPerPack, UOMId = UOM.BaseUnitId }] };
+        var (order, graderId) = await NewRunAsync(rawEgg, packaging, pavillion);
 
         var productionRuns = _database.Get<IProductionRunService>();
-        await productionRuns.IncrementProductionRunProductQuantityByEggGraderIdAsync(grader.Id!.Value, Gtin);
-        await productionRuns.IncrementProductionRunProductQuantityByEggGraderIdAsync(grader.Id!.Value, Gtin);
+        await productionRuns.IncrementProductionRunProductQuantityByEggGraderIdAsync(graderId, Gtin);
+        await productionRuns.IncrementProductionRunProductQuantityByEggGraderIdAsync(graderId, Gtin);
 
         using (var db = _database.NewContext())
         {
@@ -94,43 +107,11 @@ public class ProductionRunServiceTests : IDisposable
     [Fact]
     public async Task AScanSharesItsEggsAmongTheAccumulatorSupplies()
     {
-        var series = new Series { Code = "P", Name = "Produção", Active = true };
-        var warehouse = new Location { Code = "A1", Name = "Armazém 1", TypeId = LocationType.WarehouseId, Active = true };
-        var pavillions = new[] { "PV1", "PV2" }.Select(code => new Location { Code = code, Name = code, EggProducerCode = "2PT0001", TypeId = Guid.Parse("0f550165-5cef-4445-9e76-2eeafe281b15"), Active = true }).ToList();
-        var rawEgg = NewProduct("OVO-F", ProductType.RawEggId, LotTrackingId);
         var packed = NewProduct("OVO-6", ProductType.PackagedEggId, QuantityTrackingId);
         var packaging = new ProductPackaging { Product = packed, Name = "Caixa de 6", Quantity = 6, GTIN = Gtin, ProductPackagingLines = [] };
-        var bom = new BOM { Name = "Ovos 6", BaseQuantity = 1, FreshEggQuantity = 1, ActivityStatusId = ActivityStatus.ActiveId };
-        var grader = new EggGrader { Code = "G1", Name = "Classificadora 1", Location = warehouse, EggGraderTypeId = Guid.Parse("FEA8F5CC-C27B-4EA9-8A86-68D7ED0812E9") };
-        using (var db = _database.NewContext())
-        {
-            db.AddRange(series, warehouse, rawEgg, packed, packaging, grader);
-            db.AddRange(pavillions);
-            db.SaveChanges();
-            bom.ProductId = packed.Id!.Value;
-            db.Add(bom);
-            db.SaveChanges();
-        }
+        var (order, graderId) = await NewRunAsync(NewProduct("OVO-F", ProductType.RawEggId, LotTrackingId), packaging, NewPavillion("PV1"), NewPavillion("PV2"));
 
-        var order = await _database.Get<IDocumentService>().SaveDocumentAsync(new Document
-        {
-            DocumentType = (await _database.Get<IDocumentTypeService>().FindByIdAsync(ProductionOrderTypeId))!,
-            Series = series,
-            DocumentStatus = (await _database.Get<IDocumentStatusService>().FindByCodeAsync(DocumentStatus.InProgress))!,
-            Date = DateTime.Today, Product = packed, ProductPackaging = packaging, OriginLocation = warehouse, DestinationLocation = warehouse, QuantityPlanned = 10,
-        });
-        using (var db = _database.NewContext())
-        {
-            db.Add(new ProductionRun
-            {
-                Date = DateTime.Today, EggGraderId = grader.Id, ProductionRunStatusId = InProgressRunId, OriginLocationId = warehouse.Id, DestinationLocationId = warehouse.Id, EggProductionSystemId = FreeRangeId,
-                ProductionRunProducts = [new ProductionRunProduct { ProductId = packed.Id, ProductPackagingId = packaging.Id, BOMId = bom.Id, ProductionOrderDocumentId = order.Id, PlannedQuantity = 10, ProductionStateId = Guid.Parse("8C5F1415-FD8C-41BF-AFB4-01AB19CD724B") }],
-                ProductionRunSupplies = pavillions.Select(p => new ProductionRunSupply { InfeedTypeCode = InfeedTypeCode.Accumulator, PavillionId = p.Id, EggProductionSystemId = FreeRangeId, ProductionRunSupplyStatusId = Guid.Parse("43695911-35EC-497D-9BFE-2089BF768AE6") }).ToList(),
-            });
-            db.SaveChanges();
-        }
-
-        await _database.Get<IProductionRunService>().IncrementProductionRunProductQuantityByEggGraderIdAsync(grader.Id!.Value, Gtin);
+        await _database.Get<IProductionRunService>().IncrementProductionRunProductQuantityByEggGraderIdAsync(graderId, Gtin);
 
         using (var db = _database.NewContext())
         {
