@@ -213,4 +213,49 @@ public class TerminalScreenTests : IClassFixture<TerminalServices>
 
         Assert.False(stockMap.IsAlive);
     }
+    [Fact]
+    public async Task The_production_plan_lists_the_customer_orders_of_the_date_picked()
+    {
+        var scope = _services.NewScope();
+        var barn = await Barn.CreateAsync(scope);
+        var db = scope.GetRequiredService<Shared.Data.DbContexts.AppDbContext>();
+        var system = new EggProductionSystem { Code = 9, Name = "Sistema " + barn.Series.Code };
+        db.Add(system);
+        await db.SaveChangesAsync();
+        var packed = new Product
+        {
+            Reference = "EM" + barn.Series.Code, Name = "Ovos 6 " + barn.Series.Code, ProductTypeId = ProductType.PackagedEggId, UOMId = UOM.BaseUnitId,
+            ActivityStatusId = ActivityStatus.ActiveId, StockTrackingTypeId = barn.Eggs.StockTrackingTypeId, EggProductionSystemId = system.Id
+        };
+        db.Add(packed);
+        await db.SaveChangesAsync();
+        var documentTypes = await scope.GetRequiredService<IDocumentTypeService>().GetAllAsync();
+        var open = await scope.GetRequiredService<IDocumentStatusService>().FindByCodeAsync(DocumentStatus.Open);
+        foreach (var (date, quantity) in new[] { (DateTime.Today, 40.0), (DateTime.Today.AddDays(1), 60.0) })
+            await scope.GetRequiredService<IDocumentService>().SaveDocumentAsync(new Document
+            {
+                Series = barn.Series, DocumentType = documentTypes.First(t => t.Code == DocumentType.EC), DocumentStatusId = open!.Id, Date = date,
+                DocumentLines = [new DocumentLine { LineNumber = 1, ProductId = packed.Id, UOMId = UOM.BaseUnitId, Quantity = quantity }]
+            });
+
+        var locator = ServiceLocator.ServiceProvider;
+        ServiceLocator.ServiceProvider = scope;
+        ProductionPlanMapViewModel plan;
+        try
+        {
+            plan = new ProductionPlanMapViewModel(system);
+        }
+        finally
+        {
+            ServiceLocator.ServiceProvider = locator;
+        }
+        for (int i = 0; i < 100 && plan.Items.Count == 0; i++)
+            await Task.Delay(50);
+        plan.SelectedDate = DateTime.Today.AddDays(1);
+        for (int i = 0; i < 100 && plan.Items.FirstOrDefault()?.PlannedDate != plan.SelectedDate; i++)
+            await Task.Delay(50);
+
+        var item = Assert.Single(plan.Items);
+        Assert.Equal((DateTime.Today.AddDays(1), packed.Id, 60.0), (item.PlannedDate, item.Product.Id, item.OrderedQuantity));
+    }
 }

@@ -141,10 +141,11 @@ namespace Shared.Client.ViewModels
 
             var documents = await _documentService.GetAllOfType(_ecDocumentType.Id.Value, includes);
 
-            // Lines are summed per product and packaging. Lines without a packaging share one
-            // group under a null packaging id. Two lines of 40 and 60 for the same pair give one
-            // entry of 100.
+            // Lines of the orders dated on the selected day are summed per product and packaging.
+            // Lines without a packaging share one group under a null packaging id. Two lines of 40
+            // and 60 for the same pair give one entry of 100.
             var productQuatityMap = documents
+                .Where(d => d.Date.Date == SelectedDate.Date)
                 .SelectMany(d => d.DocumentLines ?? new())
                 .Where(dl => dl.Product != null && dl.Product?.ProductType?.Code == "packagedegg" && dl.Product.EggProductionSystemId.HasValue && dl.Product.EggProductionSystemId == SelectedEggProductionSystem?.Id)
                 .GroupBy(dl => new { ProductId = dl.Product.Id, DlProductPackagingId = dl.ProductPackaging?.Id })
@@ -166,7 +167,7 @@ namespace Shared.Client.ViewModels
                 var current = inventory.TryGetValue((pq.Product.Id.Value, pq.ProductPackaging?.Id), out var v) ? v : 0;
                 var item = new ProductionPlanItem()
                 {
-                    PlannedDate = DateTime.Today, 
+                    PlannedDate = SelectedDate.Date, 
                     Product = pq.Product, 
                     ProductPackaging = pq.ProductPackaging, 
                     OrderedQuantity = pq.TotalQuantity, 
