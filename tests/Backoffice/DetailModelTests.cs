@@ -46,4 +46,15 @@ public class DetailModelTests
 
         Assert.Equal(warehouse.Id, allocation.GetDocumentLineAllocation().DestinationLocationId);
     }
+
+    [Fact]
+    public void A_product_chosen_on_a_line_brings_its_unit_name_and_abbreviation_to_the_saved_line()
+    {
+        var line = new DocumentLine { UOMName = "Caixa", UOMAbbreviation = "CX" };
+        var model = new DocumentLineModel(line);
+
+        model.Product = new Product { Id = Guid.NewGuid(), Name = "Ovos", UOM = new UOM { Id = Guid.NewGuid(), Name = "Unidade", Abbreviation = "UN" } };
+
+        Assert.Equal(("Unidade", "UN"), (line.UOMName, line.UOMAbbreviation));
+    }
 }

@@ -142,10 +142,10 @@ public partial class DocumentLineModel : ObservableValidator
 		set
 		{
 			SetProperty(_documentLine.UOM, value, _documentLine, (u, n) => u.UOM = n);
-			// The unit name falls back to "" while the Id falls back to null. The abbreviation is
-			// not touched here and keeps its previous value.
+			// The unit name and abbreviation fall back to "" while the Id falls back to null.
 			UOMId = value?.Id;
 			UOMName = value?.Name ?? "";
+			UOMAbbreviation = value?.Abbreviation ?? "";
 		}
 	}
 
