@@ -179,24 +179,32 @@ public class TerminalScreenTests : IClassFixture<TerminalServices>
     }
 
     /// <summary>
-    /// The production screen's stock map, opened over the scope's services (it takes them from the
-    /// locator) and closed, as its dialog's close button does.
+    /// A production screen dialog's view model, opened over the scope's services (it takes them from
+    /// the locator).
     /// </summary>
-    [MethodImpl(MethodImplOptions.NoInlining)]
-    private static WeakReference OpenAndCloseStockMap(IServiceProvider scope)
+    private static T OpenOver<T>(IServiceProvider scope, Func<T> open)
     {
         var locator = ServiceLocator.ServiceProvider;
         ServiceLocator.ServiceProvider = scope;
         try
         {
-            var stockMap = new ProductionStockMapViewModel();
-            stockMap.Close();
-            return new WeakReference(stockMap);
+            return open();
         }
         finally
         {
             ServiceLocator.ServiceProvider = locator;
         }
+    }
+
+    /// <summary>
+    /// The production screen's stock map, opened and closed, as its dialog's close button does.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private static WeakReference OpenAndCloseStockMap(IServiceProvider scope)
+    {
+        var stockMap = OpenOver(scope, () => new ProductionStockMapViewModel());
+        stockMap.Close();
+        return new WeakReference(stockMap);
     }
 
     [Fact]
@@ -213,6 +221,7 @@ public class TerminalScreenTests : IClassFixture<TerminalServices>
 
         Assert.False(stockMap.IsAlive);
     }
+
     [Fact]
     public async Task The_production_plan_lists_the_customer_orders_of_the_date_picked()
     {
@@ -238,17 +247,7 @@ public class TerminalScreenTests : IClassFixture<TerminalServices>
                 DocumentLines = [new DocumentLine { LineNumber = 1, ProductId = packed.Id, UOMId = UOM.BaseUnitId, Quantity = quantity }]
             });
 
-        var locator = ServiceLocator.ServiceProvider;
-        ServiceLocator.ServiceProvider = scope;
-        ProductionPlanMapViewModel plan;
-        try
-        {
-            plan = new ProductionPlanMapViewModel(system);
-        }
-        finally
-        {
-            ServiceLocator.ServiceProvider = locator;
-        }
+        var plan = OpenOver(scope, () => new ProductionPlanMapViewModel(system));
         for (int i = 0; i < 100 && plan.Items.Count == 0; i++)
             await Task.Delay(50);
         plan.SelectedDate = DateTime.Today.AddDays(1);
